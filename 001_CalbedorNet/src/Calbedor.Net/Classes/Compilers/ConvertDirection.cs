@@ -1,0 +1,8 @@
+namespace Calbedor.Net.Classes.Compilers
+{
+    public enum ConvertDirection
+    {
+        ToChars,
+        ToDigits
+    }
+}

@@ -1,0 +1,31 @@
+using Calbedor.Net.Classes.Compilers.Generators;
+using Calbedor.Net.Classes.StructForms.LanguageTypeVariables;
+using System;
+
+namespace Calbedor.Net.Classes.Compilers
+{
+    public enum GlobalVarType
+    {
+        Char,
+        UChar,
+        Short,
+        UShort,
+        Int,
+        UInt,
+        Long,
+        ULong,
+        Float,
+        Double,
+        Register
+    }
+
+    public enum GlobalModifiers
+    {
+        Empty,
+        Analog,
+        Signal,
+        Parameter,
+        Setting,
+        NVM
+    }
+}

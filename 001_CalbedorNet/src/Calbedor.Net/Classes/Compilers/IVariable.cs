@@ -1,0 +1,8 @@
+namespace Calbedor.Net.Classes.Compilers
+{
+    public interface IVariable
+    {
+        string GetLiteralName();
+        string GetName();
+    }
+}

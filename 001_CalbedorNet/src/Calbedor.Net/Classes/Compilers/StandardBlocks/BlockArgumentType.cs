@@ -1,0 +1,8 @@
+namespace Calbedor.Net.Classes.Compilers.StandardBlocks
+{
+    public enum BlockArgumentType
+    {
+        Input,
+        Output
+    }
+}

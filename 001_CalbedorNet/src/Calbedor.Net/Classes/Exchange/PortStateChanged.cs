@@ -1,0 +1,4 @@
+namespace Calbedor.Net.Classes.Exchange
+{
+    public delegate void PortStateChanged(bool isOpen);
+}

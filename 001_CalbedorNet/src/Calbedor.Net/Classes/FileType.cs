@@ -1,0 +1,19 @@
+using Calbedor.Net.Classes.StructControllers.ET_02.Registers.Menu;
+
+namespace Calbedor.Net.Classes
+{
+    public enum FileType
+    {
+        Binary,
+        Text,
+    }
+
+    public enum XlsxType
+    {
+        None,
+        ET02,
+        ET08,
+        ET13,
+        Sinaps
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+using Calbedor.Net.Enums;
+
+namespace Calbedor.Net.Forms
+{
+    public enum DozType
+    {
+        [System.ComponentModel.Description("Весовой")]
+        Ves,
+        [System.ComponentModel.Description("Весовой ПВ")]
+        VesPv,
+        [System.ComponentModel.Description("Вычитающий")]
+        Deduct,
+        [System.ComponentModel.Description("Импульсный")]
+        Pulse,
+        [System.ComponentModel.Description("Виртуальный")]
+        Virtual,
+    }
+
+}

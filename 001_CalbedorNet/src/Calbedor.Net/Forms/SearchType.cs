@@ -1,0 +1,9 @@
+namespace Calbedor.Net.Forms
+{
+    public enum SearchType
+    {
+        Search,
+        Next,
+        Previous,
+    }
+}

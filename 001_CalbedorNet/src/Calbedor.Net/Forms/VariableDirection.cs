@@ -1,0 +1,8 @@
+namespace Calbedor.Net.Forms
+{
+    public enum VariableDirection
+    {
+        Input,
+        Output
+    }
+}

@@ -1,0 +1,6 @@
+namespace ValneZo
+{
+    public class ControlsPlaceholder
+    {
+    }
+}
