@@ -1,24 +1,15 @@
 using Aga.Controls.Tree;
 using Calbedor.Net.Classes.Compilers;
-using CalbedorCodeWriter.BulidinIDE;
 using Calbedor.Net.Classes;
 using Calbedor.Net.Classes.Exchange;
 using Calbedor.Net.Classes.FileSystem;
-using Calbedor.Net.Classes.Syntax;
 using Calbedor.Net.Classes.Utils;
-using Calbedor.Net.Controls;
 using Calbedor.Net.Forms;
-using Calbedor.Net.Forms.BlocksEditor;
-using Calbedor.Net.Forms.LogicEditor;
 using Calbedor.Net.Forms.ProjectForms;
-using Calbedor.Net.Forms.Scripting;
-using Calbedor.Net.ScriptingService;
-using Calbedor.Net.Unisharp;
 using WeifenLuo.WinFormsUI.Docking;
 using Calbedor.Net.Common;
 using System;
 using System.Collections.Generic;
-using Calbedor.Net.Commands;
 using System.Data;
 using System.IO;
 using System.IO.Ports;
@@ -497,7 +488,7 @@ namespace Calbedor.Net
 
         private void настройкаCOMПортаToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            COMSettings form = new COMSettings();
+            CONSettings form = new CONSettings();
 
             try
             {

@@ -16,17 +16,11 @@ using System.Text.RegularExpressions;
 using Aga.Controls.Tree;
 using FastColoredTextBoxNS;
 using OfficeOpenXml;
-using Calbedor.Help;
 using Calbedor.Net.Classes;
 using Calbedor.Net.Classes.Compilers;
-using Calbedor.Net.Classes.Compilers.Classes;
 using Calbedor.Net.Classes.Exchange;
-using Calbedor.Net.Classes.Interfaces;
 using Calbedor.Net.Classes.Utils;
-using Calbedor.Net.Debug;
-using Calbedor.Net.GraphicSchema;
 using WeifenLuo.WinFormsUI.Docking;
-using Controller = Calbedor.Net.Controller;
 using DockState = WeifenLuo.WinFormsUI.Docking.DockState;
 using Font = System.Drawing.Font;
 using Point = System.Drawing.Point;
@@ -470,9 +464,9 @@ public partial class MainForm : Form
         TextBox.Width = page.Width - (LinesBox.Width + 10) - (RegsBox != null ? RegsBox.Width + 10 : 0);
 
         // синхронизируем позицию прокрутки строк с исходным кодом
-        int nPos = GetScrollPos(TextBox.Handle, SB.VERT);
+        int nPos = GetScrollPos(TextBox.Handle, 1 /*SB_VERT*/);
         nPos <<= 16;
-        uint wParam = (uint)((int)ScrollBarCommands.SB_THUMBPOSITION | nPos);
+        uint wParam = (uint)(SB_THUMBPOSITION | nPos);
         _ = SendMessage(LinesBox.Handle, WM_VSCROLL, new UIntPtr(wParam), UIntPtr.Zero);
     }
 

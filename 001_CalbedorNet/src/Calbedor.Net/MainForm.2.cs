@@ -13,14 +13,11 @@ namespace Calbedor.Net
     using Aga.Controls.Tree;
     using Aga.Controls.Tree.NodeControls;
     using FastColoredTextBoxNS;
-    using Calbedor.Net.Builders;
     using Calbedor.Net.Classes;
     using Calbedor.Net.Classes.Compilers;
-    using Calbedor.Net.Classes.Components;
     using Calbedor.Net.Classes.Compilers;
     using Calbedor.Net.Classes.Exchange;
     using Calbedor.Net.Classes.Utils;
-    using Calbedor.Net.FastColored;
     using Calbedor.Net.Forms;
     using WeifenLuo.WinFormsUI.Docking;
     public partial class MainForm : Form

@@ -5,8 +5,6 @@ using Calbedor.Net.Classes.Compilers;
 using Calbedor.Net.Classes.Controls;
 using Calbedor.Net.Classes.Controls.DosersTreesNodes;
 using Calbedor.Net.Classes.Exchange;
-using Calbedor.Net.Classes.Programmer;
-using Calbedor.Net.Classes.ProjectNodes;
 using Calbedor.Net.Classes.Utils;
 using FastColoredTextBoxNS;
 using Newtonsoft.Json;
@@ -20,15 +18,12 @@ using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using static Calbedor.Net.Forms.WatchWindow;
 using System.Linq;
-using Calbedor.Net.Classes.CompileUtils;
 using static Calbedor.Net.Forms.DoserSettings;
 using System.ComponentModel;
 using System.Xml.Schema;
 using static Calbedor.Net.Classes.Compilers.Compiler;
 using Microsoft.Win32;
-using Calbedor.Net.Classes.BootLoader;
 using System.Net.Sockets;
-using static Calbedor.Net.Forms.Registers_Settings;
 using ValneZo;
 
 
@@ -196,7 +191,7 @@ namespace Calbedor.Net
             int Doz_Flag_Err = 700; const int Max_Flag_Reg = 10;
             int Speed_Base_Reg = 800; const int Speed_Base = 32;
             doserDatas[doser_index].ET04Addr = (byte)(doser_index + 1);
-            doserDatas[doser_index].ET04Channel = (ushort)0;
+            doserDatas[doser_index].ET04Channel = (byte)0;
             doserDatas[doser_index].Flags.Doz_Error = (ushort)(Doz_Flag_Err + Max_Flag_Reg * doser_index);
             doserDatas[doser_index].Flags.Doz_Error_Zerro = (ushort)(Doz_Flag_Err + Max_Flag_Reg * doser_index + 1);
             doserDatas[doser_index].Flags.Doz_Wait_Weigher = (ushort)(3080 + doser_index);

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using Calbedor.Net.Dock;
+using Calbedor.Net.Forms.Dock;
 using Calbedor.Net.Properties;
 using Aga.Controls.Tree;
 using Aga.Controls.Tree.NodeControls;
@@ -86,9 +86,9 @@ namespace Calbedor.Net.Forms
                 e.Value = false;
             }
 
-            if (e.Node.Tag != null && ParentForm != null)
+            if (e.Node.Tag != null && Parent_form != null)
             {
-                if (e.Node.Tag.ToString() == "Количество весовых точек" && ParentForm != null)
+                if (e.Node.Tag.ToString() == "Количество весовых точек" && Parent_form != null)
                 {
                     e.Node.IsExpanded = Parent_form.WPs_Node_State[e.Node.Parent.Index];
                 }
@@ -104,12 +104,12 @@ namespace Calbedor.Net.Forms
                 {
                     e.Node.IsExpanded = Parent_form.Dosers_Node_State[e.Node.Index];
                 }
-                else if (e.Node.Tag.ToString().Length > 5 && e.Node.Tag.ToString().Substring(0, 6) == "Точка " && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 5 && e.Node.Tag.ToString().Substring(0, 6) == "Точка " && Parent_form != null)
                 {
                     e.Node.IsExpanded = Parent_form.WP_Node_State[e.Node.Parent.Parent.Index, e.Node.Index];
                     if (e.Node.IsExpanded) e.Node.Parent.IsExpanded = true;
                 }
-                else if (e.Node.Tag.ToString().Length > 9 && e.Node.Tag.ToString().Substring(0, 10) == "Компонент " && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 9 && e.Node.Tag.ToString().Substring(0, 10) == "Компонент " && Parent_form != null)
                 {
                     e.Node.IsExpanded = Parent_form.Comp_Node_State[e.Node.Parent.Parent.Index, e.Node.Index];
                     if (e.Node.IsExpanded) e.Node.Parent.IsExpanded = true;
@@ -217,27 +217,27 @@ namespace Calbedor.Net.Forms
         {
             if (e.Node.Tag != null)
             {
-                if (e.Node.Tag.ToString() == "Количество весовых точек" && ParentForm != null)
+                if (e.Node.Tag.ToString() == "Количество весовых точек" && Parent_form != null)
                 {
                     Parent_form.WPs_Node_State[e.Node.Parent.Index] = true;
                 }
-                else if (e.Node.Tag.ToString() == "Флаги" && ParentForm != null)
+                else if (e.Node.Tag.ToString() == "Флаги" && Parent_form != null)
                 {
                     Parent_form.Flags_Node_State[e.Node.Parent.Index] = true;
                 }
-                else if (e.Node.Tag.ToString() == "Скорости" && ParentForm != null)
+                else if (e.Node.Tag.ToString() == "Скорости" && Parent_form != null)
                 {
                     Parent_form.Speeds_Node_State[e.Node.Parent.Index] = true;
                 }
-                else if (e.Node.Tag.ToString().Length > 7 && e.Node.Tag.ToString().Substring(0, 7) == "Дозатор" && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 7 && e.Node.Tag.ToString().Substring(0, 7) == "Дозатор" && Parent_form != null)
                 {
                     Parent_form.Dosers_Node_State[e.Node.Index] = true;
                 }
-                else if (e.Node.Tag.ToString().Length > 9 && e.Node.Tag.ToString().Substring(0, 10) == "Компонент " && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 9 && e.Node.Tag.ToString().Substring(0, 10) == "Компонент " && Parent_form != null)
                 {
                     Parent_form.Comp_Node_State[e.Node.Parent.Parent.Index, e.Node.Index] = true;
                 }
-                else if (e.Node.Tag.ToString().Length > 5 && e.Node.Tag.ToString().Substring(0, 6) == "Точка " && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 5 && e.Node.Tag.ToString().Substring(0, 6) == "Точка " && Parent_form != null)
                 {
                     Parent_form.WP_Node_State[e.Node.Parent.Parent.Index, e.Node.Index] = true;
                 }
@@ -248,27 +248,27 @@ namespace Calbedor.Net.Forms
         {
             if (e.Node.Tag != null)
             {
-                if (e.Node.Tag.ToString() == "Количество весовых точек" && ParentForm != null)
+                if (e.Node.Tag.ToString() == "Количество весовых точек" && Parent_form != null)
                 {
                     Parent_form.WPs_Node_State[e.Node.Parent.Index] = false;
                 }
-                else if (e.Node.Tag.ToString() == "Флаги" && ParentForm != null)
+                else if (e.Node.Tag.ToString() == "Флаги" && Parent_form != null)
                 {
                     Parent_form.Flags_Node_State[e.Node.Parent.Index] = false;
                 }
-                else if (e.Node.Tag.ToString() == "Скорости" && ParentForm != null)
+                else if (e.Node.Tag.ToString() == "Скорости" && Parent_form != null)
                 {
                     Parent_form.Speeds_Node_State[e.Node.Parent.Index] = false;
                 }
-                else if (e.Node.Tag.ToString().Length > 7 && e.Node.Tag.ToString().Substring(0, 7) == "Дозатор" && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 7 && e.Node.Tag.ToString().Substring(0, 7) == "Дозатор" && Parent_form != null)
                 {
                     Parent_form.Dosers_Node_State[e.Node.Index] = false;
                 }
-                else if (e.Node.Tag.ToString().Length > 9 && e.Node.Tag.ToString().Substring(0, 10) == "Компонент " && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 9 && e.Node.Tag.ToString().Substring(0, 10) == "Компонент " && Parent_form != null)
                 {
                     Parent_form.Comp_Node_State[e.Node.Parent.Parent.Index, e.Node.Index] = false;
                 }
-                else if (e.Node.Tag.ToString().Length > 5 && e.Node.Tag.ToString().Substring(0, 6) == "Точка " && ParentForm != null)
+                else if (e.Node.Tag.ToString().Length > 5 && e.Node.Tag.ToString().Substring(0, 6) == "Точка " && Parent_form != null)
                 {
                     Parent_form.WP_Node_State[e.Node.Parent.Parent.Index, e.Node.Index] = false;
                 }

@@ -207,7 +207,7 @@ namespace Calbedor.Net.Forms
                     do
                     {
                         //отправить ответ
-                        if (Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2500, 1, true) == 1)
+                        if (Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2500, 1, true) == 1)
                         {
                             add_log("Старт Калибровки");
                             break;
@@ -226,7 +226,7 @@ namespace Calbedor.Net.Forms
                     do
                     {
                         //отправить ответ
-                        if (Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2504, 2, false) == 1)
+                        if (Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2504, 2, false) == 1)
                         {
                             add_log("Калибровка DS1620 окончена");
                             break;
@@ -245,7 +245,7 @@ namespace Calbedor.Net.Forms
                     do
                     {
                         //отправить ответ
-                        if (Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2502, 2, false) == 1)
+                        if (Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2502, 2, false) == 1)
                         {
                             add_log("Калибровка Этап 1");
                             break;
@@ -262,7 +262,7 @@ namespace Calbedor.Net.Forms
                     attempt = 0;
                     while (true)
                     {
-                        if (Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2501, 1, false, true) == 1)
+                        if (Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2501, 1, false, true) == 1)
                         {
                             attempt = 0;
                             Progress_Update(result[0]/2);
@@ -298,7 +298,7 @@ namespace Calbedor.Net.Forms
                     do
                     {
                         //отправить ответ
-                        if (Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2503, 2, false) == 1)
+                        if (Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, 2503, 2, false) == 1)
                         {
                             add_log("Калибровка Этап 2");
                             break;
@@ -315,7 +315,7 @@ namespace Calbedor.Net.Forms
                     attempt = 0;
                     while (true)
                     {
-                        if (Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2501, 1, false, true) == 1)
+                        if (Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2501, 1, false, true) == 1)
                         {
                             attempt = 0;
                             Progress_Update(50 + result[0] / 2);
@@ -405,7 +405,7 @@ namespace Calbedor.Net.Forms
                     do
                     {
                         switch_state_BTRT(false);
-                        if (Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2400, 12, false, true) == 1)
+                        if (Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2400, 12, false, true) == 1)
                         {
                             attempt = 0;
                             for (int i = 0; i < 12; i++)
@@ -513,7 +513,7 @@ namespace Calbedor.Net.Forms
                             attempt = 0;
                             do
                             {
-                                ret = Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(2400 + Chanels_sch), 1, true);
+                                ret = Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(2400 + Chanels_sch), 1, true);
                                 if (ret == 1)
                                 {
                                     attempt = 0;
@@ -598,7 +598,7 @@ namespace Calbedor.Net.Forms
                         do
                         {
                             //прочитать параметр
-                            ret = Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, (ushort)(1240 + i), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, (ushort)(1240 + i), 1, false, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -619,7 +619,7 @@ namespace Calbedor.Net.Forms
                         do
                         {
                             //прочитать параметр
-                            ret = Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, (ushort)(1252 + i), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, (ushort)(1252 + i), 1, false, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -638,7 +638,7 @@ namespace Calbedor.Net.Forms
                         do
                         {
                             //прочитать параметр
-                            ret = Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, (ushort)(1264 + i), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, (ushort)(1264 + i), 1, false, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -746,7 +746,7 @@ namespace Calbedor.Net.Forms
                             do
                             {
                                 DataTosend[0] = N;
-                                ret = Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(1240 + Chanels_sch), 1, true);
+                                ret = Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(1240 + Chanels_sch), 1, true);
                                 if (ret == 1)
                                 {
                                     attempt = 0;
@@ -765,7 +765,7 @@ namespace Calbedor.Net.Forms
                             do
                             {
                                 DataTosend[0] = Nv;
-                                ret = Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(1252 + Chanels_sch), 1, true);
+                                ret = Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(1252 + Chanels_sch), 1, true);
                                 if (ret == 1)
                                 {
                                     attempt = 0;
@@ -784,7 +784,7 @@ namespace Calbedor.Net.Forms
                             do
                             {
                                 DataTosend[0] = Ns;
-                                ret = Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(1264 + Chanels_sch), 1, true);
+                                ret = Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, ref DataTosend, 0, (ushort)(1264 + Chanels_sch), 1, true);
                                 if (ret == 1)
                                 {
                                     attempt = 0;
@@ -873,7 +873,7 @@ namespace Calbedor.Net.Forms
                     attempt = 0;
                     do
                     {
-                        if (Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2300, 24, false, true) == 1)
+                        if (Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2300, 24, false, true) == 1)
                         {
                             attempt = 0;
                             
@@ -903,7 +903,7 @@ namespace Calbedor.Net.Forms
                     attempt = 0;
                     do
                     {
-                        if (Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2350, 24, false, true) == 1)
+                        if (Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, DeviceAddr, out result, 2350, 24, false, true) == 1)
                         {
                             attempt = 0;
                             for (int i = 0; i < 12; i++)

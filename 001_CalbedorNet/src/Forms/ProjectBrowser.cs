@@ -13,9 +13,6 @@ using Calbedor.Net.Forms.ProjectForms;
 using Calbedor.Net.Forms.InputForms;
 using static System.Net.WebRequestMethods;
 using Calbedor.Net.Properties;
-using Calbedor.Impl;
-using Logic.CodeTools;
-using ColoredTextBoxNs.Highlighting;
 
 namespace Calbedor.Net.Forms
 {

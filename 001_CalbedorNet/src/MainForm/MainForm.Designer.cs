@@ -5,7 +5,6 @@ using System.IO;
 using System.IO.Ports;
 using FastColoredTextBoxNS;
 using WeifenLuo.WinFormsUI.Docking;
-using CalbedorColoredTextBox;
 using System.Diagnostics;
 using OfficeOpenXml;
 using Aga.Controls.Tree;

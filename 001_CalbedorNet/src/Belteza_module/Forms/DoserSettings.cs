@@ -127,7 +127,7 @@ namespace Calbedor.Net.Forms
                         attempt = 0;
                         do
                         {
-                            ret = Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3911 + (UInt16)(40 * ind)), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3911 + (UInt16)(40 * ind)), 1, false, true);
                             if (ret == 1)  //всё норм
                             {
                                 attempt = 0;
@@ -144,7 +144,7 @@ namespace Calbedor.Net.Forms
                         attempt = 0;
                         do
                         {
-                            ret = Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3910 + (UInt16)(40 * ind)), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3910 + (UInt16)(40 * ind)), 1, false, true);
                             if (ret == 1)  //всё норм
                             {
                                 attempt = 0;
@@ -161,7 +161,7 @@ namespace Calbedor.Net.Forms
                         attempt = 0;
                         do
                         {
-                            ret = Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3908 + (UInt16)(40 * ind)), 2, false, true);
+                            ret = Classes.Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3908 + (UInt16)(40 * ind)), 2, false, true);
                             if (ret == 1)  //всё норм
                             {
                                 attempt = 0;
@@ -179,7 +179,7 @@ namespace Calbedor.Net.Forms
                         attempt = 0;
                         do
                         {
-                            ret = Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3906 + (UInt16)(40 * ind)), 2, false, true);
+                            ret = Classes.Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3906 + (UInt16)(40 * ind)), 2, false, true);
                             if (ret == 1)  //всё норм
                             {
                                 attempt = 0;
@@ -196,7 +196,7 @@ namespace Calbedor.Net.Forms
                         attempt = 0;
                         do
                         {
-                            ret = Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3912 + (UInt16)(40 * ind)), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3912 + (UInt16)(40 * ind)), 1, false, true);
                             if (ret == 1)  //всё норм
                             {
                                 attempt = 0;
@@ -213,7 +213,7 @@ namespace Calbedor.Net.Forms
                         attempt = 0;
                         do
                         {
-                            ret = Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3913 + (UInt16)(40 * ind)), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3913 + (UInt16)(40 * ind)), 1, false, true);
                             if (ret == 1)  //всё норм
                             {
                                 attempt = 0;
@@ -231,7 +231,7 @@ namespace Calbedor.Net.Forms
                         attempt = 0;
                         do
                         {
-                            ret = Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3901 + (UInt16)(40 * ind)), 1, false, true);
+                            ret = Classes.Modbus.GetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out Buf, (ushort)(3901 + (UInt16)(40 * ind)), 1, false, true);
                             if (ret == 1)  //всё норм
                             {
                                 attempt = 0;
@@ -282,7 +282,7 @@ namespace Calbedor.Net.Forms
                         {
                             ushort[] Buf = new ushort[1];
                             Buffer.BlockCopy(BitConverter.GetBytes(Convert.ToInt16(MainForm.doserDatas[ind].LCD_Dot)), 0, Buf, 0, 2);
-                            ret = Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf, 0, (ushort)(3901 + ((ushort)(ind * 40))), 1, true);
+                            ret = Classes.Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf, 0, (ushort)(3901 + ((ushort)(ind * 40))), 1, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -297,7 +297,7 @@ namespace Calbedor.Net.Forms
                         {
                             ushort[] Buf1 = new ushort[2];
                             Buffer.BlockCopy(BitConverter.GetBytes((float)MainForm.doserDatas[ind].Vd), 0, Buf1, 0, 4);
-                            ret = Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3908 + ((ushort)(ind * 40))), 2, true);
+                            ret = Classes.Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3908 + ((ushort)(ind * 40))), 2, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -313,7 +313,7 @@ namespace Calbedor.Net.Forms
                         {
                             ushort[] Buf1 = new ushort[1];
                             Buffer.BlockCopy(BitConverter.GetBytes(Convert.ToInt16(MainForm.doserDatas[ind].PauIn)), 0, Buf1, 0, 2);
-                            ret = Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3911 + ((ushort)(ind * 40))), 1, true);
+                            ret = Classes.Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3911 + ((ushort)(ind * 40))), 1, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -328,7 +328,7 @@ namespace Calbedor.Net.Forms
                         {
                             ushort[] Buf1 = new ushort[1];
                             Buffer.BlockCopy(BitConverter.GetBytes(Convert.ToInt16(MainForm.doserDatas[ind].PauOut)), 0, Buf1, 0, 2);
-                            ret = Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3910 + ((ushort)(ind * 40))), 1, true);
+                            ret = Classes.Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3910 + ((ushort)(ind * 40))), 1, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -343,7 +343,7 @@ namespace Calbedor.Net.Forms
                         {
                             ushort[] Buf1 = new ushort[1];
                             Buffer.BlockCopy(BitConverter.GetBytes(Convert.ToInt16(MainForm.doserDatas[ind].Zero)), 0, Buf1, 0, 2);
-                            ret = Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3912 + ((ushort)(ind * 40))), 1, true);
+                            ret = Classes.Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3912 + ((ushort)(ind * 40))), 1, true);
                             if (ret == 1)
                             {
                                 attempt = 0;
@@ -358,7 +358,7 @@ namespace Calbedor.Net.Forms
                         {
                             ushort[] Buf1 = new ushort[1];
                             Buffer.BlockCopy(BitConverter.GetBytes(Convert.ToInt16(MainForm.doserDatas[ind].Empty)), 0, Buf1, 0, 2);
-                            ret = Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3913 + ((ushort)(ind * 40))), 1, true);
+                            ret = Classes.Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref Buf1, 0, (ushort)(3913 + ((ushort)(ind * 40))), 1, true);
                             if (ret == 1)
                             {
                                 attempt = 0;

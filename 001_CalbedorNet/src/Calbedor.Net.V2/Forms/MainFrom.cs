@@ -168,11 +168,11 @@ namespace Calbedor.Net
                     var CalbedorCodeLines = CalbedorCodeTextBox.Lines.ToArray();
                     var LogicCodeLines = LogicCodeTextBox.Lines.ToArray();
 
-                    Compiler.OnCompileProgressETXX += ETXXCompiler_OnCompileProgress;
+                    Compiler.OnCompileProgress += ETXXCompiler_OnCompileProgress;
 
                     var compile_return = Compiler.Compile_ETXX(Calbedor_Code_: ref CalbedorCodeLines, LogicCode_: ref LogicCodeLines);
 
-                    Compiler.OnCompileProgressETXX -= ETXXCompiler_OnCompileProgress;
+                    Compiler.OnCompileProgress -= ETXXCompiler_OnCompileProgress;
 
                     BeginInvoke(new Action(() =>
                     {
@@ -212,7 +212,7 @@ namespace Calbedor.Net
                         }
 
                         if (compile_return == 2)
-                            buttonSaveProjectAs_Click(null, null); //Запросит новое название папки
+                            SaveProjectAs(); //Запросит новое название папки
                     }));
                 });
             }

@@ -360,7 +360,7 @@ namespace Calbedor.Net
         }
         try
         {
-          Modbus.Wait_MSec(500);
+          Classes.Modbus.Wait_MSec(500);
           ProgramStatusLabel.Text = $"Запускаю BSL-Scripter попытка {j}";
           var process = new Process
           {
@@ -617,7 +617,7 @@ namespace Calbedor.Net
       ProgramStatusLabel.Text = "";
       switch_state_BTWT(state: false);
       set_status_text("Остановка программы");
-      int ret = Exchange_Inst.Program_Start_Stop(state: false);
+      int ret = Exchange_Inst.Program_Start_Stop(start_stop: false);
       if (ret != 1)
       {
         set_status_text("Не удалось остановить программу");
@@ -674,7 +674,7 @@ namespace Calbedor.Net
             //Трогать нельзя!
             set_status_text("Запуск программы");
             Thread.Sleep(1000);
-            ret = Exchange_Inst.Program_Start_Stop(state: true);
+            ret = Exchange_Inst.Program_Start_Stop(start_stop: true);
             if (ret != 1)
             {
               set_status_text("Не удалось запустить программу");

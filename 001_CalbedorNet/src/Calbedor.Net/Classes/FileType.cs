@@ -1,4 +1,3 @@
-using Calbedor.Net.Classes.StructControllers.ET_02.Registers.Menu;
 
 namespace Calbedor.Net.Classes
 {

@@ -5,10 +5,6 @@ using System.IO.Ports;
 using System.Net;
 using Color = System.Drawing.Color;
 using System.Drawing;
-using CalbedorColoredTextBox;
-using static Calbedor.Net.Functions;
-using static Calbedor.Net.Program_Base;
-using static CalbedorColoredTextBox.TB_BASE;
 
 namespace Calbedor.Net.Forms
 {

@@ -44,7 +44,7 @@ namespace Calbedor.Net.Forms
             {
                 try
                 {
-                    if (Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out buff, 5100, 16, false, true) == 1)
+                    if (Classes.Modbus.GetRegister(Parent_form.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out buff, 5100, 16, false, true) == 1)
                     {
                         Buffer.BlockCopy(buff, 0, bytes, 0, 32);
 
@@ -81,7 +81,7 @@ namespace Calbedor.Net.Forms
             {
                 for (int i = 0; i <= 11; i++)
                 {
-                    if (Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref tmp_, 0x0000, 0x141E, 1, true) == 1)
+                    if (Classes.Modbus.SetRegister(Parent_form.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, ref tmp_, 0x0000, 0x141E, 1, true) == 1)
                     {
                         break;
                     }

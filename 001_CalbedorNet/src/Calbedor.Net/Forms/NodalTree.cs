@@ -12,10 +12,10 @@ namespace Calbedor.Net.Forms
 
         public string DozType
         {
-            get { return ((Classes.Utils.DozType)MainForm.doserDatas[DoserIndex].Type).GetDescription(); }
+            get { return ((Forms.DozType)MainForm.doserDatas[DoserIndex].Type).GetDescription(); }
             set
             {
-                Dictionary<string, Classes.Utils.DozType> dict = Enum.GetValues(typeof(Classes.Utils.DozType)).Cast<Classes.Utils.DozType>()
+                Dictionary<string, Forms.DozType> dict = Enum.GetValues(typeof(Forms.DozType)).Cast<Forms.DozType>()
                                                                      .ToDictionary(x => x.GetDescription(), x => x);
                 MainForm.doserDatas[DoserIndex].Type = (byte)dict[value];
             }
@@ -29,11 +29,11 @@ namespace Calbedor.Net.Forms
                 {
                     MainForm.doserDatas[DoserIndex].LCD_Dot = dot = 1;
                 }
-                return ((Classes.Utils.LcdDot)dot).GetDescription();
+                return ((Forms.LcdDot)dot).GetDescription();
             }
             set
             {
-                Dictionary<string, Classes.Utils.LcdDot> dict = Enum.GetValues(typeof(Classes.Utils.LcdDot)).Cast<Classes.Utils.LcdDot>()
+                Dictionary<string, Forms.LcdDot> dict = Enum.GetValues(typeof(Forms.LcdDot)).Cast<Forms.LcdDot>()
                                                                    .ToDictionary(x => x.GetDescription(), x => x);
                 MainForm.doserDatas[DoserIndex].LCD_Dot = (byte)dict[value];
                 if (MainForm.doserDatas[DoserIndex].LCD_Dot > 5)

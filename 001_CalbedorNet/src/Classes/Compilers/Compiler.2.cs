@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using System.Text.RegularExpressions;
 using Calbedor.Net.Classes;
-using Calbedor.Net.Classes.CodeGenerators;
 
 namespace Calbedor.Net.Classes.Compilers {
     public partial class Compiler {

@@ -61,7 +61,7 @@ namespace Calbedor.Net.Classes.Compilers
         private byte compare_flag;       //если стоит - то режим сравнения - нет - нет.
         private long compare_length;     //для расчета длин формул при сравнении
 
-        private enum compile_states : byte
+        private enum reg_types : byte
         {
             reg_v = 1, reg_i, reg_f, reg_s,
             modul, sys_value, support_bit, logic_event_flags,

@@ -11,7 +11,7 @@ namespace Calbedor.Net.Classes.Compilers
 
         # region Fields
 
-        enum compile_states
+        enum compile_states_int
         {
             MAIN,
             WAIT_OPEN_IF,

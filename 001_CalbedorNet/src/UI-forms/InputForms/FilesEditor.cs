@@ -5,11 +5,11 @@ namespace Calbedor.Net.Forms.InputForms;
 
 public class DisplayFileFlag
 {
-  public FileSystem.FileFlags Value { get; init; }
+  public Classes.FileSystem.FileFlags Value { get; init; }
   public string Name { get; init; }
   public string DisplayName { get; init; }
 
-  public DisplayFileFlag(FileSystem.FileFlags value, string name)
+  public DisplayFileFlag(Classes.FileSystem.FileFlags value, string name)
   {
     Value = value;
     Name = name;

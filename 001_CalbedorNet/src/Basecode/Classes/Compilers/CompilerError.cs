@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Linq;
-using static Calbedor.Net.CodeEditor.LocalCodeEditor;
 
 namespace Calbedor.Net.Classes.Compilers
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-using Calbedor.Net.Classes.LogicObjects;
 
 namespace Calbedor.Net.Classes.Compilers
 {

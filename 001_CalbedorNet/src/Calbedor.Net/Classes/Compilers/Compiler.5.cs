@@ -4,9 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Calbedor.Net.Classes.CompilerDocumentation;
 using Calbedor.Net.Classes.Utils;
-using Calbedor.Protocol;
 
 namespace Calbedor.Net.Classes.Compilers
 {
@@ -177,7 +175,7 @@ namespace Calbedor.Net.Classes.Compilers
                                             continue;
                                         }
 
-                                        var tmp_arg = CallingArguments.LastOrDefault(x => x.CallingFunction == ParentFunction).Arguments[idx].Clone();
+                                        var tmp_arg = (ArgumentRecord)CallingArguments.LastOrDefault(x => x.CallingFunction == ParentFunction).Arguments[idx].Clone();
 
                                         tmp_arg.PassThrough = true;
                                         tmp_arg.PassIndex = idx;

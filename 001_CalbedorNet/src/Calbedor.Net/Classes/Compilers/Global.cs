@@ -1,5 +1,3 @@
-using Calbedor.Net.Classes.Compilers.Generators;
-using Calbedor.Net.Classes.StructForms.LanguageTypeVariables;
 using System;
 
 namespace Calbedor.Net.Classes.Compilers

@@ -570,7 +570,7 @@ namespace Calbedor.Net.Forms
                                                 int reg_addr_to_request = tmp_var.Address / 2;
                                                 int reg_count_to_request = resp_reg_value_count;
 
-                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, reg_count_to_request);
+                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, (ushort)reg_count_to_request);
                                                 if (Err1)
                                                 {
                                                     var_offs_mem = (ushort)(tmp_var.Address % 2);
@@ -662,7 +662,7 @@ namespace Calbedor.Net.Forms
                                                 int reg_addr_to_request = tmp_var.Address;
                                                 int reg_count_to_request = resp_reg_value_count;
 
-                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, reg_count_to_request);
+                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, (ushort)reg_count_to_request);
                                                 if (Err1)
                                                 {
                                                     if (signed)
@@ -772,7 +772,7 @@ namespace Calbedor.Net.Forms
                                                 int reg_addr_to_request = tmp_var.Address * 2;
                                                 int reg_count_to_request = resp_reg_value_count;
 
-                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, reg_count_to_request);
+                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, (ushort)reg_count_to_request);
                                                 if (Err1)
                                                 {
                                                     byte[] tmp_byte_array = new byte[4];
@@ -857,7 +857,7 @@ namespace Calbedor.Net.Forms
                                                 int resp_reg_value_count = 2;
                                                 int reg_addr_to_request = tmp_var.Address * 2;
                                                 int reg_count_to_request = resp_reg_value_count;
-                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, reg_count_to_request);
+                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, (ushort)reg_count_to_request);
                                                 if (Err1)
                                                 {
                                                     byte[] tmp_byte_array = new byte[4];
@@ -925,7 +925,7 @@ namespace Calbedor.Net.Forms
                                                 int resp_reg_value_count = 4;
                                                 int reg_addr_to_request = tmp_var.Address * 4;
                                                 int reg_count_to_request = resp_reg_value_count;
-                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, reg_count_to_request);
+                                                (ushort[] tmp_Reg, bool Err1) = Parent_form.Exchange_Inst.GetRegister((ushort)var_type_FRAM_or_not, (ushort)reg_addr_to_request, (ushort)reg_count_to_request);
                                                 if (Err1)
                                                 {
                                                     byte[] tmp_byte_array = new byte[8];

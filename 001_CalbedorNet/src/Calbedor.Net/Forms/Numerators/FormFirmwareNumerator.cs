@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Calbedor.Net.Enums;
 
 namespace Calbedor.Net.Forms
 {

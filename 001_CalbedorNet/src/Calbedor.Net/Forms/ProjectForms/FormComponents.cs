@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Newtonsoft.Json;
-using Calbedor.Net.Classes.StructControllers;
 
 namespace Calbedor.Net.Forms.ProjectForms
 {

@@ -518,7 +518,7 @@ namespace Calbedor.Net.Forms.ProjectForms
             {
                 _projectHandler.FRAMDoubleCount = (int)numFDoubleCount.Value;
 
-                lblFCharSize.Text = $"{numFDoubleCount.Value * 8} Байт ({numFDoubleCount.Value * 8 / 1024:0.00} КБайт)";
+                lblFDoubleSize.Text = $"{numFDoubleCount.Value * 8} Байт ({numFDoubleCount.Value * 8 / 1024:0.00} КБайт)";
             }
             else
             {
@@ -551,16 +551,16 @@ namespace Calbedor.Net.Forms.ProjectForms
         {
             var freeRamMemorySize = GetFreeFRAMMemorySize();
 
-            if (CheckMemory(freeRamMemorySize, (int)numFUCharCount.Value, _projectHandler.FRAMCharCount,1))
+            if (CheckMemory(freeRamMemorySize, (int)numFUCharCount.Value, _projectHandler.FRAMUCharCount,1))
             {
-                _projectHandler.FRAMCharCount = (int)numFUCharCount.Value;
+                _projectHandler.FRAMUCharCount = (int)numFUCharCount.Value;
 
                 lblFUCharSize.Text =
                     $"{numFUCharCount.Value * (decimal)1} Байт ({(numFUCharCount.Value * (decimal)1) / (1024):0.00} КБайт)";
             }
             else
             {
-                numFUCharCount.Value = _projectHandler.FRAMCharCount;
+                numFUCharCount.Value = _projectHandler.FRAMUCharCount;
             }
             freeRamMemorySize = GetFreeFRAMMemorySize();
 

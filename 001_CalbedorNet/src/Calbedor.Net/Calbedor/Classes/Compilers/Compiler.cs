@@ -1,7 +1,6 @@
 using Aga.Controls.Tree.NodeControls;
 using Newtonsoft.Json.Linq;
 using System.Text;
-using CalbedorColoredTextBox;
 
 namespace Calbedor.Net.Classes.Compilers
 {

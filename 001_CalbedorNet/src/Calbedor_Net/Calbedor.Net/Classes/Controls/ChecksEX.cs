@@ -1,4 +1,3 @@
-using DigitalPlatform;
 using System;
 using System.Linq;
 using Calbedor.Net.Classes.Compilers;

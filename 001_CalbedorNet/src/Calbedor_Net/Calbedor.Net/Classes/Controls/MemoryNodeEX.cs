@@ -1,4 +1,3 @@
-using ConsoleLibrary;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

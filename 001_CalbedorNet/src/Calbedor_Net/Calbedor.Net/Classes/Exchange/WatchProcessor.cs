@@ -1,12 +1,8 @@
 using System;
 using System.Linq;
-using DigitalPlatform.Xml;
 
 using Calbedor.Net.Classes.Compilers;
 using System.IO.Ports;
-using Calbedor.Net.Forms.MainForms;
-using Calbedor.Net.Classes.Communications;
-using DigitalPlatform;
 using System.Buffers;
 
 namespace Calbedor.Net.Classes.Exchange
