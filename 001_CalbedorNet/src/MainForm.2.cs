@@ -333,7 +333,7 @@ namespace Calbedor.Net
                     Text = $"Проект {ProjectHandler.ProjectName} ({ControllerKey})";
                 }
             }
-            else if (ControllerKey == Controllers.ET07)
+            else if (ControllerKey == Controllers.ET02)
             {
                 SaveFileDialog saveFileDialog = new SaveFileDialog();
                 saveFileDialog.Filter = "Project Name|*.*";

@@ -25,30 +25,27 @@ namespace ControllerSimulator
 			{
 				try
 				{
-					if (pdu.Length < 5)
-						throw new ModbusError(3);
+					byte fc = pdu[0];
+					if (fc != 3 && fc != 5 && fc != 16 && fc != 23)
+						throw new ModbusError(1);
 					int a = Word(pdu, 1), n = Word(pdu, 3);
-					switch (pdu[0])
+					if (fc == 3)
+						return ReadAnswer(3, a, n);
+					if (fc == 16)
 					{
-						case 3:
-							return ReadAnswer(3, a, n);
-						case 5:
-							if (n != 0 && n != 0xFF00)
-								throw new ModbusError(3);
-							Log($"C {a}={(n != 0 ? 1 : 0)}");
-							Coil(a, n != 0);
-							return pdu;
-						case 16:
-							WriteRequest(pdu, 5, a, n);
-							return pdu.Take(5).ToArray();
-						case 23:
-							if (pdu.Length < 10)
-								throw new ModbusError(3);
-							WriteRequest(pdu, 9, Word(pdu, 5), Word(pdu, 7));
-							return ReadAnswer(23, a, n);
-						default:
-							throw new ModbusError(1);
+						WriteRequest(pdu, 5, a, n);
+						return pdu.Take(5).ToArray();
 					}
+					if (fc == 23)
+					{
+						WriteRequest(pdu, 9, Word(pdu, 5), Word(pdu, 7));
+						return ReadAnswer(23, a, n);
+					}
+					if (n != 0 && n != 0xFF00)
+						throw new ModbusError(3);
+					Log($"C {a}={(n != 0 ? 1 : 0)}");
+					Coil(a, n != 0);
+					return pdu;
 				}
 				catch (ModbusError e)
 				{

@@ -1,4 +1,4 @@
-// Stand-in for the ET-14 family modules (devices): weighing ET-14/ET-14BR/ET-14SE and thermocouple ET-14TC.
+// Stand-in for an ET controller (a device), here the ET-14 family modules on its bus: weighing ET-14/ET-14BR/ET-14SE, thermocouple ET-14TC.
 using System;
 
 namespace ControllerSimulator

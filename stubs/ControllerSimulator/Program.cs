@@ -41,25 +41,25 @@ namespace ControllerSimulator
 				Bus.Add(new Controller(byte.Parse(options["address"]), options));
 				foreach (string m in modules)
 					Bus.Add(new Module(byte.Parse(m.Split(':')[1]), m.Split(':')[0].ToLowerInvariant() == "et14tc"));
+				if (options["tcp"] != "none")
+				{
+					string[] ep = options["tcp"].Split(':');
+					var listener = new TcpListener(IPAddress.Parse(ep[0]), int.Parse(ep[1]));
+					listener.Start();
+					Run(() => ServeTcp(listener));
+				}
+				if (options.TryGetValue("serial", out string serial))
+				{
+					var port = new FileStream(serial, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+					Run(() => ServeRtu(port));
+				}
 			}
 			catch (Exception e)
 			{
 				Console.Error.WriteLine($"{e.Message}\n{Usage}");
 				return 2;
 			}
-
-			if (options["tcp"] != "none")
-			{
-				string[] ep = options["tcp"].Split(':');
-				var listener = new TcpListener(IPAddress.Parse(ep[0]), int.Parse(ep[1]));
-				listener.Start();
-				Run(() => ServeTcp(listener));
-			}
-			if (options.TryGetValue("serial", out string path))
-			{
-				var port = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
-				Run(() => ServeRtu(port));
-			}
+			options.TryGetValue("serial", out string path);
 			Console.WriteLine($"ET controller stand-in: TCP {options["tcp"]}, RTU {(path ?? "none")}, devices {string.Join(", ", Bus.Select(d => $"{d.GetType().Name} #{d.Address}"))}");
 			Thread.Sleep(Timeout.Infinite);
 			return 0;
@@ -75,7 +75,11 @@ namespace ControllerSimulator
 				throw new ArgumentException("unknown option " + key);
 		}
 
-		static void Run(ThreadStart body) => new Thread(body) { IsBackground = true }.Start();
+		static void Run(ThreadStart body) => new Thread(() =>
+		{
+			try { body(); }
+			catch (Exception e) { Console.Error.WriteLine(e.Message); }
+		}) { IsBackground = true }.Start();
 
 		static void ServeTcp(TcpListener listener)
 		{
@@ -134,6 +138,8 @@ namespace ControllerSimulator
 			while (true)
 			{
 				int n = port.Read(buffer, 0, buffer.Length);
+				if (n <= 0)
+					throw new IOException("serial device closed");
 				if ((DateTime.Now - last).TotalMilliseconds > 100)
 					frame.Clear();
 				last = DateTime.Now;

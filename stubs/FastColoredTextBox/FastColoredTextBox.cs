@@ -352,7 +352,16 @@ namespace FastColoredTextBoxNS
 						}
 					}
 				}
-				Apply(runStart, lines[to].Start + lines[to].Text.Length, runMask);
+				// The line break takes the look of the line's end (Mono draws the last char with it), which in Mono's
+				// RichTextBox also reaches the next line's first char: that one is given its own look again.
+				if (to + 1 < lines.Count)
+				{
+					Apply(runStart, lines[to + 1].Start, runMask);
+					Apply(lines[to + 1].Start, lines[to + 1].Start + Math.Min(1, lines[to + 1].Text.Length), lines[to + 1].Styles.FirstOrDefault());
+				}
+				else
+					Apply(runStart, lines[to].Start + lines[to].Text.Length, runMask);
+				MonoDocument.DropEmptyRuns(box, box.GetLineFromCharIndex(lines[from].Start), box.GetLineFromCharIndex(lines[to].Start + lines[to].Text.Length));
 				box.Select(selStart, selLength);
 				box.Invalidate();
 			}
@@ -381,31 +390,9 @@ namespace FastColoredTextBoxNS
 			if (!fonts.TryGetValue(fontStyle, out var font))
 				fonts[fontStyle] = font = new Font(box.Font, fontStyle);
 			box.Select(start, end - start);
-			SetSelectionBackColor(back);
+			MonoDocument.SetSelectionBackColor(box, back);
 			box.SelectionColor = fore;
 			box.SelectionFont = font;
-		}
-
-		// Mono's RichTextBox keeps SelectionBackColor without showing it, but its document can give a run a background.
-		static readonly FieldInfo documentField = typeof(TextBoxBase).GetField("document", BindingFlags.NonPublic | BindingFlags.Instance);
-		static MethodInfo formatText;
-
-		void SetSelectionBackColor(Color back)
-		{
-			object doc = documentField?.GetValue(box);
-			var t = doc?.GetType();
-			formatText ??= t?.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
-				.FirstOrDefault(m => m.Name == "FormatText" && m.GetParameters().Length == 8);
-			if (formatText == null)
-			{
-				box.SelectionBackColor = back.IsEmpty ? box.BackColor : back;
-				return;
-			}
-			var flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-			object s = t.GetField("selection_start", flags).GetValue(doc), e = t.GetField("selection_end", flags).GetValue(doc);
-			FieldInfo line = s.GetType().GetField("line", flags), pos = s.GetType().GetField("pos", flags);
-			var backColorOnly = Enum.ToObject(formatText.GetParameters()[7].ParameterType, 2);
-			formatText.Invoke(doc, new[] { line.GetValue(s), (int)pos.GetValue(s) + 1, line.GetValue(e), (int)pos.GetValue(e) + 1, null, Color.Empty, back, backColorOnly });
 		}
 
 		protected override void OnFontChanged(EventArgs e)
@@ -425,6 +412,49 @@ namespace FastColoredTextBoxNS
 		{
 			base.OnGotFocus(e);
 			box.Focus();
+		}
+	}
+
+	/// <summary>
+	/// Mono's RichTextBox keeps SelectionBackColor without showing it, and leaves empty runs behind when runs are
+	/// formatted again, which it then draws over their neighbours; its document (reached by reflection) does both.
+	/// Elsewhere (no such document) the public members are used.
+	/// </summary>
+	static class MonoDocument
+	{
+		const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+		static readonly FieldInfo documentField = typeof(TextBoxBase).GetField("document", Any);
+		static readonly Type documentType = documentField?.FieldType;
+		static readonly MethodInfo formatText = documentType?.GetMethods(Any).FirstOrDefault(m => m.Name == "FormatText" && m.GetParameters().Length == 8);
+		static readonly FieldInfo selStart = documentType?.GetField("selection_start", Any), selEnd = documentType?.GetField("selection_end", Any);
+		static readonly MethodInfo getLine = documentType?.GetMethod("GetLine", Any, null, new[] { typeof(int) }, null);
+		static readonly PropertyInfo lineCount = documentType?.GetProperty("Lines", Any);
+
+		public static void SetSelectionBackColor(RichTextBox box, Color back)
+		{
+			if (formatText == null || selStart == null || selEnd == null)
+			{
+				box.SelectionBackColor = back.IsEmpty ? box.BackColor : back;
+				return;
+			}
+			object doc = documentField.GetValue(box), s = selStart.GetValue(doc), e = selEnd.GetValue(doc);
+			FieldInfo line = s.GetType().GetField("line", Any), pos = s.GetType().GetField("pos", Any);
+			var backColorOnly = Enum.ToObject(formatText.GetParameters()[7].ParameterType, 2);
+			formatText.Invoke(doc, new[] { line.GetValue(s), (int)pos.GetValue(s) + 1, line.GetValue(e), (int)pos.GetValue(e) + 1, null, Color.Empty, back, backColorOnly });
+		}
+
+		/// <summary>Removes the empty runs of the document's lines from..to (0-based, as GetLineFromCharIndex counts).</summary>
+		public static void DropEmptyRuns(RichTextBox box, int from, int to)
+		{
+			if (getLine == null || lineCount == null)
+				return;
+			object doc = documentField.GetValue(box);
+			int count = (int)lineCount.GetValue(doc);
+			for (int i = from + 1; i <= Math.Min(to + 1, count); i++)
+			{
+				object line = getLine.Invoke(doc, new object[] { i });
+				line?.GetType().GetMethod("Streamline", Any)?.Invoke(line, new object[] { count });
+			}
 		}
 	}
 }

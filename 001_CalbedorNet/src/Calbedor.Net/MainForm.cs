@@ -43,7 +43,7 @@ namespace Calbedor.Net
         public Forms.CONSettings m_setup;
         public Forms.BlocksBrowser m_blocksBrowser;
         public Forms.InputsOutputsWindow m_InputsOutputsWindow;
-        public Forms.ProjectForms.ProjectConfig m_ProjectConfigWindow;
+        public Forms.ProjectForms.ProjectPropertiesWindow m_ProjectConfigWindow;
         public Forms.BlocksViewer m_BlocksViewer;
         Forms.WatchWindow m_WatchWindow_1;
         Forms.WatchWindow m_WatchWindow_2;

@@ -367,7 +367,7 @@ namespace Calbedor.Net.Classes.Compilers
 						string pointerTypeString = newGlobalVarMatch.Groups[3].Value;
 						string pointerVarName = newGlobalVarMatch.Groups[4].Value;
 
-						if (pointerTypeString != FunctionVarTypes.MemoryOps.UShort && pointerTypeString != FunctionVarTypes.Ops.Var) return -1;
+						if (pointerTypeString != "ushort" && pointerTypeString != "var") return -1;
 
 						byte pointerTypeTo;
 						if (typeDictionary.ContainsKey(pointerTypeString)) pointerTypeTo = typeDictionary[pointerTypeString];

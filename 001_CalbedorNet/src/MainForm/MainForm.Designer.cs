@@ -387,7 +387,7 @@ namespace Calbedor.Net
             {
                 return m_InputsOutputsWindow;
             }
-            else if (persistString == typeof(Forms.ProjectForms.ProjectConfig).ToString())
+            else if (persistString == typeof(Forms.ProjectForms.ProjectPropertiesWindow).ToString())
             {
                 return m_ProjectConfigWindow;
             }
@@ -962,7 +962,7 @@ namespace Calbedor.Net
         /// </summary>
         private void CreateProjectConfigWindow()
         {
-            m_ProjectConfigWindow = new Forms.ProjectForms.ProjectConfig();
+            m_ProjectConfigWindow = browser?.propertiesWindow ?? new Forms.ProjectForms.ProjectPropertiesWindow(ProjectHandler);
         }
 
         /// Создать экземпляр окна заголовков Удаленный рабочий стол

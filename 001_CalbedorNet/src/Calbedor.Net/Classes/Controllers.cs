@@ -8,6 +8,7 @@ namespace Calbedor.Net
         ET04,
         ET13,
         ET14,
-        ETXX
+        ETXX,
+        UNKNOWN
     }
 }

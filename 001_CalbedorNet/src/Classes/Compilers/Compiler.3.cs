@@ -1,11 +1,7 @@
-using NModbus.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection.Metadata;
 using System.Windows.Forms;
-using Calbedor.Classes;
-using Calbedor.Classes.Compilers;
-using Calbedor.Classes.Texts_Panel.Modbus_Devices;
 
 namespace Calbedor.Net.Classes.Compilers
 {

@@ -512,6 +512,7 @@ namespace Calbedor.Net.Classes.Compilers
             Utils.Utils.SaveUShortArrayToBinFile("upakbytes.bin", mas);
 
             update_tables(0);
+            KeepLastError();
 
             return ok;
         }

@@ -52,7 +52,7 @@ namespace Calbedor.Net.Forms
             // 
             // colName
             // 
-            colName.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedHeader;
+            colName.AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
             colName.HeaderText = "Имя";
             colName.Name = "colName";
             colName.Width = 56;
@@ -76,7 +76,7 @@ namespace Calbedor.Net.Forms
             // 
             // colSource
             // 
-            colSource.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedHeader;
+            colSource.AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
             colSource.HeaderText = "Источник";
             colSource.MinimumWidth = 220;
             colSource.Name = "colSource";

@@ -6,7 +6,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using static Calbedor.Net.Classes.Compilers.CompilerError;
-using static Calbedor.Net.LogicGraph.RedactorUtils;
 
 namespace Calbedor.Net.Classes.Compilers
 {

@@ -3,6 +3,8 @@ namespace Calbedor.Net.Classes.Compilers
     public enum DefinitionLocation
     {
         CALBEDOR,
-        Logic
+        Logic,
+        Undefined,
+        Linked
     }
 }

@@ -24,12 +24,20 @@ namespace Calbedor.Net.Classes.Compilers
 
         NA,
 
+        // Тип на стеке выражения (push_stack: 0 - целое, 1 - дробное); Bit сравнивается там же
+        Bit = 0,
+        TypeInt = 0,
+        TypeFloat = 1,
 
+        // Области глобальной памяти: равны байтам typeDictionary ("char".."double", "fr_char".."fr_double")
+        CharMemPart = 16, UCharMemPart, ShortMemPart, UShortMemPart, IntMemPart, UIntMemPart, LongMemPart, ULongMemPart, FloatMemPart, DoubleMemPart,
+        ECharMemPart = 32, EUCharMemPart, EShortMemPart, EUShortMemPart, EIntMemPart, EUIntMemPart, ELongMemPart, EULongMemPart, EFloatMemPart, EDoubleMemPart,
     }
 
     [Flags]
     public enum FunctionVarModifiers
     {
+        Empty = 0,
         Unsigned = 0x20,
         Pointer = 0x40,
         Static = 0x80,

@@ -14,7 +14,8 @@ namespace Calbedor.Net.Classes.Compilers
         ULong,
         Float,
         Double,
-        Register
+        Register,
+        Undefined
     }
 
     public enum GlobalModifiers

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Modbus.Device;
 using Calbedor.Net.Classes.Compilers;
 using Calbedor.Net.Classes.Controls;
-using Calbedor.Net.Classes.Controls.Configurator_ET13;
 using Calbedor.Net.Classes.Utils;
 
 namespace Calbedor.Net.Classes.Exchange

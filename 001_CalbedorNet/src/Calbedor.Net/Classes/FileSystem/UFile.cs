@@ -83,6 +83,14 @@ namespace Calbedor.Net.Classes.FileSystem
             _content += text;
         }
 
+        /// <summary>
+        /// Дописать двоичные данные (байт на символ, Latin-1)
+        /// </summary>
+        public void AppendBytes(byte[] data)
+        {
+            _content += Encoding.GetEncoding(28591).GetString(data);
+        }
+
 		public void SetPassword(string password)
 		{
 			AddFlag(FileFlags.PasswordProtected);

@@ -1256,18 +1256,18 @@ namespace Calbedor.Net.Forms.ProjectForms
             // 
             treeViewMemoryEX.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right));
             treeViewMemoryEX.BackColor = System.Drawing.SystemColors.Window;
-            treeViewMemoryEX.Columns.Add(tcMemoryCount);
-            treeViewMemoryEX.Columns.Add(tcMemoryRange);
-            treeViewMemoryEX.Columns.Add(tcMemorySize);
             treeViewMemoryEX.Columns.Add(tcMemoryType);
+            treeViewMemoryEX.Columns.Add(tcMemoryCount);
+            treeViewMemoryEX.Columns.Add(tcMemorySize);
+            treeViewMemoryEX.Columns.Add(tcMemoryRange);
             treeViewMemoryEX.GridLineStyle = Aga.Controls.Tree.GridLineStyle.HorizontalAndVertical;
             treeViewMemoryEX.Location = new System.Drawing.Point(12, 40);
             treeViewMemoryEX.Model = null;
             treeViewMemoryEX.Name = "treeViewMemoryEX";
-            treeViewMemoryEX.NodeControls.Add(nodeMemoryCount);
-            treeViewMemoryEX.NodeControls.Add(nodeMemoryRange);
-            treeViewMemoryEX.NodeControls.Add(nodeMemorySize);
             treeViewMemoryEX.NodeControls.Add(nodeMemoryType);
+            treeViewMemoryEX.NodeControls.Add(nodeMemoryCount);
+            treeViewMemoryEX.NodeControls.Add(nodeMemorySize);
+            treeViewMemoryEX.NodeControls.Add(nodeMemoryRange);
             treeViewMemoryEX.Size = new System.Drawing.Size(688, 500);
             treeViewMemoryEX.TabIndex = 1;
             treeViewMemoryEX.UseColumns = true;

@@ -74,6 +74,7 @@ namespace Calbedor.Net.Forms.ProjectForms
             // 
             // colFunctions
             // 
+            colFunctions.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
             colFunctions.HeaderText = "Функции";
             colFunctions.Name = "colFunctions";
             colFunctions.ReadOnly = true;

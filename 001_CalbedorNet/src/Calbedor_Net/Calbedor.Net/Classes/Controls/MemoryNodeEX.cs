@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO.Ports;
 using Aga.Controls.Tree;
+using Calbedor.Net.Classes.Compilers;
 
 namespace Calbedor.Net.Classes.Controls
 {
