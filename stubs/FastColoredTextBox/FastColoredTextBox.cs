@@ -449,7 +449,7 @@ namespace FastColoredTextBoxNS
 			if (getLine == null || lineCount == null)
 				return;
 			object doc = documentField.GetValue(box);
-			int count = (int)lineCount.GetValue(doc);
+			int count = (int)lineCount.GetValue(doc); Console.Error.WriteLine("DROP " + from + ".." + to + " of " + count);
 			for (int i = from + 1; i <= Math.Min(to + 1, count); i++)
 			{
 				object line = getLine.Invoke(doc, new object[] { i });
