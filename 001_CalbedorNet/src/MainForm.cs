@@ -37,7 +37,7 @@ public partial class MainForm : Form
         Debug_Mode_ON = true;
         tsWMode_Update();
         tsBT_EnableDebugMode.Visible = false;
-        ExcelPackage.LicenseContext = LicenseContext.Commercial;
+        // ExcelPackage.LicenseContext = LicenseContext.Commercial; (только EPPlus 5+, здесь EPPlus 4.5.3.3 LGPL)
 
         Exchange_Inst.Init_ETXX(
             new SerialPort(SettingsReader.Settings.COMPort, SettingsReader.Settings.COMBaudRate),

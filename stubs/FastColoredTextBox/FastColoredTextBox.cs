@@ -352,15 +352,7 @@ namespace FastColoredTextBoxNS
 						}
 					}
 				}
-				// The line break takes the look of the line's end (Mono draws the last char with it), which in Mono's
-				// RichTextBox also reaches the next line's first char: that one is given its own look again.
-				if (to + 1 < lines.Count)
-				{
-					Apply(runStart, lines[to + 1].Start, runMask);
-					Apply(lines[to + 1].Start, lines[to + 1].Start + Math.Min(1, lines[to + 1].Text.Length), lines[to + 1].Styles.FirstOrDefault());
-				}
-				else
-					Apply(runStart, lines[to].Start + lines[to].Text.Length, runMask);
+				Apply(runStart, lines[to].Start + lines[to].Text.Length, runMask);
 				MonoDocument.DropEmptyRuns(box, box.GetLineFromCharIndex(lines[from].Start), box.GetLineFromCharIndex(lines[to].Start + lines[to].Text.Length));
 				box.Select(selStart, selLength);
 				box.Invalidate();
@@ -449,7 +441,7 @@ namespace FastColoredTextBoxNS
 			if (getLine == null || lineCount == null)
 				return;
 			object doc = documentField.GetValue(box);
-			int count = (int)lineCount.GetValue(doc); Console.Error.WriteLine("DROP " + from + ".." + to + " of " + count);
+			int count = (int)lineCount.GetValue(doc);
 			for (int i = from + 1; i <= Math.Min(to + 1, count); i++)
 			{
 				object line = getLine.Invoke(doc, new object[] { i });

@@ -1256,7 +1256,7 @@ namespace Calbedor.Net.Classes.Compilers
         {
             if ((object)data is Enum)
             {
-                Type underlyingType = Enum.GetUnderlyingType(typeof(T));
+                System.Type underlyingType = Enum.GetUnderlyingType(typeof(T));
                 object value = Convert.ChangeType((object)data, underlyingType);
                 typeof(Compiler).GetMethods().First(x => x.Name == "CopyToByteArray" && x.GetParameters().Length == 3).MakeGenericMethod(underlyingType).Invoke((object)null, new object[3]
                 {
