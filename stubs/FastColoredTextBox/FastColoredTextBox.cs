@@ -153,8 +153,8 @@ namespace FastColoredTextBoxNS
 		public virtual void OnTextChanged(Range r)
 		{
 			var (s, e) = r.Bounds();
-			MarkDirty(s.iLine, e.iLine);
 			BeginUpdate();
+			MarkDirty(s.iLine, e.iLine);
 			try
 			{
 				TextChanged?.Invoke(this, new TextChangedEventArgs(new Range(this, 0, s.iLine, lines[e.iLine].Text.Length, e.iLine)));
@@ -317,10 +317,14 @@ namespace FastColoredTextBoxNS
 			OnTextChanged(new Range(this, 0, from, 0, Math.Max(from, fresh.Count - 1 - q)));
 		}
 
+		/// <summary>Shows the styles of lines from..to now, or once the update under way ends.</summary>
 		void MarkDirty(int from, int to)
 		{
-			dirtyFrom = Math.Min(dirtyFrom, from);
-			dirtyTo = Math.Max(dirtyTo, to);
+			if (from <= to)
+			{
+				dirtyFrom = Math.Min(dirtyFrom, from);
+				dirtyTo = Math.Max(dirtyTo, to);
+			}
 			if (updating > 0 || dirtyTo < 0 || box.IsDisposed)
 				return;
 			from = Math.Max(0, dirtyFrom);
@@ -334,6 +338,7 @@ namespace FastColoredTextBoxNS
 		void ShowStyles(int from, int to)
 		{
 			int selStart = box.SelectionStart, selLength = box.SelectionLength;
+			bool selected = false;
 			syncing = true;
 			try
 			{
@@ -346,16 +351,18 @@ namespace FastColoredTextBoxNS
 					{
 						if (line.Styles[c] != runMask)
 						{
-							Apply(runStart, line.Start + c, runMask);
+							selected |= Apply(runStart, line.Start + c, runMask);
 							runStart = line.Start + c;
 							runMask = line.Styles[c];
 						}
 					}
 				}
-				Apply(runStart, lines[to].Start + lines[to].Text.Length, runMask);
-				MonoDocument.DropEmptyRuns(box, box.GetLineFromCharIndex(lines[from].Start), box.GetLineFromCharIndex(lines[to].Start + lines[to].Text.Length));
-				box.Select(selStart, selLength);
-				box.Invalidate();
+				int end = lines[to].Start + lines[to].Text.Length;
+				selected |= Apply(runStart, end, runMask);
+				if (selected)
+					box.Select(selStart, selLength);
+				else
+					MonoDocument.Update(box, lines[from].Start, end);
 			}
 			finally
 			{
@@ -363,10 +370,11 @@ namespace FastColoredTextBoxNS
 			}
 		}
 
-		void Apply(int start, int end, ushort mask)
+		/// <summary>Formats the chars start..end; true if this went through the RichTextBox's selection.</summary>
+		bool Apply(int start, int end, ushort mask)
 		{
 			if (end <= start)
-				return;
+				return false;
 			Color fore = box.ForeColor, back = Color.Empty;
 			var fontStyle = FontStyle.Regular;
 			for (int i = 0; i < styles.Length; i++)
@@ -381,10 +389,13 @@ namespace FastColoredTextBoxNS
 			}
 			if (!fonts.TryGetValue(fontStyle, out var font))
 				fonts[fontStyle] = font = new Font(box.Font, fontStyle);
+			if (MonoDocument.Format(box, start, end, font, fore, back))
+				return false;
 			box.Select(start, end - start);
-			MonoDocument.SetSelectionBackColor(box, back);
 			box.SelectionColor = fore;
+			box.SelectionBackColor = back.IsEmpty ? box.BackColor : back;
 			box.SelectionFont = font;
+			return true;
 		}
 
 		protected override void OnFontChanged(EventArgs e)
@@ -408,9 +419,9 @@ namespace FastColoredTextBoxNS
 	}
 
 	/// <summary>
-	/// Mono's RichTextBox keeps SelectionBackColor without showing it, and leaves empty runs behind when runs are
-	/// formatted again, which it then draws over their neighbours; its document (reached by reflection) does both.
-	/// Elsewhere (no such document) the public members are used.
+	/// Mono's RichTextBox keeps SelectionBackColor without showing it, scrolls to every selection made to format
+	/// text (slow), and leaves empty runs behind. Its document, reached by reflection, formats a run directly
+	/// (background too) and tidies the lines up. Where there is no such document the public members are used.
 	/// </summary>
 	static class MonoDocument
 	{
@@ -418,35 +429,46 @@ namespace FastColoredTextBoxNS
 		static readonly FieldInfo documentField = typeof(TextBoxBase).GetField("document", Any);
 		static readonly Type documentType = documentField?.FieldType;
 		static readonly MethodInfo formatText = documentType?.GetMethods(Any).FirstOrDefault(m => m.Name == "FormatText" && m.GetParameters().Length == 8);
-		static readonly FieldInfo selStart = documentType?.GetField("selection_start", Any), selEnd = documentType?.GetField("selection_end", Any);
-		static readonly MethodInfo getLine = documentType?.GetMethod("GetLine", Any, null, new[] { typeof(int) }, null);
+		static readonly MethodInfo charIndexToLineTag = documentType?.GetMethod("CharIndexToLineTag", Any);
+		static readonly MethodInfo updateView = documentType?.GetMethods(Any).FirstOrDefault(m => m.Name == "UpdateView" && m.GetParameters().Length == 3);
+		static readonly Type lineType = charIndexToLineTag?.GetParameters()[1].ParameterType.GetElementType();
+		static readonly PropertyInfo lineNo = lineType?.GetProperty("LineNo", Any);
+		static readonly MethodInfo streamline = lineType?.GetMethod("Streamline", Any);
 		static readonly PropertyInfo lineCount = documentType?.GetProperty("Lines", Any);
+		static readonly bool available = formatText != null && charIndexToLineTag != null && updateView != null
+			&& lineNo != null && streamline != null && lineCount != null;
 
-		public static void SetSelectionBackColor(RichTextBox box, Color back)
+		static (object line, int pos) At(object doc, int index)
 		{
-			if (formatText == null || selStart == null || selEnd == null)
-			{
-				box.SelectionBackColor = back.IsEmpty ? box.BackColor : back;
-				return;
-			}
-			object doc = documentField.GetValue(box), s = selStart.GetValue(doc), e = selEnd.GetValue(doc);
-			FieldInfo line = s.GetType().GetField("line", Any), pos = s.GetType().GetField("pos", Any);
-			var backColorOnly = Enum.ToObject(formatText.GetParameters()[7].ParameterType, 2);
-			formatText.Invoke(doc, new[] { line.GetValue(s), (int)pos.GetValue(s) + 1, line.GetValue(e), (int)pos.GetValue(e) + 1, null, Color.Empty, back, backColorOnly });
+			var args = new object[] { index, null, null, 0 };
+			charIndexToLineTag.Invoke(doc, args);
+			return (args[1], (int)args[3]);
 		}
 
-		/// <summary>Removes the empty runs of the document's lines from..to (0-based, as GetLineFromCharIndex counts).</summary>
-		public static void DropEmptyRuns(RichTextBox box, int from, int to)
+		public static bool Format(RichTextBox box, int start, int end, Font font, Color fore, Color back)
 		{
-			if (getLine == null || lineCount == null)
+			if (!available)
+				return false;
+			object doc = documentField.GetValue(box);
+			var (sl, sp) = At(doc, start);
+			var (el, ep) = At(doc, end);
+			var all = Enum.ToObject(formatText.GetParameters()[7].ParameterType, 2 | 4 | 8);
+			formatText.Invoke(doc, new[] { sl, sp + 1, el, ep + 1, font, fore, back, all });
+			return true;
+		}
+
+		/// <summary>Drops the empty runs of the lines holding chars start..end and lays them out and draws them again.</summary>
+		public static void Update(RichTextBox box, int start, int end)
+		{
+			if (!available)
 				return;
 			object doc = documentField.GetValue(box);
-			int count = (int)lineCount.GetValue(doc);
-			for (int i = from + 1; i <= Math.Min(to + 1, count); i++)
-			{
-				object line = getLine.Invoke(doc, new object[] { i });
-				line?.GetType().GetMethod("Streamline", Any)?.Invoke(line, new object[] { count });
-			}
+			object first = At(doc, start).line, last = At(doc, end).line;
+			int from = (int)lineNo.GetValue(first), to = (int)lineNo.GetValue(last), count = (int)lineCount.GetValue(doc);
+			var getLine = documentType.GetMethod("GetLine", Any, null, new[] { typeof(int) }, null);
+			for (int i = from; i <= to; i++)
+				streamline.Invoke(getLine.Invoke(doc, new object[] { i }), new object[] { count });
+			updateView.Invoke(doc, new[] { first, to - from + 1, 0 });
 		}
 	}
 }

@@ -97,7 +97,7 @@ namespace Calbedor.Net
         /// <summary>
         /// Все вложенные элементы управления заданного типа
         /// </summary>
-        public IEnumerable<Control> GetAll(Control control, Type type)
+        public IEnumerable<Control> GetAll(Control control, System.Type type)
         {
             var controls = control.Controls.Cast<Control>();
             return controls.SelectMany(c => GetAll(c, type)).Concat(controls).Where(c => c.GetType() == type);

@@ -15,7 +15,6 @@ using Calbedor.Net.Common;
 using Calbedor.Net.Classes.Controls;
 using Calbedor.Net.Classes.Controls.DosersTreesNodes;
 using Calbedor.Net.Classes.Compilers;
-using Calbedor.Net.Classes.Main;
 
 namespace Calbedor.Net
 {

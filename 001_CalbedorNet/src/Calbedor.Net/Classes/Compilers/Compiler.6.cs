@@ -31,7 +31,9 @@ namespace Calbedor.Net.Classes.Compilers
             var error = CompilerError.Errors.LastOrDefault(x => x.Severity == CompilerError.ErrorSeverity.Error);
             bool logic = error?.Location == CompilerError.ErrorLocation.Logic;
             int line = Math.Max(error?.Line ?? 1, 1);
-            LastErrorLine = error?.Message ?? lastError;
+            if (error != null)
+                lastError = error.Message;
+            LastErrorLine = lastError;
             LastErrorArea = logic ? CompilerArea.LogicCode_BlinkLine : CompilerArea.CalbedorCode;
             ErorStrNum = logic ? line - 1 : line; // для логики - индекс выделяемой строки
             LastCompiledLine = (line - 1, logic);

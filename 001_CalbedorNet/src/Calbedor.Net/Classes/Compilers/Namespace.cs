@@ -138,8 +138,15 @@ namespace Calbedor.Net.Classes.Compilers
                 if (variable == null)
                     continue;
                 logicLines.Add(i);
-                if (variable.Type == GlobalVarType.Register && _variables.Any(x => x.Name == variable.Name && x.Type == GlobalVarType.Register && x.Address == variable.Address))
-                    continue; // тот же регистр уже назван в тексте УПАК
+                var linked = _variables.FirstOrDefault(x => x.DefinitionLocation == DefinitionLocation.Linked && x.Name == variable.Name && variable.Type == GlobalVarType.Register && x.Address == variable.Address);
+                if (linked != null) // тот же регистр уже назван в тексте УПАК
+                {
+                    linked.input |= variable.input;
+                    linked.output |= variable.output;
+                    linked.config |= variable.config;
+                    linked.Description ??= variable.Description;
+                    continue;
+                }
                 if (!Add(variable.Name, map[i]))
                     continue;
                 _variables.Add(variable);
@@ -150,6 +157,7 @@ namespace Calbedor.Net.Classes.Compilers
             foreach (var pool in pending.GroupBy(x => Pool(x.Variable)))
             {
                 var used = new HashSet<int>(pool.Where(x => !x.Auto).SelectMany(x => Enumerable.Range(x.Variable.Address, x.Size)));
+                used.UnionWith(_variables.Where(x => x.DefinitionLocation == DefinitionLocation.Linked && Pool(x) == pool.Key).Select(x => x.Address));
                 foreach (var item in pool.Where(x => x.Auto))
                 {
                     int address = 0;

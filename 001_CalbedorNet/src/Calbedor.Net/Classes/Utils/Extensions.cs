@@ -118,5 +118,10 @@ namespace Calbedor.Net.Classes.Utils
             }
             return positions;
         }
+
+        /// <summary>
+        /// Копия списка (строки текста редактора перед преобразованием)
+        /// </summary>
+        public static List<T> Clone<T>(this IList<T> list) => new List<T>(list);
     }
 }

@@ -30,9 +30,9 @@ namespace Calbedor.Net.Classes.Controls
                 for (int i = 0; i < SystemInformation.MouseWheelScrollLines; i++)
                 {
                     if ((int)m.WParam > 0)
-                        SendMessage(Handle, WM_VSCROLL, 0, IntPtr.Zero);
+                        SendMessage(Handle, WM_VSCROLL, (IntPtr)0, IntPtr.Zero);
                     else
-                        SendMessage(Handle, WM_VSCROLL, 1, IntPtr.Zero);
+                        SendMessage(Handle, WM_VSCROLL, (IntPtr)1, IntPtr.Zero);
                 }
             }
             else
