@@ -59,11 +59,11 @@ public partial class MainForm : Form
         Compiler.Parent_Form = this;
 
         // Таблица таймеров секунды
-        TimersGrid.DataSource = TimersTable;
         _ = TimersTable.Columns.Add("In");
         _ = TimersTable.Columns.Add("Out");
         _ = TimersTable.Columns.Add("Value");
         _ = TimersTable.Columns.Add("Desc");
+        TimersGrid.DataSource = TimersTable;
         _ = dgvMessages.DetailedCompare(TimersGrid);
         TimersGrid.Columns[0].HeaderText = "Вход";
         TimersGrid.Columns[1].HeaderText = "Выход";
@@ -79,11 +79,11 @@ public partial class MainForm : Form
         };
 
         // Таблица просмотра параметров
-        dgvParamWatch_1.DataSource = dgvParamWatchTable_1;
         _ = dgvParamWatchTable_1.Columns.Add("pwName");
         _ = dgvParamWatchTable_1.Columns.Add("pwValue");
         _ = dgvParamWatchTable_1.Columns.Add("pwType");
         _ = dgvParamWatchTable_1.Columns.Add("pwIndex");
+        dgvParamWatch_1.DataSource = dgvParamWatchTable_1;
 
         dgvParamWatch_1.Columns["pwIndex"].Visible = false;
 
@@ -98,11 +98,11 @@ public partial class MainForm : Form
 
         dgvParamWatch_1.AllowUserToDeleteRows = true;
 
-        dgvParamWatch_2.DataSource = dgvParamWatchTable_2;
         _ = dgvParamWatchTable_2.Columns.Add("pwName");
         _ = dgvParamWatchTable_2.Columns.Add("pwValue");
         _ = dgvParamWatchTable_2.Columns.Add("pwType");
         _ = dgvParamWatchTable_2.Columns.Add("pwIndex");
+        dgvParamWatch_2.DataSource = dgvParamWatchTable_2;
 
         dgvParamWatch_2.Columns["pwIndex"].Visible = false;
 
@@ -117,12 +117,12 @@ public partial class MainForm : Form
 
         dgvParamWatch_2.AllowUserToDeleteRows = true;
 
-        dgvParamWatch_3.DataSource = dgvParamWatchTable_3;
 
         _ = dgvParamWatchTable_3.Columns.Add("pwName");
         _ = dgvParamWatchTable_3.Columns.Add("pwValue");
         _ = dgvParamWatchTable_3.Columns.Add("pwType");
         _ = dgvParamWatchTable_3.Columns.Add("pwIndex");
+        dgvParamWatch_3.DataSource = dgvParamWatchTable_3;
 
         dgvParamWatch_3.Columns["pwIndex"].Visible = false;
 
@@ -138,11 +138,11 @@ public partial class MainForm : Form
         dgvParamWatch_1.AllowUserToDeleteRows = true;
 
         // Таблица таймеров миллисекунды
-        TimersMsGrid.DataSource = TimersMsTable;
         _ = TimersMsTable.Columns.Add("In");
         _ = TimersMsTable.Columns.Add("Out");
         _ = TimersMsTable.Columns.Add("Value");
         _ = TimersMsTable.Columns.Add("Desc");
+        TimersMsGrid.DataSource = TimersMsTable;
         _ = dgvMessages.DetailedCompare(TimersMsGrid);
         TimersMsGrid.Columns[0].HeaderText = "Вход";
         TimersMsGrid.Columns[1].HeaderText = "Выход";
@@ -159,12 +159,12 @@ public partial class MainForm : Form
 
 
         // Таблица счетчиков
-        CountersGrid.DataSource = CountersTable;
         _ = CountersTable.Columns.Add("Clock");
         _ = CountersTable.Columns.Add("Reset");
         _ = CountersTable.Columns.Add("Out");
         _ = CountersTable.Columns.Add("Value");
         _ = CountersTable.Columns.Add("Comment");
+        CountersGrid.DataSource = CountersTable;
         _ = dgvMessages.DetailedCompare(CountersGrid);
         CountersGrid.Columns[0].HeaderText = "Вход такт.";
         CountersGrid.Columns[1].HeaderText = "Вход сброс";
@@ -190,49 +190,49 @@ public partial class MainForm : Form
 
 
         // Таблица сообщений
-        dgvMessages.DataSource = Messages;
         _ = Messages.Columns.Add("Reg");
         _ = Messages.Columns.Add("Msg");
+        dgvMessages.DataSource = Messages;
         _ = Messages.AddRows(20);
         dgvMessages.Columns[0].HeaderText = "Регистр";
         dgvMessages.Columns[1].HeaderText = "Сообщение";
 
         // Таблица статусов
-        dgvStatuses.DataSource = Statuses;
         _ = Statuses.Columns.Add("Reg");
         _ = Statuses.Columns.Add("Stat");
+        dgvStatuses.DataSource = Statuses;
         _ = Statuses.AddRows(20);
         dgvStatuses.Columns[0].HeaderText = "Регистр";
         dgvStatuses.Columns[1].HeaderText = "Статус";
 
         // Таблица постоянных меток
-        dgvFixedParams.DataSource = Labels;
         _ = Labels.Columns.Add("Name");
+        dgvFixedParams.DataSource = Labels;
         dgvFixedParams.Columns[0].HeaderText = "Имя параметра";
 
         // Таблица каналов
-        dgvChannels.DataSource = Channels;
         _ = Channels.Columns.Add("Name");
+        dgvChannels.DataSource = Channels;
         dgvChannels.Columns[0].HeaderText = "Имя канала";
 
         // Настройка таблицы
-        dgvParams.DataSource = Params;
         _ = Params.Columns.Add("Name");
         _ = Params.Columns.Add("Value");
+        dgvParams.DataSource = Params;
         dgvParams.Columns[0].HeaderText = "Имя параметра";
         dgvParams.Columns[1].HeaderText = "Значение";
 
         // Таблица кнопок
-        dgvButtons.DataSource = Buttons;
         _ = Buttons.Columns.Add("Name");
         _ = Buttons.Columns.Add("Reg");
+        dgvButtons.DataSource = Buttons;
         dgvButtons.Columns[0].HeaderText = "Имя кнопки";
         dgvButtons.Columns[1].HeaderText = "Регистр";
 
         // Таблица ламп
-        dgvLamps.DataSource = Lamps;
         _ = Lamps.Columns.Add("Name");
         _ = Lamps.Columns.Add("Reg");
+        dgvLamps.DataSource = Lamps;
         dgvLamps.Columns[0].HeaderText = "Имя лампы";
         dgvLamps.Columns[1].HeaderText = "Регистр";
 

@@ -26,7 +26,8 @@ namespace FastColoredTextBoxNS
 		readonly Style[] styles = new Style[16];
 		readonly Dictionary<FontStyle, Font> fonts = new();
 		internal List<Line> lines = new() { new Line { Text = "", Styles = new ushort[0] } };
-		bool syncing;
+		readonly Stack<(int line, string[] removed, int added)> undo = new();
+		bool syncing, undoing;
 		int updating, dirtyFrom = int.MaxValue, dirtyTo = -1;
 
 		public FastColoredTextBox()
@@ -37,7 +38,15 @@ namespace FastColoredTextBoxNS
 				if (!syncing)
 					Sync(false);
 			};
-			box.KeyDown += (s, e) => OnKeyDown(e);
+			box.KeyDown += (s, e) =>
+			{
+				OnKeyDown(e);
+				if (!e.Handled && e.KeyCode == Keys.Z && e.Modifiers == Keys.Control)
+				{
+					Undo();
+					e.Handled = true;
+				}
+			};
 			// Mono's RichTextBox drops the formatting it had once its window is made: show the styles again after that.
 			box.HandleCreated += (s, e) => box.BeginInvoke((Action)(() => MarkDirty(0, lines.Count - 1)));
 			Controls.Add(box);
@@ -145,7 +154,24 @@ namespace FastColoredTextBoxNS
 
 		public void Paste() => box.Paste();
 
-		public void Undo() => box.Undo();
+		/// <summary>Puts back the lines as they were before the last change (Mono's own undo loses chars).</summary>
+		public void Undo()
+		{
+			if (undo.Count == 0)
+				return;
+			var (line, removed, added) = undo.Pop();
+			var last = lines[line + added - 1];
+			undoing = true;
+			try
+			{
+				box.Select(lines[line].Start, last.Start + last.Text.Length - lines[line].Start);
+				box.SelectedText = string.Join("\n", removed);
+			}
+			finally
+			{
+				undoing = false;
+			}
+		}
 
 		public virtual void OnTextChanged() => OnTextChanged(Range);
 
@@ -290,17 +316,20 @@ namespace FastColoredTextBoxNS
 					start = i + 1;
 				}
 			}
+			// The changed block: lines p..Count-1-q of the old and of the new text, at least one line in each.
 			var old = lines;
-			int p = 0, q = 0;
+			int p = 0, q = 0, min = Math.Min(old.Count, fresh.Count);
 			if (!all)
 			{
-				while (p < old.Count && p < fresh.Count && old[p].Text == fresh[p].Text)
+				while (p < min - 1 && old[p].Text == fresh[p].Text)
 					p++;
-				if (p == old.Count && p == fresh.Count)
+				if (old.Count == fresh.Count && p == min - 1 && old[p].Text == fresh[p].Text)
 					return;
-				while (q < old.Count - p && q < fresh.Count - p && old[old.Count - 1 - q].Text == fresh[fresh.Count - 1 - q].Text)
+				while (q < min - 1 - p && old[old.Count - 1 - q].Text == fresh[fresh.Count - 1 - q].Text)
 					q++;
 			}
+			if (!undoing)
+				undo.Push((p, old.Skip(p).Take(old.Count - p - q).Select(l => l.Text).ToArray(), fresh.Count - p - q));
 			for (int i = 0; i < fresh.Count; i++)
 			{
 				int o = i < p ? i : i >= fresh.Count - q ? old.Count - fresh.Count + i : -1;
@@ -313,8 +342,7 @@ namespace FastColoredTextBoxNS
 					fresh[i].Styles = new ushort[fresh[i].Text.Length];
 			}
 			lines = fresh;
-			int from = Math.Min(p, fresh.Count - 1);
-			OnTextChanged(new Range(this, 0, from, 0, Math.Max(from, fresh.Count - 1 - q)));
+			OnTextChanged(new Range(this, 0, p, 0, fresh.Count - 1 - q));
 		}
 
 		/// <summary>Shows the styles of lines from..to now, or once the update under way ends.</summary>
@@ -331,7 +359,8 @@ namespace FastColoredTextBoxNS
 			to = Math.Min(dirtyTo, lines.Count - 1);
 			dirtyFrom = int.MaxValue;
 			dirtyTo = -1;
-			ShowStyles(from, to);
+			if (from <= to)
+				ShowStyles(from, to);
 		}
 
 		/// <summary>Gives the chars of the lines the look of their styles, in runs of equal style bits.</summary>
@@ -435,8 +464,9 @@ namespace FastColoredTextBoxNS
 		static readonly PropertyInfo lineNo = lineType?.GetProperty("LineNo", Any);
 		static readonly MethodInfo streamline = lineType?.GetMethod("Streamline", Any);
 		static readonly PropertyInfo lineCount = documentType?.GetProperty("Lines", Any);
+		static readonly MethodInfo getLine = documentType?.GetMethod("GetLine", Any, null, new[] { typeof(int) }, null);
 		static readonly bool available = formatText != null && charIndexToLineTag != null && updateView != null
-			&& lineNo != null && streamline != null && lineCount != null;
+			&& lineNo != null && streamline != null && lineCount != null && getLine != null;
 
 		static (object line, int pos) At(object doc, int index)
 		{
@@ -465,7 +495,6 @@ namespace FastColoredTextBoxNS
 			object doc = documentField.GetValue(box);
 			object first = At(doc, start).line, last = At(doc, end).line;
 			int from = (int)lineNo.GetValue(first), to = (int)lineNo.GetValue(last), count = (int)lineCount.GetValue(doc);
-			var getLine = documentType.GetMethod("GetLine", Any, null, new[] { typeof(int) }, null);
 			for (int i = from; i <= to; i++)
 				streamline.Invoke(getLine.Invoke(doc, new object[] { i }), new object[] { count });
 			updateView.Invoke(doc, new[] { first, to - from + 1, 0 });

@@ -43,7 +43,8 @@ namespace ValneZo
         protected override void OnPaintBackground(PaintEventArgs pevent)
         {
             base.OnPaintBackground(pevent);
-            ProgressBarRenderer.DrawHorizontalBar(pevent.Graphics, new Rectangle(0, 0, this.Width, this.Height));
+            if (ProgressBarRenderer.IsSupported) // под Mono стили не поддерживаются
+                ProgressBarRenderer.DrawHorizontalBar(pevent.Graphics, new Rectangle(0, 0, this.Width, this.Height));
         }
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -51,7 +52,10 @@ namespace ValneZo
             double progress = ((double)Value - (double)Minimum) / ((double)Maximum - (double)Minimum);
             string text = $"{Text}: {Math.Round(progress * 100, Precision)}%";
 
-            ProgressBarRenderer.DrawHorizontalChunks(e.Graphics, new Rectangle(0, 0, (int)(Width * progress), Height));
+            if (ProgressBarRenderer.IsSupported)
+                ProgressBarRenderer.DrawHorizontalChunks(e.Graphics, new Rectangle(0, 0, (int)(Width * progress), Height));
+            else
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, new Rectangle(0, 0, (int)(Width * progress), Height));
 
             using SolidBrush brush = new SolidBrush(ForeColor);
             SizeF size = e.Graphics.MeasureString(text, Font, new SizeF(Width, Height));
