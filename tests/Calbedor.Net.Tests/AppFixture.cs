@@ -19,7 +19,6 @@ namespace Calbedor.Net.Tests
     {
         private readonly Thread ui;
         private readonly System.Threading.Timer closer;
-        private readonly string layout;
 
         public MainForm Main => Program.MainForm;
         public List<string> Messages { get; } = new List<string>();
@@ -35,11 +34,8 @@ namespace Calbedor.Net.Tests
             SettingsReader.Settings.Last_Project_Path = Path.GetTempPath();
             SettingsReader.Save();
             // The program reads its window layout beside its exe, which under the test runner is the runner's.
-            layout = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Main_DockPanel.config");
-            if (!File.Exists(layout))
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Main_DockPanel.config"), layout);
-            else
-                layout = null;
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Main_DockPanel.config"),
+                Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Main_DockPanel.config"), true);
 
             MethodInfo main = typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             ui = new Thread(() => main.Invoke(null, null)) { IsBackground = true };
@@ -103,8 +99,6 @@ namespace Calbedor.Net.Tests
             catch (InvalidOperationException)
             {
             }
-            if (layout != null)
-                File.Delete(layout);
         }
     }
 
