@@ -123,6 +123,30 @@ namespace Calbedor.Net
                 }
                 isLoaded = true;
             }
+            else
+            {
+                ProjectHandler.TimersTable = TimersTable;
+                ProjectHandler.CountersTable = CountersTable;
+                ProjectHandler.Messages = Messages;
+                ProjectHandler.Params = Params;
+                ProjectHandler.Channels = Channels;
+                ProjectHandler.Labels = Labels;
+                ProjectHandler.Buttons = Buttons;
+                ProjectHandler.Lamps = Lamps;
+                ProjectHandler.DoserDatas = doserDatas;
+                ProjectHandler.PollTableDatas = new();
+                ProjectHandler.LogicText = "";
+                if (Path.GetExtension(openFileDialog.FileName) == ".upj")
+                    ProjectHandler.LoadGenericProject(openFileDialog.FileName);
+                else if (Path.GetExtension(openFileDialog.FileName) == ".xml")
+                    ProjectHandler.LoadET02Project(openFileDialog.FileName);
+                else
+                    return;
+                doserDatas = ProjectHandler.DoserDatas;
+                CalbedorCodeTextBox.Text = ProjectHandler.CalbedorText;
+                LogicCodeTextBox.Text = ProjectHandler.LogicText;
+                isLoaded = true;
+            }
             try
             {
                 PopulateModules(false);
@@ -232,8 +256,7 @@ namespace Calbedor.Net
                 if (form.ShowDialog() != DialogResult.OK)
                     return;
 
-                if (form.SelectedType == ProjectType.Multifile)
-                    ProjectHandler.IsMultifileProject = true;
+                ProjectHandler.IsMultifileProject = form.SelectedType == ProjectType.Multifile;
 
                 SaveFileDialog saveFileDialog = new SaveFileDialog();
                 saveFileDialog.Filter = "Project Name(*.xml)|*.xml";
@@ -356,6 +379,8 @@ namespace Calbedor.Net
 
                 ProjectHandler.TimersTable = TimersTable;
                 ProjectHandler.CountersTable = CountersTable;
+                ProjectHandler.DoserDatas = doserDatas;
+                ProjectHandler.ControllerType = ControllerKey;
 
                 List<Compiler.PollTable> table = new();
 
@@ -415,7 +440,7 @@ namespace Calbedor.Net
             {
                 PollTableList = Compiler.pollTableList;
                 ProjectHandler.l_CSetting = m_CSetting;
-                ProjectHandler.SaveProject_ETXX(ProjectHandler.ProjectPath + "\\" + ProjectHandler.ProjectName, false);
+                ProjectHandler.SaveProject_ETXX(Path.Combine(ProjectHandler.ProjectPath, ProjectHandler.ProjectName), false);
                 return;
             }
             ProjectHandler.ControllerType = ControllerKey;
@@ -498,6 +523,7 @@ namespace Calbedor.Net
             {
                 form.PortIndex = 1;
             }
+            form.PortName = SettingsReader.Settings.COMPort;
             try
             { form.Baudrate = SettingsReader.Settings.COMBaudRate; }
             catch
@@ -509,8 +535,8 @@ namespace Calbedor.Net
 
             if (form.ShowDialog() == DialogResult.OK)
             {
-                Exchange_Inst.Init(new SerialPort($"COM{form.PortIndex}", form.Baudrate), (byte)form.NetAddress);
-                SettingsReader.Settings.COMPort = $"COM{form.PortIndex}";
+                Exchange_Inst.Init(new SerialPort(form.PortName, form.Baudrate), (byte)form.NetAddress);
+                SettingsReader.Settings.COMPort = form.PortName;
                 SettingsReader.Settings.COMBaudRate = form.Baudrate;
                 SettingsReader.Settings.COMAddress = (byte)form.NetAddress;
                 SettingsReader.Save();

@@ -1,4 +1,4 @@
-// Stand-in for an ET controller (a device), here the ET-14 family modules on its bus: weighing ET-14/ET-14BR/ET-14SE, thermocouple ET-14TC.
+// Stand-in for an ET controller (a device), here the ET-14 family modules on its bus: weighing ET-14/ET-14BR/ET-14SE, thermocouple ET-14TC, discrete I/O ET-81M.
 using System;
 
 namespace ControllerSimulator
@@ -88,5 +88,11 @@ namespace ControllerSimulator
 			}
 			return base.Read(a, n);
 		}
+	}
+
+	/// <summary>ET-81M: 16 discrete outputs (1100) and inputs (1220, set by whoever plays the field), kept as written.</summary>
+	class IoModule : Device
+	{
+		public IoModule(byte address) : base(address) { }
 	}
 }

@@ -13,7 +13,7 @@ namespace ControllerSimulator
 	{
 		const string Usage = "ControllerSimulator [--tcp 127.0.0.1:502|none] [--serial /tmp/calbedor-sim] [--address 1] [--settings file]\n" +
 			"  [--revision 88] [--processor 0] [--board 1] [--serialno SIM0001] [--date 010125] [--compiled \"Jan 01 2025 00:00:00\"]\n" +
-			"  [--module et14:5] [--module et14tc:6] ...   (settings file: the same keys as key=value lines)";
+			"  [--module et14:5] [--module et14tc:6] [--module et81m:7] ...   (settings file: the same keys as key=value lines)";
 
 		static readonly List<Device> Bus = new List<Device>();
 
@@ -40,7 +40,10 @@ namespace ControllerSimulator
 					throw new ArgumentException(args[args.Length - 1]);
 				Bus.Add(new Controller(byte.Parse(options["address"]), options));
 				foreach (string m in modules)
-					Bus.Add(new Module(byte.Parse(m.Split(':')[1]), m.Split(':')[0].ToLowerInvariant() == "et14tc"));
+				{
+					string kind = m.Split(':')[0].ToLowerInvariant();
+					Bus.Add(kind == "et81m" ? new IoModule(byte.Parse(m.Split(':')[1])) : new Module(byte.Parse(m.Split(':')[1]), kind == "et14tc"));
+				}
 				if (options["tcp"] != "none")
 				{
 					string[] ep = options["tcp"].Split(':');
@@ -144,22 +147,25 @@ namespace ControllerSimulator
 					frame.Clear();
 				last = DateTime.Now;
 				frame.AddRange(buffer.Take(n));
-				int length = FrameLength(frame);
-				if (length == int.MaxValue && frame.Count >= 4 && CrcOk(frame.ToArray()))
-					length = frame.Count;
-				if (frame.Count < length)
-					continue;
-				byte[] f = frame.Take(length).ToArray();
-				frame.Clear();
-				Device device = Bus.FirstOrDefault(d => d.Address == f[0]);
-				if (device == null || !CrcOk(f))
-					continue;
-				byte[] answer = new byte[] { f[0] }.Concat(device.Handle(f.Skip(1).Take(f.Length - 3).ToArray())).Concat(new byte[2]).ToArray();
-				ushort crc = Crc16(answer, answer.Length - 2);
-				answer[answer.Length - 2] = (byte)crc;
-				answer[answer.Length - 1] = (byte)(crc >> 8);
-				port.Write(answer, 0, answer.Length);
-				port.Flush();
+				while (true)
+				{
+					int length = FrameLength(frame);
+					if (length == int.MaxValue && frame.Count >= 4 && CrcOk(frame.ToArray()))
+						length = frame.Count;
+					if (frame.Count < length)
+						break;
+					byte[] f = frame.Take(length).ToArray();
+					frame.RemoveRange(0, length); // what follows is the next frame, sent without awaiting this answer
+					Device device = Bus.FirstOrDefault(d => d.Address == f[0]);
+					if (device == null || !CrcOk(f))
+						continue;
+					byte[] answer = new byte[] { f[0] }.Concat(device.Handle(f.Skip(1).Take(f.Length - 3).ToArray())).Concat(new byte[2]).ToArray();
+					ushort crc = Crc16(answer, answer.Length - 2);
+					answer[answer.Length - 2] = (byte)crc;
+					answer[answer.Length - 1] = (byte)(crc >> 8);
+					port.Write(answer, 0, answer.Length);
+					port.Flush();
+				}
 			}
 		}
 

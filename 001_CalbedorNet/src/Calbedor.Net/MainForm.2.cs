@@ -641,7 +641,7 @@ namespace Calbedor.Net
                 SettingsReader.Settings.Exchange_period_reg = settingsForm.Exchange_period_reg;
                 SettingsReader.Settings.Processor_Type = settingsForm.Processor_Type;
                 SettingsReader.Save();
-                this.Exchange_Inst.Init_ETXX(new SerialPort("COM" + settingsForm.PortIndex, settingsForm.Baudrate), (byte)settingsForm.NetAddress, SettingsReader.Settings.AddressIP, SettingsReader.Settings?.EnableTCP ?? false);
+                this.Exchange_Inst.Init_ETXX(new SerialPort(settingsForm.PortName, settingsForm.Baudrate), (byte)settingsForm.NetAddress, SettingsReader.Settings.AddressIP, SettingsReader.Settings?.EnableTCP ?? false);
             }
         }
         private void testToolStripMenuItem_Click(object sender, EventArgs e)

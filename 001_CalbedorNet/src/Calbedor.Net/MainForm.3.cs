@@ -76,7 +76,8 @@ namespace Calbedor.Net
             if (Compiler.CompileDosers() != 0)
                 return;
 
-            Compiler.CompileModules_Ex();
+            if (Compiler.CompileModules_Ex() != 0)
+                ; // без Unisend_Modbus_EN: таблица опроса для секции 105
 
             Compiler.doserData = doserDatas.ToArray();
             Compiler.CalbedorCode = CalbedorCodeTextBox.Lines.ToArray<string>();
@@ -247,6 +248,8 @@ namespace Calbedor.Net
             Compiler.ET05Count = ET05_count;
             Compiler.ET07Count = ET07_count;
 
+            //Compiler.CalbedorCode = lines;
+            //Compiler.LogicCode = LogicCodeTextBox.Lines.ToArray();
             Compiler.ClearRules();
             Compiler.UpdateRules(lines);
             Compiler.ConvertNumAndChars(1);

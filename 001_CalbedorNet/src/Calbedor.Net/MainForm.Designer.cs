@@ -170,10 +170,10 @@ namespace Calbedor.Net
             this.TSMI_ModulesEX = NewMenuItem("TSMI_ModulesEX", "Модули UniSend", this.TSMI_ModulesEX_Click);
             this.TSMI_LibraryModules = NewMenuItem("TSMI_LibraryModules", "Библиотека Modbus", this.TSMI_LibraryModules_Click);
             this.TSMI_ModuleMap = NewMenuItem("TSMI_ModuleMap", "Карта модулей", this.TSMI_ModuleMap_Click);
-            this.TSMI_ConfigIO = NewMenuItem("TSMI_ConfigIO", "Конфигурация входов/выходов");
+            this.TSMI_ConfigIO = NewMenuItem("TSMI_ConfigIO", "Конфигурация входов/выходов", this.TSMI_ConfigIO_Click);
             this.toolStripSeparator6 = new ToolStripSeparator() { Name = "toolStripSeparator6" };
             this.TSMI_Dosers = NewMenuItem("TSMI_Dosers", "Дозаторы", this.TSMI_Dosers_Click);
-            this.TSMI_DoserSettings = NewMenuItem("TSMI_DoserSettings", "Настройки дозаторов");
+            this.TSMI_DoserSettings = NewMenuItem("TSMI_DoserSettings", "Настройки дозаторов", this.TSMI_DoserSettings_Click);
             this.TSMI_Titels = NewMenuItem("TSMI_Titels", "Надписи", this.TSMI_Titels_Click);
             this.TSMI_Messages = NewMenuItem("TSMI_Messages", "Сообщения и статусы", this.TSMI_Messages_Click);
             this.toolStripSeparator7 = new ToolStripSeparator() { Name = "toolStripSeparator7" };
@@ -194,9 +194,9 @@ namespace Calbedor.Net
             this.утилитыToolStripMenuItem = NewMenuItem("утилитыToolStripMenuItem", "Утилиты");
             this.диагностикаУстройствToolStripMenuItem = NewMenuItem("диагностикаУстройствToolStripMenuItem", "Диагностика устройств", this.диагностикаУстройствToolStripMenuItem_Click);
             this.toolStripSeparator10 = new ToolStripSeparator() { Name = "toolStripSeparator10" };
-            this.eT14ToolStripMenuItem = NewMenuItem("eT14ToolStripMenuItem", "ET-14");
-            this.eT14BRToolStripMenuItem = NewMenuItem("eT14BRToolStripMenuItem", "ET-14BR");
-            this.eT14SEToolStripMenuItem = NewMenuItem("eT14SEToolStripMenuItem", "ET-14SE");
+            this.eT14ToolStripMenuItem = NewMenuItem("eT14ToolStripMenuItem", "ET-14", this.eT14ToolStripMenuItem_Click);
+            this.eT14BRToolStripMenuItem = NewMenuItem("eT14BRToolStripMenuItem", "ET-14BR", this.eT14BRToolStripMenuItem_Click);
+            this.eT14SEToolStripMenuItem = NewMenuItem("eT14SEToolStripMenuItem", "ET-14SE", this.eT14SEToolStripMenuItem_Click);
             this.TSM_ЕТ14TC = NewMenuItem("TSM_ЕТ14TC", "ET-14TC", this.TSM_ЕТ14TC_Click);
             this.toolStripSeparator11 = new ToolStripSeparator() { Name = "toolStripSeparator11" };
             this.eT81MToolStripMenuItem = NewMenuItem("eT81MToolStripMenuItem", "ET-81M", this.eT81MToolStripMenuItem_Click);

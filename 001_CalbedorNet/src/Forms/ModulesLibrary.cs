@@ -162,7 +162,7 @@ public class ModulesLibrary : Dock.ToolWindow
                 MessageBox.Show("Файл - " + List_Files.SelectedItem.ToString() + " уже есть в проекте!");
                 return;
             }
-            string trg_FileName = TargetFilesDirectory + "\\" + List_Files.SelectedItem?.ToString();
+            string trg_FileName = Path.Combine(TargetFilesDirectory, List_Files.SelectedItem?.ToString());
             if (Load_File(trg_FileName, true))
             {
                 List_Modules.Items.Add(List_Files.SelectedItem.ToString());
@@ -177,7 +177,7 @@ public class ModulesLibrary : Dock.ToolWindow
         {
             if (Check_Module_In_Project(List_Files.Items[i].ToString()))
             {
-                string trg_FileName = TargetFilesDirectory + "\\" + List_Files.Items[i].ToString();
+                string trg_FileName = Path.Combine(TargetFilesDirectory, List_Files.Items[i].ToString());
                 if (Load_File(trg_FileName, true))
                 {
                     List_Modules.Items.Add(List_Files.Items[i].ToString());
@@ -699,7 +699,7 @@ public class ModulesLibrary : Dock.ToolWindow
         {
             return;
         }
-        string trg_FileName = TargetFilesDirectory + "\\" + List_Files.SelectedItem?.ToString();
+        string trg_FileName = Path.Combine(TargetFilesDirectory, List_Files.SelectedItem?.ToString());
         Edit_Mode = true;
         Switch_State(Edit_Mode);
 
@@ -768,7 +768,7 @@ public class ModulesLibrary : Dock.ToolWindow
             MessageBox.Show("Проверь правильность заполнения полей!!!");
             return;
         }
-        string trg_FileName = TargetFilesDirectory + "\\" + TB_FileName.Text + ".trg";
+        string trg_FileName = Path.Combine(TargetFilesDirectory, TB_FileName.Text + ".trg");
         if (File.Exists(trg_FileName))
         {
             if (MessageBox.Show("Файл уже существует. Перезаписать?", Text, MessageBoxButtons.YesNo) == DialogResult.Yes)
@@ -802,8 +802,8 @@ public class ModulesLibrary : Dock.ToolWindow
         MyDialog.Title = "Импорт Target файла";
         MyDialog.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
         if (MyDialog.ShowDialog() == DialogResult.Cancel) return;
-        fileName = MyDialog.FileName.Substring(MyDialog.FileName.LastIndexOf("\\") + 1, MyDialog.FileName.Length - 1 - MyDialog.FileName.LastIndexOf("\\"));
-        string trg_FileName = TargetFilesDirectory + "\\" + fileName;
+        fileName = Path.GetFileName(MyDialog.FileName);
+        string trg_FileName = Path.Combine(TargetFilesDirectory, fileName);
         if (File.Exists(trg_FileName))
         {
             if (MessageBox.Show("Файл уже существует. Перезаписать?", Text, MessageBoxButtons.YesNo) == DialogResult.Yes)
@@ -871,7 +871,7 @@ public class ModulesLibrary : Dock.ToolWindow
             if (MessageBox.Show("Обновить модуль - " + List_Files.SelectedItem.ToString(), Text, MessageBoxButtons.YesNo) == DialogResult.No) return;
             
             Library_Modules_C library_Modules_c;
-            string trg_FileName = TargetFilesDirectory + "\\" + List_Files.SelectedItem?.ToString();
+            string trg_FileName = Path.Combine(TargetFilesDirectory, List_Files.SelectedItem?.ToString());
             library_Modules_c = Load_Module(trg_FileName);
             
             short index = Get_Module_Index(List_Files.SelectedItem.ToString());

@@ -142,6 +142,7 @@ namespace Calbedor.Net.Forms
 
 
             _handler = handler;
+            ParentForm = handler.Parent_M;
 
             propertiesWindow = new ProjectPropertiesWindow(_handler);
         }
@@ -186,7 +187,7 @@ namespace Calbedor.Net.Forms
                     "Это действие нельзя будет отменить. Продолжить?", "Внимание", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                     return;
 
-            foreach (var file in dir.GetFiles())
+            foreach (var file in dir.GetFiles().ToList())
                 dir.DeleteFile(file.GetName());
             dir.Delete();
 

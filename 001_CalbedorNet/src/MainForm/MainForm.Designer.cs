@@ -471,9 +471,9 @@ namespace Calbedor.Net
         /// Обработка события для открытия файла справки
         private void TSMI_Help_Click(object sender, EventArgs e)
         {
-            if (File.Exists(HelpFilesDirectory + "\\Help.chm"))
+            if (File.Exists(Path.Combine(HelpFilesDirectory, "Help.chm")))
             {
-                Process.Start(HelpFilesDirectory + "\\Help.chm");
+                Process.Start(Path.Combine(HelpFilesDirectory, "Help.chm"));
             }
             else
             {
@@ -548,6 +548,13 @@ namespace Calbedor.Net
                 m_ModulesWindowEX.Show(Main_DockPanel);
         }
 
+        /// Обработка события для показа формы конфигурации входов/выходов
+        private void TSMI_ConfigIO_Click(object sender, EventArgs e)
+        {
+            if (m_InputsOutputsWindow != null)
+                m_InputsOutputsWindow.Show(Main_DockPanel);
+        }
+
         /// Обработка события для показа формы с окном карты соединения с модулями
         private void TSMI_ModuleMap_Click(object sender, EventArgs e)
         {
@@ -564,6 +571,13 @@ namespace Calbedor.Net
         {
             if (m_DosersWindow != null)
                 m_DosersWindow.Show(Main_DockPanel);
+        }
+
+        /// Обработка события для показа формы с настройками дозаторов
+        private void TSMI_DoserSettings_Click(object sender, EventArgs e)
+        {
+            if (m_DoserSettingsWindow != null)
+                m_DoserSettingsWindow.Show(Main_DockPanel);
         }
 
         /// <summary>
@@ -882,6 +896,8 @@ namespace Calbedor.Net
             m_ModulesWindowEX = new ModulesWindowEX();
 
             treeViewModulesEX = m_ModulesWindowEX.treeViewModulesEX;
+            ModulesTreeModelEX = new TreeModel();
+            treeViewModulesEX.Model = ModulesTreeModelEX;
 
             multiplyer /= treeViewModulesEX.Width;
 
@@ -1029,7 +1045,7 @@ namespace Calbedor.Net
             }
             
             SettingsReader.Save();
-            Exchange_Inst.Init_ETXX(new SerialPort("COM" + settings.PortIndex.ToString(), settings.Baudrate), (byte)settings.NetAddress, SettingsReader.Settings.AddressIP, SettingsReader.Settings?.EnableTCP ?? false);
+            Exchange_Inst.Init_ETXX(new SerialPort(settings.PortName, settings.Baudrate), (byte)settings.NetAddress, SettingsReader.Settings.AddressIP, SettingsReader.Settings?.EnableTCP ?? false);
 
             isLoaded = true;
         }

@@ -79,6 +79,7 @@ namespace Calbedor.Net
 
                                 break;
                         }
+                        switch_state_BTC(true);
 
                     }));
                 });
@@ -158,6 +159,7 @@ namespace Calbedor.Net
                 }
 
                 Compiler.OnCompileProgress -= new ProgressDelegate(ET13Compiler_OnCompileProgress);
+                //switch_state_BTC(true);
             }
 
 
@@ -305,7 +307,7 @@ namespace Calbedor.Net
                 case Controllers.ET02:
                     {
                         var lines = CalbedorCodeTextBox.Lines.Clone().ToArray();
-                        Compiler.StaticConvertNumAndChars(ref lines, ref MainForm.TimersTable,0);
+                        Compiler.StaticConvertNumAndChars(ref lines, ref MainForm.TimersTable,1);
                         CalbedorCodeTextBox.Text = string.Join("\n", lines);
                         break;
                     }

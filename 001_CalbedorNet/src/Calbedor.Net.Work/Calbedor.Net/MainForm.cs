@@ -451,6 +451,8 @@ namespace Calbedor.Net
           SaveProject();
         }
       }
+      if (!e.Cancel)
+        Main_DockPanel.SaveAsXml(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Main_DockPanel.config"));
     }
 
     #region Window2_3
@@ -590,6 +592,36 @@ namespace Calbedor.Net
       }
       ET14TC_SetupWindow.Parent_form = this;
       this.ET14TC_SetupWindow.Show();
+    }
+
+    private void eT14ToolStripMenuItem_Click(object sender, EventArgs e)
+    {
+      if (this.ET14Window == null || this.ET14Window.IsDisposed)
+      {
+        this.ET14Window = new Forms.ET14();
+      }
+      ET14Window.Parent_form = this;
+      this.ET14Window.Show();
+    }
+
+    private void eT14BRToolStripMenuItem_Click(object sender, EventArgs e)
+    {
+      if (this.ET14BRWindow == null || this.ET14BRWindow.IsDisposed)
+      {
+        this.ET14BRWindow = new Forms.ET14BR();
+      }
+      ET14BRWindow.Parent_form = this;
+      this.ET14BRWindow.Show();
+    }
+
+    private void eT14SEToolStripMenuItem_Click(object sender, EventArgs e)
+    {
+      if (this.ET14SEWindow == null || this.ET14SEWindow.IsDisposed)
+      {
+        this.ET14SEWindow = new Forms.ET14_SE();
+      }
+      ET14SEWindow.Parent_form = this;
+      this.ET14SEWindow.Show();
     }
 
     private void eT81MToolStripMenuItem_Click(object sender, EventArgs e)

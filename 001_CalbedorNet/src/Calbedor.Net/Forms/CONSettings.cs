@@ -85,6 +85,12 @@ namespace Calbedor.Net.Forms
                 chb_TCP_ON.Checked = false;
             }
 
+            foreach (string port in ports.Append(PortName))
+                if (port?.StartsWith("/") == true && Array.IndexOf(array, port) < 0)
+                {   // Linux: порты /dev/tty* и сохранённый путь порта
+                    Array.Resize(ref array, array.Length + 1);
+                    array[array.Length - 1] = port;
+                }
             cbPorts.Items.AddRange(array);
             cbPorts.SelectedItem = PortName;
             if (cbPorts.SelectedItem == null)
@@ -130,7 +136,7 @@ namespace Calbedor.Net.Forms
 
             Controller_Key = (int)Enum.Parse(typeof(Controllers), ControllersComboBox.SelectedItem.ToString().Replace("-", ""));
             this.TCP_ON = chb_TCP_ON.Checked;
-            this.PortIndex = Convert.ToInt32(cbPorts.SelectedItem.ToString().Substring(3));
+            this.PortIndex = int.TryParse(cbPorts.SelectedItem.ToString().Substring(3), out int index) ? index : PortIndex;
             this.PortName = cbPorts.SelectedItem.ToString();
             this.NetAddress = (int)nUD_Addr.Value;
             this.Baudrate = Convert.ToInt32(cbSpeed.SelectedItem);
@@ -152,11 +158,12 @@ namespace Calbedor.Net.Forms
                 this.IP_Address = "192.168.80.80";
             }
 
-            Parent_form.Save_settings(this);
+            Parent_form?.Save_settings(this);
             this.AutoHidePortion = .25;
 
             if (IP_Addr!=this.IP_Address)
-            Parent_form.buttonReleasePort_Click(null, null);
+            Parent_form?.buttonReleasePort_Click(null, null);
+            this.DialogResult = DialogResult.OK;
         }
 
         private void ControllersComboBox_SelectedValueChanged(object sender, EventArgs e)

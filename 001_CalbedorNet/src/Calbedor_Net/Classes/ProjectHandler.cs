@@ -1584,35 +1584,35 @@ namespace Calbedor.Net.Classes
             ControllerType = (Controllers)Enum.Parse(typeof(Controllers), jObject["ControllerType"].ToString());
             if (ControllerType == Controllers.ET13)
             {
-                CalbedorText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["CalbedorTextPath"].ToString());
-                LogicText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["LogicTextPath"].ToString());
+                CalbedorText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["CalbedorTextPath"].ToString());
+                LogicText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["LogicTextPath"].ToString());
                 ProjectName = jObject["ProjectName"].ToString();
 
                 string LinesText = "";
                 try
                 {
-                    LinesText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["LinesPath"].ToString());
+                    LinesText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["LinesPath"].ToString());
                 }
                 catch { }
 
                 string TimersText = "";
                 try
                 {
-                    TimersText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["TimersPath"].ToString());
+                    TimersText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["TimersPath"].ToString());
                 }
                 catch { }
 
                 string ModulesText = "";
                 try
                 {
-                    ModulesText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["ModulesPath"].ToString());
+                    ModulesText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["ModulesPath"].ToString());
                 }
                 catch { }
 
                 string MessagesText = "";
                 try
                 {
-                    MessagesText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["MessagesPath"].ToString());
+                    MessagesText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["MessagesPath"].ToString());
                 }
                 catch { }
 
@@ -1628,7 +1628,7 @@ namespace Calbedor.Net.Classes
                     {
                         try
                         {
-                            Messages.NewRow()["Reg"] = message["Reg"].ToString();
+                            Messages.Rows.Add(message["Reg"].ToString(), message["Message"].ToString());
                         }
                         catch { }
                     }
@@ -1756,10 +1756,10 @@ namespace Calbedor.Net.Classes
             }
             else if (ControllerType == Controllers.ET02)
             {
-                CalbedorText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["CalbedorTextPath"].ToString());
+                CalbedorText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["CalbedorTextPath"].ToString());
                 ProjectName = jObject["ProjectName"].ToString();
 
-                JObject timersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["TimersPath"].ToString()));
+                JObject timersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["TimersPath"].ToString()));
 
                 TimersTable.Rows.Clear();
                 foreach (JToken timer in ((JArray)timersObject["Timers"]))
@@ -1779,7 +1779,7 @@ namespace Calbedor.Net.Classes
                     }
                 }
                 
-                JObject countersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["CountersPath"].ToString()));
+                JObject countersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["CountersPath"].ToString()));
 
                 CountersTable.Rows.Clear();
                 foreach (JToken timer in ((JArray)countersObject["Counters"]))
@@ -1801,9 +1801,9 @@ namespace Calbedor.Net.Classes
 
                 DoserDatas.Clear();
 
-                DoserDatas = Compiler.DoserData.LoadDoserDataFromJSON(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["DosersPath"].ToString()));
+                DoserDatas = Compiler.DoserData.LoadDoserDataFromJSON(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["DosersPath"].ToString()));
 
-                JObject modulesObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["ModulesPath"].ToString()));
+                JObject modulesObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["ModulesPath"].ToString()));
                 ET01ModulesCount = Convert.ToInt32(modulesObject["ET01Count"]);
                 ET05ModulesCount = Convert.ToInt32(modulesObject["ET05Count"]);
                 ET07ModulesCount = Convert.ToInt32(modulesObject["ET07Count"]);
@@ -1822,13 +1822,13 @@ namespace Calbedor.Net.Classes
             }
             else if (ControllerType == Controllers.ETXX)
             {
-                CalbedorText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["CalbedorTextPath"].ToString());
-                LogicText = File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["LogicTextPath"].ToString());
+                CalbedorText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["CalbedorTextPath"].ToString());
+                LogicText = File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["LogicTextPath"].ToString());
                 ProjectName = jObject["ProjectName"].ToString();
 
-                JObject timersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["TimersPath"].ToString()));
-                JObject linesObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["LinesPath"].ToString()));
-                JObject modulesObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["ModulesPath"].ToString()));
+                JObject timersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["TimersPath"].ToString()));
+                JObject linesObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["LinesPath"].ToString()));
+                JObject modulesObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["ModulesPath"].ToString()));
 
                 TimersTable.Rows.Clear();
                 foreach (JToken timer in ((JArray)timersObject["Timers"]))
@@ -1848,7 +1848,7 @@ namespace Calbedor.Net.Classes
                     }
                 }
 
-                JObject countersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["CountersPath"].ToString()));
+                JObject countersObject = JObject.Parse(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["CountersPath"].ToString()));
 
                 CountersTable.Rows.Clear();
                 foreach (JToken timer in ((JArray)countersObject["Counters"]))
@@ -1944,7 +1944,7 @@ namespace Calbedor.Net.Classes
 
                 DoserDatas.Clear();
 
-                DoserDatas = Compiler.DoserData.LoadDoserDataFromJSON(File.ReadAllText(Path.GetDirectoryName(path) + "\\" + jObject["DosersPath"].ToString()));
+                DoserDatas = Compiler.DoserData.LoadDoserDataFromJSON(File.ReadAllText(Path.GetDirectoryName(path) + "/" + jObject["DosersPath"].ToString()));
 
 
                 ET01ModulesCount = Convert.ToInt32(modulesObject["ET01Count"]);
@@ -1976,8 +1976,8 @@ namespace Calbedor.Net.Classes
 
             if (!Directory.Exists(path))
                 Directory.CreateDirectory(path);
-            if (!Directory.Exists(path + "\\Res"))
-                Directory.CreateDirectory(path + "\\Res");
+            if (!Directory.Exists(path + "/Res"))
+                Directory.CreateDirectory(path + "/Res");
 
             ProjectName = projFileName;
             JObject jo = new JObject();
@@ -2014,7 +2014,7 @@ namespace Calbedor.Net.Classes
             }
             try
             {
-                File.WriteAllText(path + "\\" + projFileName + ".upj", jo.ToString());
+                File.WriteAllText(path + "/" + projFileName + ".upj", jo.ToString());
             }
             catch (Exception)
             {
@@ -2024,8 +2024,8 @@ namespace Calbedor.Net.Classes
             {
                 if (ControllerType == Controllers.ET13)
                 {
-                    File.WriteAllText(path + "\\Res\\CalbedorText.txt", CalbedorText);
-                    File.WriteAllText(path + "\\Res\\LogicText.txt", LogicText);
+                    File.WriteAllText(path + "/Res/CalbedorText.txt", CalbedorText);
+                    File.WriteAllText(path + "/Res/LogicText.txt", LogicText);
                     
                     // Lines json
                     JObject lines = new JObject();
@@ -2074,7 +2074,7 @@ namespace Calbedor.Net.Classes
                     }
                     lines.Add("Buttons", buttons);
 
-                    File.WriteAllText(path + "\\Res\\Lines.json", lines.ToString());
+                    File.WriteAllText(path + "/Res/Lines.json", lines.ToString());
 
                     // Messages.json
                     JObject messages = new JObject();
@@ -2084,22 +2084,22 @@ namespace Calbedor.Net.Classes
                     {
                         JObject msg = new JObject();
                         msg.Add("Reg", r["Reg"].ToString());
-                        msg.Add("Message", r["Message"].ToString());
+                        msg.Add("Message", r["Msg"].ToString());
                         messagesArray.Add(msg);
                     }
                     messages.Add("Messages", messagesArray);
 
                     JArray statuses = new JArray();
-                    foreach (DataRow r in Messages.Rows)
+                    foreach (DataRow r in Statuses.Rows)
                     {
                         JObject msg = new JObject();
                         msg.Add("Reg", r["Reg"].ToString());
-                        msg.Add("Message", r["Message"].ToString());
+                        msg.Add("Message", r["Stat"].ToString());
                         statuses.Add(msg);
                     }
                     messages.Add("Statuses", statuses);
 
-                    File.WriteAllText(path + "\\Res\\Messages.json", messages.ToString());
+                    File.WriteAllText(path + "/Res/Messages.json", messages.ToString());
 
                     // TimersJSON
                     JObject timers = new JObject();
@@ -2118,7 +2118,7 @@ namespace Calbedor.Net.Classes
                     }
                     timers.Add("Timers", timersArray);
 
-                    File.WriteAllText(path + "\\Res\\Timers.json", timers.ToString());
+                    File.WriteAllText(path + "/Res/Timers.json", timers.ToString());
 
                     //MODULES JSON
                     JObject modules = new JObject();
@@ -2129,11 +2129,11 @@ namespace Calbedor.Net.Classes
                     modules.Add("ET07Count", ET07ModulesCount);
                     modules.Add("ET10Count", ET10ModulesCount);
 
-                    File.WriteAllText(path + "\\Res\\Modules.json", modules.ToString());
+                    File.WriteAllText(path + "/Res/Modules.json", modules.ToString());
                 }
                 else if(ControllerType == Controllers.ET02)
                 {
-                    File.WriteAllText(path + "\\Res\\CalbedorText.txt", CalbedorText);
+                    File.WriteAllText(path + "/Res/CalbedorText.txt", CalbedorText);
 
                     JObject timers = new JObject();
                     timers.Add("TimersCount", TimersTable.Rows.Count);
@@ -2151,7 +2151,7 @@ namespace Calbedor.Net.Classes
                     }
                     timers.Add("Timers", timersArray);
 
-                    File.WriteAllText(path + "\\Res\\Timers.json", timers.ToString());
+                    File.WriteAllText(path + "/Res/Timers.json", timers.ToString());
 
 
                     JObject counters = new JObject();
@@ -2170,12 +2170,12 @@ namespace Calbedor.Net.Classes
                     }
                     counters.Add("Counters", countersArray);
 
-                    File.WriteAllText(path + "\\Res\\Counters.json", counters.ToString());
+                    File.WriteAllText(path + "/Res/Counters.json", counters.ToString());
 
                     //DOSERS JSON
 
                     
-                    File.WriteAllText(path + "\\Res\\Dosers.json", Compiler.DoserData.SaveDoserDataToJSON(DoserDatas));
+                    File.WriteAllText(path + "/Res/Dosers.json", Compiler.DoserData.SaveDoserDataToJSON(DoserDatas));
 
 
                     //MODULES JSON
@@ -2187,12 +2187,12 @@ namespace Calbedor.Net.Classes
 
                     modules.Add("Modules", JArray.FromObject(PollTableDatas.Select(x => x.Value)));
 
-                    File.WriteAllText(path + "\\Res\\Modules.json", modules.ToString());
+                    File.WriteAllText(path + "/Res/Modules.json", modules.ToString());
 
                 }
                 else if (ControllerType == Controllers.ETXX)
                 {
-                    File.WriteAllText(path + "\\Res\\CalbedorText.txt", CalbedorText);
+                    File.WriteAllText(path + "/Res/CalbedorText.txt", CalbedorText);
 
                     JObject timers = new JObject();
                     timers.Add("TimersCount", TimersTable.Rows.Count);
@@ -2210,7 +2210,7 @@ namespace Calbedor.Net.Classes
                     }
                     timers.Add("Timers", timersArray);
 
-                    File.WriteAllText(path + "\\Res\\Timers.json", timers.ToString());
+                    File.WriteAllText(path + "/Res/Timers.json", timers.ToString());
 
 
                     JObject counters = new JObject();
@@ -2229,12 +2229,12 @@ namespace Calbedor.Net.Classes
                     }
                     counters.Add("Counters", countersArray);
 
-                    File.WriteAllText(path + "\\Res\\Counters.json", counters.ToString());
+                    File.WriteAllText(path + "/Res/Counters.json", counters.ToString());
 
                     //DOSERS JSON
 
 
-                    File.WriteAllText(path + "\\Res\\Dosers.json", Compiler.DoserData.SaveDoserDataToJSON(DoserDatas));
+                    File.WriteAllText(path + "/Res/Dosers.json", Compiler.DoserData.SaveDoserDataToJSON(DoserDatas));
 
 
                     //MODULES JSON
@@ -2246,7 +2246,7 @@ namespace Calbedor.Net.Classes
 
                     modules.Add("Modules", JArray.FromObject(PollTableDatas.Select(x => x.Value)));
 
-                    File.WriteAllText(path + "\\Res\\Modules.json", modules.ToString());
+                    File.WriteAllText(path + "/Res/Modules.json", modules.ToString());
 
                 }
             }catch(Exception)

@@ -15,7 +15,7 @@ namespace Calbedor.Net.Classes.Compilers
 
     public partial class Compiler
     {
-        // Итог последней компиляции для кнопки "Компиляция" (buttonCompile_Click): последняя ошибка CompilerError
+        // Итог последней компиляции для кнопки "Компиляция" (buttonCompile_Click): первая ошибка CompilerError (строка, на которой компиляция споткнулась)
         public (int line, bool isLogic) LastCompiledLine { get; private set; }
         public string LastErrorLine { get; private set; }
         public int ErorStrNum { get; private set; }

@@ -1,0 +1,386 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Calbedor.Net.Classes;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Calbedor.Net.Tests
+{
+    [Collection("App")]
+    public class ToolWindowTests : IClassFixture<SimulatorFixture>
+    {
+        private readonly AppFixture app;
+        private readonly ITestOutputHelper o;
+
+        public ToolWindowTests(AppFixture app, ITestOutputHelper o) { this.app = app; this.o = o; }
+
+        private ToolStripMenuItem Menu(string name) => app.Main.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
+            .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(i.DropDownItems.OfType<ToolStripMenuItem>())))
+            .First(i => i.Name == name);
+
+        private T Field<T>(string name) => (T)typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(app.Main);
+
+        /// <summary>Runs the action, answers the file dialog it opens with the file, and waits until the action ends.</summary>
+        private void WithFileDialog(Action open, string file)
+        {
+            bool done = false;
+            app.Ui(() => app.Main.BeginInvoke((Action)(() => { try { open(); } finally { done = true; } })));
+            Form dialog = null;
+            Assert.True(app.WaitFor(() => (dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm")) != null));
+            app.Ui(() =>
+            {
+                // as a user types the name and presses Открыть/Сохранить
+                var owner = (FileDialog)dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner)).Text = file;
+                typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { null, EventArgs.Empty });
+            });
+            Assert.True(app.WaitFor(() => done));
+        }
+
+        /// <summary>Saves the project through Файл → Сохранить and opens it again through Файл → Открыть.</summary>
+        private string SaveAndReopen(Controllers controller = Controllers.ETXX)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tw-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(dir);
+            string name = controller == Controllers.ETXX ? "tw.xml" : "tw";
+            MainForm.ControllerKey = controller;
+            app.Ui(() =>
+            {
+                app.Main.ProjectHandler.ProjectPath = dir;
+                app.Main.ProjectHandler.ProjectName = name;
+                app.Main.ProjectHandler.ProjectLoaded = true;
+                Menu("сохранитьToolStripMenuItem").PerformClick();
+            });
+            string file = Path.Combine(dir, controller == Controllers.ETXX ? name : name + ".upj");
+            Assert.True(File.Exists(file));
+            WithFileDialog(() => Menu("открытьToolStripMenuItem").PerformClick(), file);
+            MainForm.ControllerKey = Controllers.ETXX;
+            return file;
+        }
+
+        private static T Get<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+
+        /// <summary>Clicks an enabled button of a window, also when another tab hides the window.</summary>
+        private static void Click(Control owner, string button)
+        {
+            Button b = Get<Button>(owner, button);
+            Assert.True(b.Enabled, button);
+            typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(b, new object[] { EventArgs.Empty });
+        }
+
+        private void Connect()
+        {
+            MainForm.ControllerKey = Controllers.ETXX;
+            SettingsReader.Settings.Controllerkey = (int)Controllers.ETXX;
+            SettingsReader.Settings.EnableTCP = true;
+            SettingsReader.Settings.AddressIP = SimulatorFixture.Ip;
+            app.Ui(() => app.Main.Exchange_Inst.Init_ETXX(new System.IO.Ports.SerialPort(SettingsReader.Settings.COMPort), 1, SimulatorFixture.Ip, true));
+            Assert.True(app.WaitFor(() => app.Main.Exchange_Status_ok));
+        }
+
+        private void Disconnect()
+        {
+            app.Ui(() => app.Main.Exchange_Inst.Close_ETXX());
+            SettingsReader.Settings.EnableTCP = false;
+            SettingsReader.Settings.AddressIP = "127.0.0.1";
+            Assert.True(app.WaitFor(() => !app.Main.Exchange_Status_ok));
+        }
+
+        private void Write(ushort reg, params ushort[] words)
+        {
+            ushort[] buf = new[] { reg }.Concat(words).ToArray();
+            Assert.Equal(1, app.Main.Exchange_Inst.SendRegisterSynhr(ref buf, (ushort)words.Length));
+        }
+
+        private ushort Read(ushort reg)
+        {
+            Assert.Equal(1, Calbedor.Net.Classes.Modbus.GetRegister(app.Main.Exchange_Inst.SerialPort, SettingsReader.Settings.COMAddress, out ushort[] data, reg, 1));
+            return data[0];
+        }
+
+        [Fact]
+        public void WatchWindowsPollRecordAndKeepTheirRows()
+        {
+            app.Ui(() => { MainForm.dgvParamWatchTable_1.Rows.Clear(); MainForm.dgvParamWatchTable_2.Rows.Clear(); MainForm.dgvParamWatchTable_3.Rows.Clear(); });
+            Connect();
+            try
+            {
+                Write(8024, 1234, 0);
+                Write(6000, 1 << 5);
+                string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs", "regTimeLog.txt");
+                File.Delete(log);
+                app.Ui(() =>
+                {
+                    MainForm.dgvParamWatchTable_1.Rows.Add("i0");
+                    MainForm.dgvParamWatchTable_2.Rows.Add("r5");
+                    MainForm.dgvParamWatchTable_3.Rows.Add("foo");
+                    foreach (string item in new[] { "окно1ToolStripMenuItem", "окно2ToolStripMenuItem", "окно3ToolStripMenuItem" })
+                        Menu(item).PerformClick();
+                    for (int i = 1; i <= 3; i++)
+                        Click(Field<Form>("m_WatchWindow_" + i), "bt_Run");
+                    Click(Field<Form>("m_WatchWindow_1"), "BT_Record");
+                });
+                Assert.True(app.WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains(";i0;1234;int")));
+                Assert.True(app.WaitFor(() => MainForm.dgvParamWatchTable_2.Rows[0]["pwValue"] as string == "1"
+                    && MainForm.dgvParamWatchTable_3.Rows[0]["pwValue"] as string == "Ошибка имени"));
+                app.Ui(() => { for (int i = 1; i <= 3; i++) Click(Field<Form>("m_WatchWindow_" + i), "bt_Stop"); });
+                Write(8024, 99, 0);
+                SaveAndReopen();
+                app.Ui(() =>
+                {
+                    Assert.Equal("i0", MainForm.dgvParamWatchTable_1.Rows.Cast<DataRow>().Single()["pwName"]);
+                    Assert.Equal("r5", MainForm.dgvParamWatchTable_2.Rows.Cast<DataRow>().Single()["pwName"]);
+                    Assert.Equal("foo", MainForm.dgvParamWatchTable_3.Rows.Cast<DataRow>().Single()["pwName"]);
+                    Click(Field<Form>("m_WatchWindow_1"), "bt_Refresh");
+                });
+                bool ok99 = app.WaitFor(() => MainForm.dgvParamWatchTable_1.Rows[0]["pwValue"] as string == "99", 5);
+                app.Ui(() => { for (int i = 1; i <= 3; i++) o.WriteLine(i + ": " + string.Join(";", Field<DataGridView>("dgvParamWatch_" + i).Rows.Cast<DataGridViewRow>().Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))))); });
+                Assert.True(ok99);
+            }
+            finally
+            {
+                Disconnect();
+            }
+        }
+
+        private static readonly string TargetFiles = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TargetFiles");
+
+        /// <summary>Fills the library window's fields as a user does after Создать and presses Сохранить.</summary>
+        private void CreateTrg(Form library, string name, int command, string address, int type, int region, string registers)
+        {
+            Click(library, "B_Create");
+            Get<TextBox>(library, "TB_FileName").Text = name;
+            Get<TextBox>(library, "TB_C_Name").Text = name;
+            Get<ComboBox>(library, "cb_Command").SelectedIndex = command;
+            Get<TextBox>(library, "tb_AddressR").Text = address;
+            Get<ComboBox>(library, "cmB_DataTypeR").SelectedIndex = type;
+            Get<ComboBox>(library, "cbB_RegionR").SelectedIndex = region;
+            Get<TextBox>(library, "TB_NR_R").Text = registers;
+            Click(library, "Bt_Save");
+        }
+
+        [Fact]
+        public void LibraryWindowCreatesAndEditsTrgFiles()
+        {
+            string trg = Path.Combine(TargetFiles, "twAI8.trg"), trg2 = Path.Combine(TargetFiles, "twAI8b.trg");
+            try
+            {
+                app.Ui(() =>
+                {
+                    Menu("TSMI_LibraryModules").PerformClick();
+                    Form library = app.Main.m_LibraryModules;
+                    CreateTrg(library, "twAI8", 2, "0", 3, 3, "8");
+                    Assert.Contains("twAI8.trg", Get<ListBox>(library, "List_Files").Items.Cast<string>());
+                    var xml = System.Xml.Linq.XElement.Load(trg).Element("settings");
+                    Assert.Equal(new[] { "twAI8", "2", "0", "3", "3", "8", "16" }, new[] { "controller_name", "command", "addres_r", "data_type_r", "region_r", "nr_r", "nrb_r" }.Select(n => (string)xml.Element(n)));
+                    // Редактировать: the fields come back from the file and are saved under another name
+                    Get<ListBox>(library, "List_Files").SelectedItem = "twAI8.trg";
+                    Click(library, "BT_Edit");
+                    Assert.Equal("8", Get<TextBox>(library, "TB_NR_R").Text);
+                    Get<TextBox>(library, "tb_AddressR").Text = "100";
+                    Get<TextBox>(library, "TB_FileName").Text = "twAI8b";
+                    Click(library, "Bt_Save");
+                });
+                Assert.Equal("100", (string)System.Xml.Linq.XElement.Load(trg2).Element("settings").Element("addres_r"));
+            }
+            finally
+            {
+                File.Delete(trg2);
+                File.Delete(trg);
+            }
+        }
+
+        [Fact]
+        public void LibraryModulesReachTheProjectAndItsPollTable()
+        {
+            string trg = Path.Combine(TargetFiles, "twDIO.trg");
+            Form library = app.Main.m_LibraryModules;
+            Calbedor.Net.Forms.ModulesWindowEX modules = app.Main.m_ModulesWindowEX;
+            try
+            {
+                app.Ui(() =>
+                {
+                    Menu("TSMI_LibraryModules").PerformClick();
+                    Menu("TSMI_ModulesEX").PerformClick();
+                    Click(library, "BT_Clear");
+                    Click(modules, "BT_Clear");
+                    CreateTrg(library, "twDIO", 2, "0", 11, 11, "2");
+                    Get<ListBox>(library, "List_Files").SelectedItem = "twDIO.trg";
+                    Click(library, "BT_Add_Project");
+                    Click(library, "BT_Add_Project");
+                    Assert.Equal(new[] { "twDIO.trg" }, Get<ListBox>(library, "List_Modules").Items.Cast<string>());
+                    Get<ListBox>(modules, "List_Modules").SelectedItem = "twDIO";
+                    Click(modules, "BT_Add_Module");
+                    Assert.Equal(1520, ((Calbedor.Net.Classes.Controls.ModuleTreeNodeEX)app.Main.ModulesTreeModelEX.Nodes.Single()).Inputs);
+                    Get<ListBox>(library, "List_Modules").SelectedIndex = 0;
+                    Click(library, "BT_Remove");
+                });
+                Assert.Contains("Файл - twDIO.trg уже есть в проекте!", app.Messages);
+                Assert.Contains("Модуль используется в проекте!!!", app.Messages);
+                SaveAndReopen();
+                app.Ui(() =>
+                {
+                    Assert.Equal("twDIO.trg", app.Main.m_LibraryModules.Library_Modules.Single().File_Name);
+                    Assert.Equal(190, modules.Poll_Table_EX.Single().Device_Config.start_reg_in);
+                    Assert.Equal(1520, ((Calbedor.Net.Classes.Controls.ModuleTreeNodeEX)app.Main.ModulesTreeModelEX.Nodes.Single()).Inputs);
+                    // the library file changes, and Обновить carries it into the poll table
+                    var doc = System.Xml.Linq.XDocument.Load(trg);
+                    doc.Root.Element("settings").Element("addres_r").Value = "50";
+                    doc.Save(trg);
+                    Get<ListBox>(library, "List_Files").SelectedItem = "twDIO.trg";
+                    Click(library, "Update_BT");
+                    Assert.Equal(50, modules.Poll_Table_EX.Single().Device_Config.Addr_R);
+                });
+                Assert.Contains("Оновлено  1 записей в таблице обмена", app.Messages);
+            }
+            finally
+            {
+                app.Ui(() => { Click(modules, "BT_Clear"); Click(library, "BT_Clear"); });
+                File.Delete(trg);
+            }
+        }
+
+        [Fact]
+        public void LibraryImportsTrgFiles()
+        {
+            string source = Path.Combine(Path.GetTempPath(), "twImp.trg"), trg = Path.Combine(TargetFiles, "twImp.trg");
+            File.WriteAllText(source, "<TRG_FILE><settings><controller_name>twImp</controller_name><command>2</command></settings></TRG_FILE>");
+            try
+            {
+                app.Ui(() => Menu("TSMI_LibraryModules").PerformClick());
+                WithFileDialog(() => Click(app.Main.m_LibraryModules, "BT_Import"), source);
+                o.WriteLine(string.Join(",", Directory.GetFiles(TargetFiles)) + " | " + string.Join(",", Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.trg")) + " | " + string.Join("|", app.Messages));
+                Assert.True(File.Exists(trg));
+                Assert.Contains("twImp.trg", app.Ui(() => Get<ListBox>(app.Main.m_LibraryModules, "List_Files").Items.Cast<string>().ToList()));
+            }
+            finally
+            {
+                File.Delete(source);
+                File.Delete(trg);
+            }
+        }
+
+        [Fact]
+        public void ModuleMapTakesMultiplesOf8AndItsCountsReachTheProject()
+        {
+            string file = null;
+            app.Ui(() =>
+            {
+                Menu("TSMI_ModuleMap").PerformClick();
+                Field<NumericUpDown>("numericUpDown2").Value = 1;
+                DataGridView et05 = Field<DataGridView>("ET05Outputs");
+                foreach (string value in new[] { "16", "12" })
+                {
+                    et05.CurrentCell = et05.Rows[0].Cells[0];
+                    et05.BeginEdit(false);
+                    et05.EditingControl.Text = value;
+                    et05.EndEdit();
+                }
+                Assert.Equal("16", et05.Rows[0].Cells[0].Value.ToString());
+            });
+            Assert.Contains("Допустимы только числа кратные 8", app.Messages);
+            try
+            {
+                file = SaveAndReopen(Controllers.ET13);
+                Assert.Equal(1, (int)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(file), "Res", "Modules.json")))["ET05Count"]);
+                Assert.Equal(1, app.Main.ProjectHandler.ET05ModulesCount);
+            }
+            finally
+            {
+                app.Ui(() => Field<NumericUpDown>("numericUpDown2").Value = 0);
+            }
+        }
+
+        [Fact]
+        public void TitlesAndMessagesReachTheEt13Project()
+        {
+            app.Ui(() =>
+            {
+                Menu("TSMI_Titels").PerformClick();
+                Menu("TSMI_Messages").PerformClick();
+                Assert.Equal(20, MainForm.Messages.Rows.Count);
+                Assert.Equal(20, MainForm.Statuses.Rows.Count);
+                MainForm.Buttons.Rows.Clear();
+                MainForm.Buttons.Rows.Add("Пуск", "100");
+                MainForm.Messages.Rows[0]["Reg"] = "200";
+                MainForm.Messages.Rows[0]["Msg"] = "Авария";
+            });
+            string file = SaveAndReopen(Controllers.ET13);
+            string res = Path.Combine(Path.GetDirectoryName(file), "Res");
+            Assert.Contains("\"Name\": \"Пуск\"", File.ReadAllText(Path.Combine(res, "Lines.json")));
+            app.Ui(() =>
+            {
+                Assert.Equal(new object[] { "Пуск", "100" }, MainForm.Buttons.Rows.Cast<DataRow>().Single().ItemArray);
+                Assert.Equal(new object[] { "200", "Авария" }, MainForm.Messages.Rows[0].ItemArray);
+            });
+        }
+
+        [Fact]
+        public void DosersTreeSetsTheDosersOfTheProject()
+        {
+            var root = (Calbedor.Net.Classes.Controls.DosersTreesNodes.DoserTreeNode)app.Main.ParentDoserNode;
+            try
+            {
+                app.Ui(() =>
+                {
+                    Menu("TSMI_Dosers").PerformClick();
+                    root.DoserCountStr = "2";
+                    Assert.Equal(2, MainForm.doserDatas.Count);
+                    Assert.Equal(710, app.Main.Get_Flags(1, 0));
+                    Assert.Equal(1124, app.Main.Get_Dosers_WP_Reg(1, 0));
+                    var type = (Calbedor.Net.Classes.Controls.DosersTreesNodes.DoserTreeNode)app.Main.ParentDoserNode.Nodes[1].Nodes[0];
+                    type.DoserTypeStr = "Вычитающий";
+                });
+                SaveAndReopen();
+                app.Ui(() =>
+                {
+                    Assert.Equal(2, MainForm.doserDatas.Count);
+                    Assert.Equal(2, app.Main.Get_Doser_Type(1));
+                    Assert.Equal(2, app.Main.ParentDoserNode.Nodes.Count);
+                });
+            }
+            finally
+            {
+                app.Ui(() => ((Calbedor.Net.Classes.Controls.DosersTreesNodes.DoserTreeNode)app.Main.ParentDoserNode).DoserCountStr = "0");
+            }
+        }
+
+        [Fact]
+        public void HelpWithoutItsFileSaysSo()
+        {
+            app.Ui(() => app.Main.MainMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Name == "TSMI_Help").PerformClick());
+            Assert.Contains("Не найден файл Справки!!!", app.Messages);
+        }
+
+        [Fact]
+        public void TimersMsTimersAndCountersTablesReachTheProject()
+        {
+            app.Ui(() =>
+            {
+                Menu("TSMI_Timers").PerformClick();
+                Menu("TSMI_TimersMs").PerformClick();
+                Menu("TSMI_Counters").PerformClick();
+                MainForm.TimersTable.Rows.Clear();
+                MainForm.TimersTable.Rows.Add(100, 101, 10, "t");
+                Field<DataGridView>("TimersGrid").Rows[0].Cells["Value"].Value = 25;
+                MainForm.TimersMsTable.Rows.Clear();
+                MainForm.TimersMsTable.Rows.Add(200, 201, 500, "ms");
+                MainForm.CountersTable.Rows.Clear();
+                MainForm.CountersTable.Rows.Add(1, 2, 3, 5, "c");
+            });
+            string file = SaveAndReopen();
+            app.Ui(() =>
+            {
+                Assert.Equal(new object[] { "100", "101", "25", "t" }, MainForm.TimersTable.Rows.Cast<DataRow>().Single().ItemArray);
+                Assert.Equal(new object[] { "200", "201", "500", "ms" }, MainForm.TimersMsTable.Rows.Cast<DataRow>().Single().ItemArray);
+                Assert.Equal(new object[] { "1", "2", "3", "5", "c" }, MainForm.CountersTable.Rows.Cast<DataRow>().Single().ItemArray);
+            });
+
+        }
+    }
+}
