@@ -73,15 +73,17 @@ namespace Calbedor.Net.Tests
             ((ListView)typeof(CompileErrorWindow).GetField("lvErrors", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Get<CompileErrorWindow>(app, "m_ErrorsWindow")))
             .Items.Cast<ListViewItem>().Select(i => (i.SubItems[2].Text, i.SubItems[4].Text)).ToList());
 
-        /// <summary>Section labels of an upload image, walking the (label u16, length u16) headers after the file header.</summary>
-        internal static List<int> Sections(byte[] image, int header, int end, out int firstLength)
+        /// <summary>Sections of an upload image (label, data start, length), walking the (label u16, length u16) headers after the file header.</summary>
+        internal static List<(int Label, int At, int Length)> Sections(byte[] image, int header, int end)
         {
-            var labels = new List<int>();
-            firstLength = BitConverter.ToUInt16(image, header + 2);
+            var list = new List<(int, int, int)>();
             for (int at = header; at < end; at += 4 + BitConverter.ToUInt16(image, at + 2))
-                labels.Add(BitConverter.ToUInt16(image, at));
-            return labels;
+                list.Add((BitConverter.ToUInt16(image, at), at + 4, BitConverter.ToUInt16(image, at + 2)));
+            return list;
         }
+
+        private static IEnumerable<ulong> Words(byte[] image, (int, int At, int Length) section, int size) =>
+            Enumerable.Range(0, section.Length / size).Select(i => size == 2 ? BitConverter.ToUInt16(image, section.At + 2 * i) : (ulong)BitConverter.ToUInt32(image, section.At + 4 * i));
 
         [Theory]
         [InlineData(Controllers.ET02)]
@@ -174,7 +176,12 @@ namespace Calbedor.Net.Tests
         public void UploadImageHasHeaderSectionsAndCrc(bool unisend, int modulesSection)
         {
             SettingsReader.Settings.Unisend_Modbus_EN = unisend;
-            Compile(app, Controllers.ETXX, Calbedor, EmptyLogic);
+            MainForm.TimersTable.Rows.Add("PUMP", "ALARM", "30", "");
+            MainForm.ControllerKey = Controllers.ETXX;
+            app.Ui(() => { app.Main.CalbedorCodeTextBox.Text = Calbedor; app.Main.LogicCodeTextBox.Text = EmptyLogic; });
+            Console.WriteLine("TIMERS " + string.Join(";", MainForm.TimersTable.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(",", r.ItemArray))) + " CNT " + string.Join(";", MainForm.CountersTable.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(",", r.ItemArray))) + " MS " + MainForm.TimersMsTable.Rows.Count + " dos " + MainForm.doserDatas.Count + " poll " + Compiler.pollTableList.Count);
+            app.Main.DoCompileAsync();
+            Console.WriteLine("ERRS " + string.Join("|", ErrorRows(app)));
             Compiler c = MainForm.Compiler;
             Assert.True(c.Compile_Status);
 
@@ -189,13 +196,15 @@ namespace Calbedor.Net.Tests
                     crc = (ushort)((crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1);
             }
             Assert.Equal(crc, BitConverter.ToUInt16(image, 10));
-            Assert.Equal(new[] { 100, 101, 102, 103, 104, 126, 125, 127, modulesSection, 106, 121, 120, 122, 117, 123 }, Sections(image, 12, end, out int length));
-            Assert.Equal(Words32, Enumerable.Range(0, length / 4).Select(i => BitConverter.ToUInt32(image, 16 + 4 * i)));
+            var sections = Sections(image, 12, end);
+            Assert.Equal(new[] { 100, 101, 102, 103, 104, 126, 125, 127, modulesSection, 106, 121, 120, 122, 117, 123 }, sections.Select(x => x.Label));
+            Assert.Equal(Words32.Select(w => (ulong)w), Words(image, sections[0], 4));
+            Assert.Equal(new ulong[] { 100, 103, 30 }, Words(image, sections[2], 2)); // the timer, its names as register numbers
+            Assert.Equal(sections[5].At - 4 - 12, (int)BitConverter.ToUInt32(image, 6));
             Assert.Equal(end - 12 - (int)BitConverter.ToUInt32(image, 6), (int)BitConverter.ToUInt32(image, 2));
 
             Assert.Equal(0, app.Ui(() => c.Upload_V2(Controllers.ETXX, 78)));
-            Sections(c.UploadBuffer, 8, c.UploadBufferOffset, out length);
-            Assert.Equal(Words16, Enumerable.Range(0, length / 2).Select(i => BitConverter.ToUInt16(c.UploadBuffer, 12 + 2 * i)));
+            Assert.Equal(Words16.Select(w => (ulong)w), Words(c.UploadBuffer, Sections(c.UploadBuffer, 8, c.UploadBufferOffset)[0], 2));
         }
 
         [Fact]

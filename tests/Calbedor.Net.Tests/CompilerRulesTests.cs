@@ -13,21 +13,24 @@ namespace Calbedor.Net.Tests
         private const string Start = "void start()\n{\n}\n";
         private readonly AppFixture app;
         private readonly int ints, floats;
+        private readonly Controllers key = MainForm.ControllerKey;
+        private readonly string calbedor, logic;
 
         public CompilerRulesTests(AppFixture app)
         {
             this.app = app;
             ints = app.Main.ProjectHandler.RAMIntCount;
             floats = app.Main.ProjectHandler.FRAMFloatCount;
+            (calbedor, logic) = app.Ui(() => (app.Main.CalbedorCodeTextBox.Text, app.Main.LogicCodeTextBox.Text));
         }
 
         public void Dispose()
         {
             app.Main.ProjectHandler.RAMIntCount = ints;
             app.Main.ProjectHandler.FRAMFloatCount = floats;
-            MainForm.ControllerKey = Controllers.ET02;
+            MainForm.ControllerKey = key;
             MainForm.TimersTable.Rows.Clear();
-            app.Ui(() => { app.Main.CalbedorCodeTextBox.Text = ""; app.Main.LogicCodeTextBox.Text = CompileTests.EmptyLogic; });
+            app.Ui(() => { app.Main.CalbedorCodeTextBox.Text = calbedor; app.Main.LogicCodeTextBox.Text = logic; });
             CompilerError.ClearErrors();
         }
 

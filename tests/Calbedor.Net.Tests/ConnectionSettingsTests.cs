@@ -16,6 +16,7 @@ namespace Calbedor.Net.Tests
         private readonly AppFixture app;
         private readonly SimulatorFixture sim;
         private readonly string settings = File.ReadAllText(SettingsReader.FilePath);
+        private readonly Controllers controller = MainForm.ControllerKey;
 
         public ConnectionSettingsTests(AppFixture app, SimulatorFixture sim)
         {
@@ -28,6 +29,8 @@ namespace Calbedor.Net.Tests
             Release();
             File.WriteAllText(SettingsReader.FilePath, settings);
             SettingsReader.Load();
+            MainForm.ControllerKey = controller;
+            app.Ui(() => app.Main.Exchange_Inst.WorkTimer.Interval = SettingsReader.Settings.Exchange_period_reg);
         }
 
         private void Release()
@@ -73,6 +76,27 @@ namespace Calbedor.Net.Tests
             Assert.Equal(300, SettingsReader.Settings.Exchange_period_reg);
             Assert.Equal((int)Controllers.ETXX, SettingsReader.Settings.Controllerkey);
             Assert.Equal(Controllers.ETXX, MainForm.ControllerKey);
+        }
+
+        [Fact]
+        public void DockedSettingsAreSavedAndReconnectOverTheSerialPort()
+        {
+            Release();
+            app.Ui(() =>
+            {
+                using var setup = new CONSettings
+                {
+                    PortName = sim.PcPort, Baudrate = 57600, NetAddress = 1, IP_Address = SettingsReader.Settings.AddressIP,
+                    Controller_Key = (int)Controllers.ETXX, Exchange_period_reg = 300,
+                };
+                app.Main.Save_settings(setup);
+            });
+            SettingsReader.Load();
+            Assert.Equal(sim.PcPort, SettingsReader.Settings.COMPort);
+            Assert.False(SettingsReader.Settings.EnableTCP);
+            Assert.Equal(300, app.Main.Exchange_Inst.WorkTimer.Interval);
+            Assert.Equal(sim.PcPort, app.Main.Exchange_Inst.SerialPort.PortName);
+            Assert.True(app.Main.Exchange_Inst.SerialPort.IsOpen);
         }
 
         [Fact]

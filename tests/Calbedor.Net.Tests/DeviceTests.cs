@@ -66,7 +66,7 @@ namespace Calbedor.Net.Tests
         {
             this.app = app;
             this.sim = sim;
-            sim.Connect(app); sim.UseSerial(app);
+            sim.Connect(app);
         }
 
         internal static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => All(x).Prepend(x));
@@ -80,10 +80,18 @@ namespace Calbedor.Net.Tests
 
         internal static ToolStripItem Item(MainForm main, string name) => All(main).OfType<ToolStrip>().SelectMany(t => Items(t.Items)).First(i => i.Name == name);
 
-        private T Open<T>(string item) where T : Form
+        /// <summary>Opens a window from its menu item or toolbar button and sets the module address in it.</summary>
+        private Form Open(string item, byte address = 0)
         {
-            app.Ui(() => Item(app.Main, item).PerformClick());
-            return app.Ui(() => Application.OpenForms.OfType<T>().Single());
+            Form form = app.Ui(() =>
+            {
+                var before = Application.OpenForms.Cast<Form>().ToList();
+                Item(app.Main, item).PerformClick();
+                return Application.OpenForms.Cast<Form>().Except(before).Single();
+            });
+            if (address != 0)
+                app.Ui(() => Ctl<NumericUpDown>(form, "nUD_Address").Value = address);
+            return form;
         }
 
         private bool Logged(Control form, string text) =>
@@ -98,7 +106,11 @@ namespace Calbedor.Net.Tests
         private static void Write(byte device, ushort reg, params ushort[] data) =>
             Assert.Equal(1, Classes.Modbus.SetRegister(Program.MainForm.Exchange_Inst.SerialPort, device, ref data, 0, reg, (ushort)data.Length, true));
 
-        private static float ReadFloat(byte device, ushort reg) => BitConverter.ToSingle(BitConverter.GetBytes(Read(device, reg, 2).Select((w, i) => w << 16 * i).Sum()), 0);
+        private static float ReadFloat(byte device, ushort reg)
+        {
+            ushort[] w = Read(device, reg, 2);
+            return BitConverter.ToSingle(BitConverter.GetBytes(w[0] | w[1] << 16), 0);
+        }
 
         private static ushort[] Words(float f) { int b = BitConverter.ToInt32(BitConverter.GetBytes(f), 0); return new[] { (ushort)b, (ushort)(b >> 16) }; }
 
@@ -111,20 +123,18 @@ namespace Calbedor.Net.Tests
             new object[] { "eT14SEToolStripMenuItem", (byte)7 },
         };
 
-        private Form OpenWeighing(string item, byte address)
-        {
-            Form form = item == "eT14ToolStripMenuItem" ? Open<Forms.ET14>(item) : item == "eT14BRToolStripMenuItem" ? Open<Forms.ET14BR>(item) : (Form)Open<Forms.ET14_SE>(item);
-            app.Ui(() => Ctl<NumericUpDown>(form, "nUD_Address").Value = address);
-            return form;
-        }
-
         [Theory, MemberData(nameof(Weighing))]
         public void WeighingModuleFilterIsWrittenAndReadBack(string item, byte address)
         {
-            Form form = OpenWeighing(item, address);
+            Form form = Open(item, address);
             try
             {
-                app.Ui(() => Ctl<NumericUpDown>(form, "Window_Size").Value = 8);
+                app.Ui(() =>
+                {
+                    Ctl<NumericUpDown>(form, "Window_Size").Value = 8;
+                    foreach (CheckBox channel in All(form).OfType<CheckBox>().Where(c => c.Name.StartsWith("CH") && c.Name != "CH1"))
+                        channel.Checked = false; // ET-14BR waits 100 ms after each register
+                });
                 Click(form, "Bt_Save_Filter");
                 Assert.True(Logged(form, "Настройки каналов отправлены"));
                 Assert.Equal(8, Read(address, 1240, 1)[0]);
@@ -141,7 +151,7 @@ namespace Calbedor.Net.Tests
         [Theory, MemberData(nameof(Weighing))]
         public void WeighingModuleAdcSettingsAndUartSpeedAreWrittenAndReadBack(string item, byte address)
         {
-            Form form = OpenWeighing(item, address);
+            Form form = Open(item, address);
             bool se = form is Forms.ET14_SE;
             try
             {
@@ -160,6 +170,7 @@ namespace Calbedor.Net.Tests
                 Assert.True(Logged(form, "Настройки АЦП отправлены"));
                 Assert.Equal(new ushort[] { 1, 2, 2 }, Read(address, 1207, 3));
                 Assert.Equal(form is Forms.ET14BR ? 3 : 0, Read(address, 1205, 1)[0]);
+                Assert.Equal(se ? 20 : 0, Read(address, 3000, 1)[0]);
                 Click(form, "Speed_Write");
                 Assert.True(Logged(form, "Настройки Uart отправлены"));
                 Assert.Equal(new ushort[] { 9600, 0 }, Read(address, 1202, 2));
@@ -185,7 +196,7 @@ namespace Calbedor.Net.Tests
             Write(address, 1265, 1000);
             Write(address, 1380, 0);
             Write(address, 1320, Words(6553.5f));
-            Form form = OpenWeighing(item, address);
+            Form form = Open(item, address);
             try
             {
                 Click(form, "ADC_Run_1");
@@ -202,7 +213,7 @@ namespace Calbedor.Net.Tests
         public void WeighingModuleCalibratesAutomaticallyAndByHand(string item, byte address)
         {
             Write(address, 1265, 100);
-            Form form = OpenWeighing(item, address);
+            Form form = Open(item, address);
             try
             {
                 app.Ui(() => Ctl<TextBox>(form, "Ves_G").Text = "50");
@@ -228,17 +239,10 @@ namespace Calbedor.Net.Tests
             }
         }
 
-        private Forms.ET14TC_Setup OpenThermo()
-        {
-            var form = Open<Forms.ET14TC_Setup>("TSM_ЕТ14TC");
-            app.Ui(() => Ctl<NumericUpDown>(form, "nUD_Address").Value = 8);
-            return form;
-        }
-
         [Fact]
         public void ThermocoupleModuleFilterIsWrittenAndReadBack()
         {
-            var form = OpenThermo();
+            Form form = Open("TSM_ЕТ14TC", 8);
             try
             {
                 app.Ui(() => Ctl<NumericUpDown>(form, "Window_Size").Value = 8);
@@ -258,7 +262,7 @@ namespace Calbedor.Net.Tests
         [Fact]
         public void ThermocoupleTypeIsWrittenAndReadBack()
         {
-            var form = OpenThermo();
+            Form form = Open("TSM_ЕТ14TC", 8);
             try
             {
                 app.Ui(() => Ctl<ComboBox>(form, "Term_Type").SelectedIndex = 3);
@@ -281,7 +285,7 @@ namespace Calbedor.Net.Tests
         {
             Write(8, 2400, 7);
             Write(8, 2350, Words(4.125f));
-            var form = OpenThermo();
+            Form form = Open("TSM_ЕТ14TC", 8);
             try
             {
                 Click(form, "bt_Run");
@@ -302,7 +306,7 @@ namespace Calbedor.Net.Tests
                 sim.UseSerial(app);
             Write(8, 2400, 7);
             Write(8, 2350, Words(9));
-            var form = OpenThermo();
+            Form form = Open("TSM_ЕТ14TC", 8);
             try
             {
                 app.Ui(() => { Ctl<TextBox>(form, "Point_0").Text = "10"; Ctl<TextBox>(form, "Point_1").Text = "20"; });
@@ -322,13 +326,34 @@ namespace Calbedor.Net.Tests
         }
 
         [Fact]
+        public void ModuleWindowDoesNothingWithoutLink()
+        {
+            Write(5, 1240, 3);
+            app.Ui(() => app.Main.Exchange_Inst.Close_ETXX());
+            Assert.True(app.WaitFor(() => !Exchange.Thread_Run));
+            Form form = Open("eT14ToolStripMenuItem", 5);
+            try
+            {
+                app.Ui(() => Ctl<NumericUpDown>(form, "Window_Size").Value = 11);
+                Click(form, "Bt_Save_Filter");
+                Assert.True(app.Ui(() => Ctl<Button>(form, "Bt_Save_Filter").Enabled && Ctl<ListBox>(form, "Log_Window").Items.Count == 0));
+            }
+            finally
+            {
+                Close(form);
+            }
+            sim.Connect(app);
+            Assert.Equal(3, Read(5, 1240, 1)[0]);
+        }
+
+        [Fact]
         public void RemoteFrontPanelShowsTheLcdAndSendsKeys()
         {
             byte[] lcd = System.Text.Encoding.GetEncoding(1251).GetBytes("ВЕС 12.5 кг     СТАБИЛЬНО       ");
             ushort[] words = new ushort[16];
             Buffer.BlockCopy(lcd, 0, words, 0, 32);
             Write(1, 5100, words);
-            var form = Open<Forms.ETXX_Control>("TS_BT_ET_XX_Control");
+            Form form = Open("TS_BT_ET_XX_Control");
             try
             {
                 Assert.True(app.WaitFor(() => Ctl<TextBox>(form, "LCD_0").Text == "ВЕС 12.5 кг     " && Ctl<TextBox>(form, "LCD_1").Text == "СТАБИЛЬНО       "));
@@ -345,10 +370,9 @@ namespace Calbedor.Net.Tests
         public void Et81mInputsAreReadAndOutputsWritten()
         {
             Write(9, 1220, 0x0005);
-            var form = Open<Forms.ET81M_Setup>("eT81MToolStripMenuItem");
+            Form form = Open("eT81MToolStripMenuItem", 9);
             try
             {
-                app.Ui(() => Ctl<NumericUpDown>(form, "nUD_Address").Value = 9);
                 Click(form, "Bt_Read");
                 Assert.True(Logged(form, "Адрес 9: входы 0005, выходы 0000"));
                 Assert.Equal(new[] { true, false, true }, app.Ui(() => Ctl<GroupBox>(form, "gbInputs").Controls.Cast<CheckBox>().Take(3).Select(c => c.Checked).ToArray()));

@@ -229,32 +229,30 @@ namespace Calbedor.Net.Tests
             }
         }
     
+        private FastColoredTextBox Editor(string path)
+        {
+            app.Main.OpenLogicLine(1, path);
+            return app.Main.editorWindows.OfType<TextEditorWindow>().Single(x => x.Path == path).TextBox;
+        }
+
         [Fact]
         public void F12OnALogicCallOrAGlobalOpensItsDefinition()
         {
-            MainForm.ControllerKey = Controllers.ETXX;
             MainForm.FileSystem.CreateFile("/b5/f.lgc").SetText("void foo()\n{\n}");
             MainForm.FileSystem.CreateFile("/b5/g.lgc").SetText("void bar()\n{\n    logic->foo();\n    cnt = 1;\n}");
             try
             {
+                // the editors are open before the compile: loading a file into one marks the text not compiled
+                FastColoredTextBox f = app.Ui(() => Editor("/b5/f.lgc")), g = app.Ui(() => Editor("/b5/g.lgc"));
+                CompileTests.Compile(app, Controllers.ETXX, "", "#include </b5/f.lgc>\n#include </b5/g.lgc>\nreg int cnt = &100;\nvoid start()\n{\n}\nvoid main()\n{\n    logic->bar();\n}");
                 app.Ui(() =>
                 {
-                    app.Main.LogicCodeTextBox.Text = "#include </b5/f.lgc>\n#include </b5/g.lgc>\nint cnt;\nvoid start()\n{\n}\nvoid main()\n{\n    logic->bar();\n}";
-                    Click(app.Main, "TStripButton_Compile");
-                });
-                Assert.True(app.WaitFor(() => !app.Main.TextNotCompiled, 60));
-                FastColoredTextBox f = app.Ui(() =>
-                {
-                    app.Main.OpenLogicLine(3, "/b5/g.lgc");
-                    FastColoredTextBox g = app.Main.editorWindows.OfType<TextEditorWindow>().Single(x => x.Path == "/b5/g.lgc").TextBox;
                     g.Selection = new FastColoredTextBoxNS.Range(g, 14, 2, 14, 2);
                     Key(g, Keys.F12);
-                    return app.Main.editorWindows.OfType<TextEditorWindow>().Single(x => x.Path == "/b5/f.lgc").TextBox;
                 });
                 Assert.Equal("void foo()", app.Ui(() => f.SelectedText));
-                Assert.Equal((2, "int cnt;"), app.Ui(() =>
+                Assert.Equal((2, "reg int cnt = &100;"), app.Ui(() =>
                 {
-                    FastColoredTextBox g = app.Main.editorWindows.OfType<TextEditorWindow>().Single(x => x.Path == "/b5/g.lgc").TextBox;
                     g.Selection = new FastColoredTextBoxNS.Range(g, 6, 3, 6, 3);
                     Key(g, Keys.F12);
                     return (app.Main.LogicCodeTextBox.Selection.Start.iLine, app.Main.LogicCodeTextBox.SelectedText);

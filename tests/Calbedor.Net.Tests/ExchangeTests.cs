@@ -1,12 +1,15 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Calbedor.Net.Classes;
 using Calbedor.Net.Forms;
+using FastColoredTextBoxNS;
 using Xunit;
 using Link = Calbedor.Net.Classes.Exchange.Exchange;
+using ModbusMaster = Calbedor.Net.Classes.Modbus;
 
 namespace Calbedor.Net.Tests
 {
@@ -14,6 +17,7 @@ namespace Calbedor.Net.Tests
     [Collection("App")]
     public class ExchangeTests : IClassFixture<SimulatorFixture>, IDisposable
     {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         private readonly AppFixture app;
         private readonly SimulatorFixture sim;
         private readonly string settings = File.ReadAllText(SettingsReader.FilePath);
@@ -25,13 +29,17 @@ namespace Calbedor.Net.Tests
             this.sim = sim;
         }
 
-        private T Get<T>(string name) => (T)typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(app.Main);
+        private static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, Any).GetValue(owner);
 
-        private void Click(string button) => app.Ui(() => Get<ToolStripItem>(button).PerformClick());
+        private T Get<T>(string name) => (T)typeof(MainForm).GetField(name, Any).GetValue(app.Main);
+
+        private void Click(string item) => app.Ui(() => Get<ToolStripItem>(item).PerformClick());
 
         private string Status => app.Ui(() => Get<ToolStripStatusLabel>("ProgramStatusLabel").Text);
 
         private bool StatusIs(string text, int seconds = 20) => app.WaitFor(() => Get<ToolStripStatusLabel>("ProgramStatusLabel").Text == text, seconds);
+
+        private Link Exchange => app.Main.Exchange_Inst;
 
         /// <summary>Points the settings at the simulator through the settings window's own path (Save_settings) and waits for the link.</summary>
         private void Connect(bool tcp)
@@ -41,23 +49,33 @@ namespace Calbedor.Net.Tests
                 Controller_Key = (int)Controllers.ETXX, TCP_ON = tcp, PortName = sim.PcPort, Baudrate = 57600, NetAddress = 1,
                 IP_Address = SimulatorFixture.Ip, Exchange_period_reg = 250, Unisend_Modbus = true,
             }));
-            Assert.True(app.WaitFor(() => tcp ? Link.client_status[0] : app.Main.Exchange_Inst.SerialPort.IsOpen));
-        }
-
-        private void Release()
-        {
-            app.Ui(() => app.Main.buttonReleasePort_Click(null, null));
-            Assert.True(app.WaitFor(() => !Link.Thread_Run && !(app.Main.Exchange_Inst.SerialPort?.IsOpen ?? false)));
+            Assert.True(app.WaitFor(() => tcp ? Link.client_status[0] : Exchange.SerialPort.IsOpen));
         }
 
         public void Dispose()
         {
-            Release();
+            app.Ui(() => app.Main.buttonReleasePort_Click(null, null));
+            Assert.True(app.WaitFor(() => !Link.Thread_Run && !(Exchange.SerialPort?.IsOpen ?? false)));
             File.WriteAllText(SettingsReader.FilePath, settings);
             SettingsReader.Load();
             MainForm.ControllerKey = key;
-            app.Messages.Clear();
+            app.Answer = DialogResult.No;
         }
+
+        /// <summary>Reads count words from register start on, in the simulator (through the program's Modbus master).</summary>
+        private ushort[] Read(ushort start, int count)
+        {
+            ushort[] all = new ushort[count];
+            for (int i = 0; i < count; i += 100)
+            {
+                Assert.Equal(1, ModbusMaster.GetRegister(Exchange.SerialPort, 1, out ushort[] words, (ushort)(start + i), Math.Min(100, count - i)));
+                words.CopyTo(all, i);
+            }
+            return all;
+        }
+
+        private void Write(ushort start, params ushort[] words) =>
+            Assert.Equal(1, ModbusMaster.SetRegister(Exchange.SerialPort, 1, ref words, 0, start, (ushort)words.Length, true));
 
         [Theory]
         [InlineData(true)]
@@ -77,35 +95,45 @@ namespace Calbedor.Net.Tests
             Assert.True(StatusIs("Ошибка проверки!"), Status);
         }
 
-        /// <summary>Reads count words from the simulator from register start on (through the program's Modbus master).</summary>
-        private byte[] ReadBytes(ushort start, int count)
-        {
-            byte[] bytes = new byte[count * 2];
-            for (int i = 0; i < count; i += 100)
-            {
-                Assert.Equal(1, Classes.Modbus.GetRegister(app.Main.Exchange_Inst.SerialPort, 1, out ushort[] words, (ushort)(start + i), Math.Min(100, count - i)));
-                Buffer.BlockCopy(words, 0, bytes, i * 2, words.Length * 2);
-            }
-            return bytes;
-        }
-
-        private void Compile()
-        {
-            Click("TStripButton_Compile");
-            Assert.True(StatusIs("Программа успешно откомпилирована"), Status);
-        }
-
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void WriteProgram(bool tcp)
+        [InlineData(true, false)]
+        [InlineData(false, true)]
+        public void WriteSwitchPageAndEraseProgram(bool tcp, bool alwaysWriteText)
         {
             Connect(tcp);
-            Compile();
+            if (alwaysWriteText)
+                Click("записыватьТекстToolStripMenuItem");
+            Assert.Equal(alwaysWriteText, SettingsReader.Settings.AlwaysWriteText);
+            Click("TStripButton_Compile");
+            Assert.True(StatusIs("Программа успешно откомпилирована"), Status);
+
             Click("TStripButton_WriteProgram");
-            Assert.True(app.WaitFor(() => Status == "Запись успешно завершена." && Get<ToolStripItem>("TStripButton_WriteProgram").Enabled, 60), Status);
-            int size = MainForm.Compiler.UploadBufferOffset / 2 * 2;
-            Assert.Equal(MainForm.Compiler.UploadBuffer.Take(size), ReadBytes(10000, size / 2));
+            Console.WriteLine("DBG enabled after click " + app.Ui(() => Get<ToolStripItem>("TStripButton_WriteProgram").Enabled));
+            // the last progress report ("Запись УПАК 100.00%") can come after "Запись успешно завершена."
+            string[] done = alwaysWriteText ? new[] { "Программа запущена" } : new[] { "Запись успешно завершена.", "Запись УПАК 100.00%" };
+            Assert.True(app.WaitFor(() => Get<ToolStripItem>("TStripButton_WriteProgram").Enabled && done.Contains(Status), 60), Status);
+            Assert.True(app.WaitFor(() => !tcp || Link.client_status[0]));
+            int words = MainForm.Compiler.UploadBufferOffset / 2;
+            byte[] image = new byte[words * 2];
+            Buffer.BlockCopy(Read(10000, words), 0, image, 0, image.Length);
+            Assert.Equal(MainForm.Compiler.UploadBuffer.Take(image.Length), image);
+            if (alwaysWriteText)
+            {
+                Assert.Equal(1, Exchange.LoadProgram_ETXX(out byte[] text));
+                Assert.Equal(app.Main.ProjectHandler.byte_to_send, text.Take(app.Main.ProjectHandler.byte_to_send.Length));
+                Click("записыватьТекстToolStripMenuItem");
+            }
+
+            int page = Exchange.GetIValue_ET13(9).Item1;
+            Console.WriteLine("DBG page " + Exchange.GetIValue_ET13(9));
+            Click("TStripButton_WriteProgramSR");
+            Assert.True(StatusIs("Страница памяти изменена на " + (1 - page), 40), Status);
+
+            app.Answer = DialogResult.Yes;
+            Click("TStripButton_CleanProg");
+            Assert.True(StatusIs("Программа стерта"), Status + string.Join("|", app.Messages));
+            Assert.True(app.WaitFor(() => !tcp || Link.client_status[0]));
+            Assert.All(Read(10000, words), w => Assert.Equal(0, w));
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Calbedor.Net.Tests
         }
 
         /// <summary>Saves the project through Файл → Сохранить and opens it again through Файл → Открыть.</summary>
-        private string SaveAndReopen(Controllers controller = Controllers.ETXX)
+        private string SaveAndReopen(Action afterSave, Controllers controller = Controllers.ETXX)
         {
             string dir = Path.Combine(Path.GetTempPath(), "tw-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(dir);
@@ -57,6 +57,7 @@ namespace Calbedor.Net.Tests
             });
             string file = Path.Combine(dir, controller == Controllers.ETXX ? name : name + ".upj");
             Assert.True(File.Exists(file));
+            app.Ui(afterSave);
             WithFileDialog(() => Menu("открытьToolStripMenuItem").PerformClick(), file);
             MainForm.ControllerKey = Controllers.ETXX;
             return file;
@@ -130,17 +131,15 @@ namespace Calbedor.Net.Tests
                     && MainForm.dgvParamWatchTable_3.Rows[0]["pwValue"] as string == "Ошибка имени"));
                 app.Ui(() => { for (int i = 1; i <= 3; i++) Click(Field<Form>("m_WatchWindow_" + i), "bt_Stop"); });
                 Write(8024, 99, 0);
-                SaveAndReopen();
+                app.Ui(() => Click(Field<Form>("m_WatchWindow_1"), "bt_Refresh"));
+                Assert.True(app.WaitFor(() => MainForm.dgvParamWatchTable_1.Rows[0]["pwValue"] as string == "99"));
+                SaveAndReopen(() => MainForm.dgvParamWatchTable_1.Rows.Clear());
                 app.Ui(() =>
                 {
                     Assert.Equal("i0", MainForm.dgvParamWatchTable_1.Rows.Cast<DataRow>().Single()["pwName"]);
                     Assert.Equal("r5", MainForm.dgvParamWatchTable_2.Rows.Cast<DataRow>().Single()["pwName"]);
                     Assert.Equal("foo", MainForm.dgvParamWatchTable_3.Rows.Cast<DataRow>().Single()["pwName"]);
-                    Click(Field<Form>("m_WatchWindow_1"), "bt_Refresh");
                 });
-                bool ok99 = app.WaitFor(() => MainForm.dgvParamWatchTable_1.Rows[0]["pwValue"] as string == "99", 5);
-                app.Ui(() => { for (int i = 1; i <= 3; i++) o.WriteLine(i + ": " + string.Join(";", Field<DataGridView>("dgvParamWatch_" + i).Rows.Cast<DataGridViewRow>().Select(r => string.Join(",", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))))); });
-                Assert.True(ok99);
             }
             finally
             {
@@ -222,7 +221,7 @@ namespace Calbedor.Net.Tests
                 });
                 Assert.Contains("Файл - twDIO.trg уже есть в проекте!", app.Messages);
                 Assert.Contains("Модуль используется в проекте!!!", app.Messages);
-                SaveAndReopen();
+                SaveAndReopen(() => { Click(app.Main.m_ModulesWindowEX, "BT_Clear"); Click(app.Main.m_LibraryModules, "BT_Clear"); });
                 app.Ui(() =>
                 {
                     Assert.Equal("twDIO.trg", app.Main.m_LibraryModules.Library_Modules.Single().File_Name);
@@ -286,7 +285,7 @@ namespace Calbedor.Net.Tests
             Assert.Contains("Допустимы только числа кратные 8", app.Messages);
             try
             {
-                file = SaveAndReopen(Controllers.ET13);
+                file = SaveAndReopen(() => app.Main.ProjectHandler.ET05ModulesCount = 0, Controllers.ET13);
                 Assert.Equal(1, (int)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(file), "Res", "Modules.json")))["ET05Count"]);
                 Assert.Equal(1, app.Main.ProjectHandler.ET05ModulesCount);
             }
@@ -310,7 +309,7 @@ namespace Calbedor.Net.Tests
                 MainForm.Messages.Rows[0]["Reg"] = "200";
                 MainForm.Messages.Rows[0]["Msg"] = "Авария";
             });
-            string file = SaveAndReopen(Controllers.ET13);
+            string file = SaveAndReopen(() => { MainForm.Buttons.Rows.Clear(); MainForm.Messages.Rows[0]["Msg"] = ""; }, Controllers.ET13);
             string res = Path.Combine(Path.GetDirectoryName(file), "Res");
             Assert.Contains("\"Name\": \"Пуск\"", File.ReadAllText(Path.Combine(res, "Lines.json")));
             app.Ui(() =>
@@ -336,7 +335,7 @@ namespace Calbedor.Net.Tests
                     var type = (Calbedor.Net.Classes.Controls.DosersTreesNodes.DoserTreeNode)app.Main.ParentDoserNode.Nodes[1].Nodes[0];
                     type.DoserTypeStr = "Вычитающий";
                 });
-                SaveAndReopen();
+                SaveAndReopen(() => ((Calbedor.Net.Classes.Controls.DosersTreesNodes.DoserTreeNode)app.Main.ParentDoserNode).DoserCountStr = "1");
                 app.Ui(() =>
                 {
                     Assert.Equal(2, MainForm.doserDatas.Count);
@@ -358,6 +357,18 @@ namespace Calbedor.Net.Tests
         }
 
         [Fact]
+        public void ExploreCompile()
+        {
+            app.Main.ProjectHandler.RAMIntCount = 4;
+            CompileTests.Compile(app, Controllers.ETXX, "", "input int in_start;\nblock void cnt()\n{\n    static int n;\n    n = in_start;\n}\nvoid start()\n{\n}\nvoid main()\n{\n    logic->cnt();\n    logic->cnt();\n}");
+            o.WriteLine("status " + app.Ui(() => Field<ToolStripStatusLabel>("ProgramStatusLabel").Text) + " notcompiled " + app.Main.TextNotCompiled);
+            o.WriteLine(string.Join("\n", CompileTests.ErrorRows(app)));
+            o.WriteLine(string.Join("\n", MainForm.Compiler.Functions.Select(f => f + " block " + f.IsBlock + " refs " + f.References.Count + " vars " + f.Variables.Count)));
+            o.WriteLine(string.Join(",", Calbedor.Net.Classes.Compilers.Namespace.GetGlobalVariables().Select(v => v.Name + ":" + v.Type + ":" + v.input + ":" + v.Address)));
+            o.WriteLine(MainForm.FileSystem.OpenFile("/lib/Memory.lgc")?.GetText());
+        }
+
+        [Fact]
         public void TimersMsTimersAndCountersTablesReachTheProject()
         {
             app.Ui(() =>
@@ -373,7 +384,7 @@ namespace Calbedor.Net.Tests
                 MainForm.CountersTable.Rows.Clear();
                 MainForm.CountersTable.Rows.Add(1, 2, 3, 5, "c");
             });
-            string file = SaveAndReopen();
+            string file = SaveAndReopen(() => { MainForm.TimersTable.Rows.Clear(); MainForm.TimersMsTable.Rows.Clear(); MainForm.CountersTable.Rows.Clear(); });
             app.Ui(() =>
             {
                 Assert.Equal(new object[] { "100", "101", "25", "t" }, MainForm.TimersTable.Rows.Cast<DataRow>().Single().ItemArray);

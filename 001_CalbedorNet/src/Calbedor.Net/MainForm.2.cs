@@ -275,6 +275,10 @@ namespace Calbedor.Net
         private void опросРегистровИПараметровToolStripMenuItem_Click(object sender, EventArgs e)
         {
         }
+        private void TStripButton_Exchange_Click(object sender, EventArgs e)
+        {
+            Exchange_Enabled = TStripButton_Exchange.Checked;
+        }
 
         public void Set_Status_Text(string text)
         {

@@ -77,7 +77,7 @@ namespace Calbedor.Net
                 return;
 
             if (Compiler.CompileModules_Ex() != 0)
-                ; // без Unisend_Modbus_EN: таблица опроса для секции 105
+                Compiler.CompileModules(); // без Unisend_Modbus_EN: таблица опроса для секции 105
 
             Compiler.doserData = doserDatas.ToArray();
             Compiler.CalbedorCode = CalbedorCodeTextBox.Lines.ToArray<string>();
@@ -248,8 +248,8 @@ namespace Calbedor.Net
             Compiler.ET05Count = ET05_count;
             Compiler.ET07Count = ET07_count;
 
-            //Compiler.CalbedorCode = lines;
-            //Compiler.LogicCode = LogicCodeTextBox.Lines.ToArray();
+            Compiler.CalbedorCode = lines;
+            Compiler.LogicCode = LogicCodeTextBox.Lines.ToArray();
             Compiler.ClearRules();
             Compiler.UpdateRules(lines);
             Compiler.ConvertNumAndChars(1);

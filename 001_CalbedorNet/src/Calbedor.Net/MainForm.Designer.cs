@@ -233,7 +233,7 @@ namespace Calbedor.Net
             this.TStripButton_OpenPort = NewButton("TStripButton_OpenPort", "Занять порт", this.buttonOpenPort_Click);
             this.TStripButton_ReleasePort = NewButton("TStripButton_ReleasePort", "Освободить порт", this.buttonReleasePort_Click);
             this.TStripButton_CheckController = NewButton("TStripButton_CheckController", "Проверка", this.buttonCheckController_Click);
-            this.TStripButton_Exchange = NewButton("TStripButton_Exchange", "Обмен");
+            this.TStripButton_Exchange = NewButton("TStripButton_Exchange", "Обмен", this.TStripButton_Exchange_Click);
             this.TStripButton_Exchange.CheckOnClick = true;
             this.toolStripSeparator3 = new ToolStripSeparator() { Name = "toolStripSeparator3" };
             this.TStripButton_Compile = NewButton("TStripButton_Compile", "Компиляция", this.buttonCompile_Click);

@@ -159,7 +159,7 @@ namespace Calbedor.Net
                 }
 
                 Compiler.OnCompileProgress -= new ProgressDelegate(ET13Compiler_OnCompileProgress);
-                //switch_state_BTC(true);
+                switch_state_BTC(true);
             }
 
 

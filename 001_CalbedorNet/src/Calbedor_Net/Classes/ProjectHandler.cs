@@ -1115,7 +1115,7 @@ namespace Calbedor.Net.Classes
             string[] logic_temp = Parent_M.Get_Logic_Code();
 
             if (upload_flag)
-                fileNameTemp = "tmp.xml";
+                fileNameTemp = FileName + ".xml";
             using (XmlTextWriter writer = new XmlTextWriter(fileNameTemp, Encoding.UTF8))
             {
                 writer.Formatting = Formatting.Indented;

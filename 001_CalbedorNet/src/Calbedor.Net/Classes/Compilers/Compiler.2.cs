@@ -807,7 +807,7 @@ namespace Calbedor.Net.Classes.Compilers
 						break;
 					}
 					make_poland(ref text2, '\0');
-					if (text2.Length != 0 && !add_bytecode(ref text2, num, "Calbedor"))
+					if (text2.Length != 0 && !add_bytecode(ref text2, num + 1, "Calbedor"))
 					{
 						result = false;
 					}
@@ -998,7 +998,7 @@ namespace Calbedor.Net.Classes.Compilers
 						break;
 					}
 					make_poland(ref text2, '\0');
-					if (text2.Length != 0 && !add_bytecode32(ref text2, num, "Calbedor"))
+					if (text2.Length != 0 && !add_bytecode32(ref text2, num + 1, "Calbedor"))
 					{
 						result = false;
 					}

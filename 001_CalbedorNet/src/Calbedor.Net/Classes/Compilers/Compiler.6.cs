@@ -28,7 +28,7 @@ namespace Calbedor.Net.Classes.Compilers
 
         private void KeepLastError()
         {
-            var error = CompilerError.Errors.LastOrDefault(x => x.Severity == CompilerError.ErrorSeverity.Error);
+            var error = CompilerError.Errors.FirstOrDefault(x => x.Severity == CompilerError.ErrorSeverity.Error);
             bool logic = error?.Location == CompilerError.ErrorLocation.Logic;
             int line = Math.Max(error?.Line ?? 1, 1);
             if (error != null)
