@@ -220,6 +220,13 @@ namespace FastColoredTextBoxNS
 					styles[i] = null;
 		}
 
+		/// <summary>Shows the text again with its styles' current colours (changed by the colour scheme dialog).</summary>
+		public new void Invalidate()
+		{
+			MarkDirty(0, lines.Count - 1);
+			base.Invalidate();
+		}
+
 		public void BeginInit() => BeginUpdate();
 
 		public void EndInit() => EndUpdate();

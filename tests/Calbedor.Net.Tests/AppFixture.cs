@@ -77,7 +77,8 @@ namespace Calbedor.Net.Tests
                         string text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
                         lock (Messages)
                             Messages.Add(text ?? form.Text);
-                        bool yesNo = form.Controls.OfType<Button>().Any(b => b.DialogResult == DialogResult.Yes);
+                        object buttons = form.GetType().GetField("msgbox_buttons", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form);
+                        bool yesNo = buttons is MessageBoxButtons mb && (mb == MessageBoxButtons.YesNo || mb == MessageBoxButtons.YesNoCancel);
                         form.DialogResult = yesNo ? Answer : DialogResult.OK;
                     }
                 }));

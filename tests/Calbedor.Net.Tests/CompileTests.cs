@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -28,6 +29,8 @@ namespace Calbedor.Net.Tests
         private readonly string settings = File.ReadAllText(SettingsReader.FilePath);
         private readonly Controllers key = MainForm.ControllerKey;
         private readonly string calbedor, logic;
+        private readonly Tables tables = new Tables();
+        private readonly List<Compiler.PollTable> modules = Compiler.pollTableList;
 
         public CompileTests(AppFixture app, SimulatorFixture sim)
         {
@@ -36,12 +39,36 @@ namespace Calbedor.Net.Tests
             (calbedor, logic) = app.Ui(() => (app.Main.CalbedorCodeTextBox.Text, app.Main.LogicCodeTextBox.Text));
         }
 
+        /// <summary>The timer and counter tables the compiler reads, emptied for a test and given back after it.</summary>
+        internal sealed class Tables : IDisposable
+        {
+            private readonly DataTable[] tables = { MainForm.TimersTable, MainForm.TimersMsTable, MainForm.CountersTable }, saved;
+
+            public Tables()
+            {
+                saved = tables.Select(t => t.Copy()).ToArray();
+                foreach (DataTable t in tables)
+                    t.Rows.Clear();
+            }
+
+            public void Dispose()
+            {
+                for (int i = 0; i < tables.Length; i++)
+                {
+                    tables[i].Rows.Clear();
+                    foreach (DataRow row in saved[i].Rows)
+                        tables[i].ImportRow(row);
+                }
+            }
+        }
+
         public void Dispose()
         {
             File.WriteAllText(SettingsReader.FilePath, settings);
             SettingsReader.Load();
             MainForm.ControllerKey = key;
-            MainForm.TimersTable.Rows.Clear();
+            Compiler.pollTableList = modules;
+            tables.Dispose();
             app.Ui(() => { app.Main.CalbedorCodeTextBox.Text = calbedor; app.Main.LogicCodeTextBox.Text = logic; });
             CompilerError.ClearErrors();
             app.Messages.Clear();
@@ -140,7 +167,7 @@ namespace Calbedor.Net.Tests
         [Fact]
         public void CheckCompileCompilesTheGivenLines()
         {
-            app.Ui(() => app.Main.Check_Compile(new[] { "#?100=A", "#?100=B", "A=C" }));
+            app.Ui(() => { app.Main.LogicCodeTextBox.Text = EmptyLogic; app.Main.Check_Compile(new[] { "#?100=A", "#?100=B", "A=C" }); });
             Assert.True(app.WaitFor(() => app.Messages.Contains("Ошибка при компиляции: Регистр под номером 100 уже записан под именем A")), string.Join("|", app.Messages));
             Assert.Contains(("Ошибка номера регистра (Вероятно, переменная с таким именем не объявлена)", "3"), ErrorRows(app));
         }
@@ -176,12 +203,9 @@ namespace Calbedor.Net.Tests
         public void UploadImageHasHeaderSectionsAndCrc(bool unisend, int modulesSection)
         {
             SettingsReader.Settings.Unisend_Modbus_EN = unisend;
+            Compiler.pollTableList = new List<Compiler.PollTable> { new Compiler.PollTable { Adr = 5, Type = 1, RegsIn = 2, RegsOut = 3 } };
             MainForm.TimersTable.Rows.Add("PUMP", "ALARM", "30", "");
-            MainForm.ControllerKey = Controllers.ETXX;
-            app.Ui(() => { app.Main.CalbedorCodeTextBox.Text = Calbedor; app.Main.LogicCodeTextBox.Text = EmptyLogic; });
-            Console.WriteLine("TIMERS " + string.Join(";", MainForm.TimersTable.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(",", r.ItemArray))) + " CNT " + string.Join(";", MainForm.CountersTable.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(",", r.ItemArray))) + " MS " + MainForm.TimersMsTable.Rows.Count + " dos " + MainForm.doserDatas.Count + " poll " + Compiler.pollTableList.Count);
-            app.Main.DoCompileAsync();
-            Console.WriteLine("ERRS " + string.Join("|", ErrorRows(app)));
+            Compile(app, Controllers.ETXX, Calbedor, EmptyLogic);
             Compiler c = MainForm.Compiler;
             Assert.True(c.Compile_Status);
 
@@ -200,6 +224,8 @@ namespace Calbedor.Net.Tests
             Assert.Equal(new[] { 100, 101, 102, 103, 104, 126, 125, 127, modulesSection, 106, 121, 120, 122, 117, 123 }, sections.Select(x => x.Label));
             Assert.Equal(Words32.Select(w => (ulong)w), Words(image, sections[0], 4));
             Assert.Equal(new ulong[] { 100, 103, 30 }, Words(image, sections[2], 2)); // the timer, its names as register numbers
+            if (!unisend)
+                Assert.Equal(new ulong[] { 1, 0x1105, 0x30 }, Words(image, sections[8], 2)); // poll table: count, then 5 | 1 << 8 | 2 << 11 | 3 << 20
             Assert.Equal(sections[5].At - 4 - 12, (int)BitConverter.ToUInt32(image, 6));
             Assert.Equal(end - 12 - (int)BitConverter.ToUInt32(image, 6), (int)BitConverter.ToUInt32(image, 2));
 

@@ -15,6 +15,7 @@ namespace Calbedor.Net.Tests
         private readonly int ints, floats;
         private readonly Controllers key = MainForm.ControllerKey;
         private readonly string calbedor, logic;
+        private readonly CompileTests.Tables tables = new CompileTests.Tables();
 
         public CompilerRulesTests(AppFixture app)
         {
@@ -29,7 +30,7 @@ namespace Calbedor.Net.Tests
             app.Main.ProjectHandler.RAMIntCount = ints;
             app.Main.ProjectHandler.FRAMFloatCount = floats;
             MainForm.ControllerKey = key;
-            MainForm.TimersTable.Rows.Clear();
+            tables.Dispose();
             app.Ui(() => { app.Main.CalbedorCodeTextBox.Text = calbedor; app.Main.LogicCodeTextBox.Text = logic; });
             CompilerError.ClearErrors();
         }

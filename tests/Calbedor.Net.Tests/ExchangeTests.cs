@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Calbedor.Net.Classes;
 using Calbedor.Net.Forms;
@@ -35,6 +36,27 @@ namespace Calbedor.Net.Tests
 
         private void Click(string item) => app.Ui(() => Get<ToolStripItem>(item).PerformClick());
 
+        /// <summary>Clicks an item whose handler asks Yes/No first, and answers Yes. (AppFixture answers such a box with OK under
+        /// Mono, whose MessageBoxForm gives its Yes button no DialogResult: its closer is held meanwhile.)</summary>
+        private void ClickYes(string item)
+        {
+            var closer = (System.Threading.Timer)typeof(AppFixture).GetField("closer", Any).GetValue(app);
+            closer.Change(Timeout.Infinite, Timeout.Infinite);
+            try
+            {
+                using (new System.Threading.Timer(_ => app.Main.BeginInvoke((Action)(() =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        box.DialogResult = DialogResult.Yes;
+                })), null, 200, 200))
+                    Click(item);
+            }
+            finally
+            {
+                closer.Change(200, 200);
+            }
+        }
+
         private string Status => app.Ui(() => Get<ToolStripStatusLabel>("ProgramStatusLabel").Text);
 
         private bool StatusIs(string text, int seconds = 20) => app.WaitFor(() => Get<ToolStripStatusLabel>("ProgramStatusLabel").Text == text, seconds);
@@ -59,7 +81,6 @@ namespace Calbedor.Net.Tests
             File.WriteAllText(SettingsReader.FilePath, settings);
             SettingsReader.Load();
             MainForm.ControllerKey = key;
-            app.Answer = DialogResult.No;
         }
 
         /// <summary>Reads count words from register start on, in the simulator (through the program's Modbus master).</summary>
@@ -101,14 +122,14 @@ namespace Calbedor.Net.Tests
         public void WriteSwitchPageAndEraseProgram(bool tcp, bool alwaysWriteText)
         {
             Connect(tcp);
-            if (alwaysWriteText)
+            bool toggle = app.Ui(() => Get<ToolStripMenuItem>("записыватьТекстToolStripMenuItem").Checked) != alwaysWriteText;
+            if (toggle)
                 Click("записыватьТекстToolStripMenuItem");
             Assert.Equal(alwaysWriteText, SettingsReader.Settings.AlwaysWriteText);
             Click("TStripButton_Compile");
             Assert.True(StatusIs("Программа успешно откомпилирована"), Status);
 
             Click("TStripButton_WriteProgram");
-            Console.WriteLine("DBG enabled after click " + app.Ui(() => Get<ToolStripItem>("TStripButton_WriteProgram").Enabled));
             // the last progress report ("Запись УПАК 100.00%") can come after "Запись успешно завершена."
             string[] done = alwaysWriteText ? new[] { "Программа запущена" } : new[] { "Запись успешно завершена.", "Запись УПАК 100.00%" };
             Assert.True(app.WaitFor(() => Get<ToolStripItem>("TStripButton_WriteProgram").Enabled && done.Contains(Status), 60), Status);
@@ -121,19 +142,223 @@ namespace Calbedor.Net.Tests
             {
                 Assert.Equal(1, Exchange.LoadProgram_ETXX(out byte[] text));
                 Assert.Equal(app.Main.ProjectHandler.byte_to_send, text.Take(app.Main.ProjectHandler.byte_to_send.Length));
-                Click("записыватьТекстToolStripMenuItem");
             }
+            if (toggle)
+                Click("записыватьТекстToolStripMenuItem");
 
             int page = Exchange.GetIValue_ET13(9).Item1;
-            Console.WriteLine("DBG page " + Exchange.GetIValue_ET13(9));
             Click("TStripButton_WriteProgramSR");
             Assert.True(StatusIs("Страница памяти изменена на " + (1 - page), 40), Status);
 
-            app.Answer = DialogResult.Yes;
-            Click("TStripButton_CleanProg");
-            Assert.True(StatusIs("Программа стерта"), Status + string.Join("|", app.Messages));
+            ClickYes("TStripButton_CleanProg");
+            Assert.True(StatusIs("Программа стерта"), Status);
             Assert.True(app.WaitFor(() => !tcp || Link.client_status[0]));
             Assert.All(Read(10000, words), w => Assert.Equal(0, w));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WriteReadAndEraseText(bool tcp)
+        {
+            Connect(tcp);
+            FastColoredTextBox editor = app.Main.CalbedorCodeTextBox;
+            string before = app.Ui(() => editor.Text);
+            app.Ui(() => editor.Text = "# текст в контроллере " + tcp);
+            Click("tsBt_WriteText");
+            Assert.True(app.WaitFor(() => Get<ToolStripItem>("tsBt_WriteText").Enabled && Status == "Программа успешно запущена", 30), Status);
+            Assert.Equal(new ushort[] { 2003, 1 }, Read(5153, 2));
+
+            app.Ui(() => editor.Text = "");
+            Click("TStripButton_ReadText");
+            // the loaded text gets "\n" after each line
+            Assert.True(app.WaitFor(() => editor.Text == "# текст в контроллере " + tcp + "\n" && Status == "Программа успешно запущена", 30), Status);
+            Assert.Equal("Loaded From Memory", app.Main.ProjectHandler.ProjectName);
+
+            ClickYes("TStripButton_EraseProgram");
+            Assert.True(StatusIs("Очистка успешно завершена."), Status);
+            Click("TStripButton_ReadText");
+            Assert.True(StatusIs("Текст программы отсутвует в контроллере"), Status);
+            Assert.True(StatusIs("Программа успешно запущена"), Status);
+            app.Ui(() => editor.Text = before);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ClearFramSwitchDebugModeAndReadSetup(bool tcp)
+        {
+            Connect(tcp);
+            Write(8030, 42, 0);
+            ClickYes("tsB_Ram_Clean");
+            Assert.True(StatusIs("Fram очищена!"), Status);
+            Assert.Equal(new ushort[2], Read(8030, 2));
+
+            app.Ui(() => app.Main.tsWMode.SelectedIndex = 1);
+            Assert.True(app.WaitFor(() => app.Main.Exchange_Status_ok));
+            foreach (bool on in new[] { true, false })
+            {
+                Click("tsBT_EnableDebugMode");
+                Assert.Equal(on ? "Выкл. отладку" : "Вкл. отладку", app.Ui(() => Get<ToolStripItem>("tsBT_EnableDebugMode").Text));
+                Assert.Equal(new ushort[] { 79135 & 0xFFFF, 79135 >> 16, (ushort)(on ? 1 : 0) }, Read(5203, 3));
+            }
+            app.Ui(() => app.Main.tsWMode.SelectedIndex = 0);
+
+            ushort[] setup = Enumerable.Range(0, 50).Select(i => (ushort)(i * 257 + (tcp ? 1 : 2))).ToArray();
+            Write(5014, new ushort[] { 0 }.Concat(setup).ToArray());
+            byte[] read = null;
+            Assert.Equal(1, app.Ui(() => app.Main.load_system_setup(out read)));
+            Assert.Equal(setup.SelectMany(BitConverter.GetBytes), read);
+            Assert.Equal("Настройки загруженны", Status);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void DiagnosticsWindowReadsAndWritesTheIdentity(bool tcp)
+        {
+            Connect(tcp);
+            Click("диагностикаУстройствToolStripMenuItem");
+            ExchangeWindow window = app.Main.DiagsExchangeWindow;
+            string Cell(int row) => app.Ui(() => Field<DataGridView>(window, "dgvInfo").Rows[row].Cells[1].Value as string);
+            void Press(string button, string status)
+            {
+                app.Ui(() => Field<Button>(window, button).PerformClick());
+                Assert.True(app.WaitFor(() => Field<Label>(window, "lStatus").Text == status), app.Ui(() => Field<Label>(window, "lStatus").Text));
+            }
+            try
+            {
+                Press("btRead", "Опрос завершён");
+                Assert.Equal(new[] { "есть", "88", "1", "0", "Jan 01 2025 00:00:00" }, Enumerable.Range(0, 5).Select(Cell));
+                app.Ui(() => Field<TextBox>(window, "tbSerialNumber").Text = tcp ? "TCP-7" : "RTU-7");
+                Press("btWriteSerial", "Серийный номер: записано");
+                app.Ui(() => Field<TextBox>(window, "tbDatePR").Text = "311224");
+                Press("btWriteDate", "Дата производства: записано");
+                Press("btRead", "Опрос завершён");
+                Assert.Equal(new[] { tcp ? "TCP-7" : "RTU-7", "311224" }, new[] { Cell(5), Cell(6) });
+            }
+            finally
+            {
+                app.Ui(() => window.Close());
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ExchangeSwitchHighlightsActiveRegisters(bool tcp)
+        {
+            Connect(tcp);
+            FastColoredTextBox editor = app.Main.CalbedorCodeTextBox;
+            string before = app.Ui(() => editor.Text);
+            app.Ui(() => editor.Text = "?96=97");
+            Assert.Equal(1, ModbusMaster.ForceSingleCoil(Exchange.SerialPort, 1, 96, true));
+            Click("TStripButton_Exchange");
+            try
+            {
+                Assert.True(app.Main.Exchange_Enabled);
+                Assert.True(app.WaitFor(() => app.Main.CalbedorRegsChecksBox.GetItemChecked(96) && Styled(editor, 1, app.Main.DebugRegActive)));
+                Assert.True(app.Ui(() => !app.Main.CalbedorRegsChecksBox.GetItemChecked(97) && Styled(editor, 4, app.Main.DebugRegInactive)));
+                Assert.Equal(1, ModbusMaster.ForceSingleCoil(Exchange.SerialPort, 1, 96, false));
+                Assert.True(app.WaitFor(() => !app.Main.CalbedorRegsChecksBox.GetItemChecked(96) && Styled(editor, 1, app.Main.DebugRegInactive)));
+            }
+            finally
+            {
+                Click("TStripButton_Exchange");
+                app.Ui(() => editor.Text = before);
+            }
+            Assert.False(app.Main.Exchange_Enabled);
+        }
+
+        /// <summary>Whether the char at (0, ch) of the editor carries the style (the stand-in keeps a style mask per char).</summary>
+        private static bool Styled(FastColoredTextBox editor, int ch, Style style)
+        {
+            var styles = Field<Style[]>(editor, "styles");
+            object line = Field<IList>(editor, "lines")[0];
+            return (Field<ushort[]>(line, "Styles")[ch] & 1 << Array.IndexOf(styles, style)) != 0;
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void DoserLogRecordsALoadedDoser(bool tcp)
+        {
+            Connect(tcp);
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs", "GetWeight.txt");
+            File.Delete(log);
+            Write(1192, 1 << 9, 0);                                  // doser 2 loaded
+            Write(1310, BitConverter.ToUInt16(BitConverter.GetBytes(12.5f), 0), BitConverter.ToUInt16(BitConverter.GetBytes(12.5f), 2));
+            Assert.Equal(1, ModbusMaster.ForceSingleCoil(Exchange.SerialPort, 1, 3329, true));
+            app.Ui(() => Get<Button>("Log_Bt").PerformClick());
+            try
+            {
+                Assert.True(app.WaitFor(() => File.Exists(log)));
+            }
+            finally
+            {
+                app.Ui(() => Get<Button>("Log_Bt").PerformClick());
+                Write(1192, 0, 0);
+            }
+            Assert.Contains("Загрузка дозатора 2, Вес=12.5 ", File.ReadAllText(log));
+            Assert.Equal(1 << 9, Read(6208, 1)[0] & 0x202);              // coil 3337 set, coil 3329 cleared
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WatchWindowWritesParametersAndBits(bool tcp)
+        {
+            Connect(tcp);
+            Click("окно1ToolStripMenuItem");
+            var window = Get<WatchWindow>("m_WatchWindow_1");
+            MethodInfo endEdit = typeof(WatchWindow).GetMethod("DgvParamWatch_CellEndEdit", Any);
+            app.Ui(() =>
+            {
+                MainForm.dgvParamWatchTable_1.Rows.Add("i3", tcp ? "42" : "-7", "", "");
+                MainForm.dgvParamWatchTable_1.Rows.Add("r5", "1", "", "");
+                // Mono's grid shows the last row added to its table only on the next change
+                ((CurrencyManager)window.dgvParamWatch.BindingContext[MainForm.dgvParamWatchTable_1]).Refresh();
+            });
+            Console.WriteLine("DBG grid " + app.Ui(() => string.Join(",", window.dgvParamWatch.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value))) + " table " + string.Join(",", MainForm.dgvParamWatchTable_1.Rows.Cast<System.Data.DataRow>().Select(r => r[0] + "=" + r[1])) + " same " + ReferenceEquals(window.dgvParamWatch.DataSource, MainForm.dgvParamWatchTable_1) + " " + ReferenceEquals(window.dgvParamWatch, app.Main.dgvParamWatch_1));
+            foreach (string name in new[] { "i3", "r5" })
+                app.Ui(() =>
+                {
+                    int row = window.dgvParamWatch.Rows.Cast<DataGridViewRow>().Single(r => name.Equals(r.Cells[0].Value)).Index;
+                    endEdit.Invoke(window, new object[] { window.dgvParamWatch, new DataGridViewCellEventArgs(1, row) });
+                });
+            try
+            {
+                Assert.True(app.WaitFor(() => Exchange.GetRegRaw(5) == 1));
+                Assert.Equal((tcp ? 42 : -7, true), Exchange.GetIValue_ET13(3));
+            }
+            finally
+            {
+                app.Ui(() => MainForm.dgvParamWatchTable_1.Rows.Cast<System.Data.DataRow>().Where(r => r[0] is "i3" or "r5").ToList().ForEach(r => r.Delete()));
+                Assert.Equal(1, ModbusMaster.ForceSingleCoil(Exchange.SerialPort, 1, 5, false));
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TestTimerCyclesThePort(bool tcp)
+        {
+            Connect(tcp);
+            Label label = Get<Label>(tcp ? "L_NetworkStatus" : "labelPortState");
+            string open = tcp ? "Соединение установлено IP - адрес " + SimulatorFixture.Ip : sim.PcPort + " успешно открыт на скорости 57600";
+            string closed = tcp ? "Нет соединения IP - адрес " + SimulatorFixture.Ip : "COM-порт закрыт";
+            Assert.True(app.WaitFor(() => label.Text == open));
+            var timer = Get<System.Windows.Forms.Timer>("Test_Timer");
+            app.Ui(() => timer.Enabled = true);
+            try
+            {
+                Assert.True(app.WaitFor(() => label.Text == closed));
+                Assert.True(app.WaitFor(() => label.Text == open));
+            }
+            finally
+            {
+                app.Ui(() => timer.Enabled = false);
+            }
         }
     }
 }

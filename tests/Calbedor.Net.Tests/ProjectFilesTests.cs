@@ -19,17 +19,20 @@ namespace Calbedor.Net.Tests
         private readonly Controllers controller = MainForm.ControllerKey;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "pf-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 
+        private readonly (string, string) texts;
+
         public ProjectFilesTests(AppFixture app)
         {
             this.app = app;
             Directory.CreateDirectory(dir);
+            texts = Texts(app);
             OpenNew(app, dir, FsDump(("/lib/Memory.lgc", "#define X 1")));
         }
 
         public void Dispose()
         {
-            MainForm.ControllerKey = controller;
             app.Ui(() => app.Main.CloseEditors());
+            Restore(app, controller, texts);
         }
 
         private TreeView Tree => Field<TreeView>(app.Main.browser, "treeView1");

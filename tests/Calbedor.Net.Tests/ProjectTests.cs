@@ -21,16 +21,29 @@ namespace Calbedor.Net.Tests
         private readonly Controllers controller = MainForm.ControllerKey;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "pt-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 
+        private readonly (string, string) texts;
+
         public ProjectTests(AppFixture app)
         {
             this.app = app;
             Directory.CreateDirectory(dir);
+            texts = Texts(app);
         }
 
-        public void Dispose()
+        public void Dispose() => Restore(app, controller, texts);
+
+        internal static (string, string) Texts(AppFixture app) => app.Ui(() => (app.Main.CalbedorCodeTextBox.Text, app.Main.LogicCodeTextBox.Text));
+
+        /// <summary>Puts back the controller type and the editors' texts the other tests start from.</summary>
+        internal static void Restore(AppFixture app, Controllers controller, (string calbedor, string logic) texts)
         {
             MainForm.ControllerKey = controller;
-            app.Ui(() => app.Main.TextNotSaved = false);
+            app.Ui(() =>
+            {
+                app.Main.CalbedorCodeTextBox.Text = texts.calbedor;
+                app.Main.LogicCodeTextBox.Text = texts.logic;
+                app.Main.TextNotSaved = false;
+            });
         }
 
         internal static T Field<T>(object owner, string name)

@@ -360,12 +360,13 @@ namespace Calbedor.Net.Tests
         public void ExploreCompile()
         {
             app.Main.ProjectHandler.RAMIntCount = 4;
+            Connect();
             CompileTests.Compile(app, Controllers.ETXX, "", "input int in_start;\nblock void cnt()\n{\n    static int n;\n    n = in_start;\n}\nvoid start()\n{\n}\nvoid main()\n{\n    logic->cnt();\n    logic->cnt();\n}");
             o.WriteLine("status " + app.Ui(() => Field<ToolStripStatusLabel>("ProgramStatusLabel").Text) + " notcompiled " + app.Main.TextNotCompiled);
             o.WriteLine(string.Join("\n", CompileTests.ErrorRows(app)));
             o.WriteLine(string.Join("\n", MainForm.Compiler.Functions.Select(f => f + " block " + f.IsBlock + " refs " + f.References.Count + " vars " + f.Variables.Count)));
             o.WriteLine(string.Join(",", Calbedor.Net.Classes.Compilers.Namespace.GetGlobalVariables().Select(v => v.Name + ":" + v.Type + ":" + v.input + ":" + v.Address)));
-            o.WriteLine(MainForm.FileSystem.OpenFile("/lib/Memory.lgc")?.GetText());
+            Disconnect();
         }
 
         [Fact]
