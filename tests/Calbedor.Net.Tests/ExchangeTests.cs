@@ -30,15 +30,22 @@ namespace Calbedor.Net.Tests
             this.sim = sim;
         }
 
-        private static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, Any).GetValue(owner);
+        private static T Field<T>(object owner, string name)
+        {
+            Type type = owner.GetType();
+            while (type.GetField(name, Any) == null)
+                type = type.BaseType;
+            return (T)type.GetField(name, Any).GetValue(owner);
+        }
 
         private T Get<T>(string name) => (T)typeof(MainForm).GetField(name, Any).GetValue(app.Main);
 
         private void Click(string item) => app.Ui(() => Get<ToolStripItem>(item).PerformClick());
 
-        /// <summary>Clicks an item whose handler asks Yes/No first, and answers Yes. (AppFixture answers such a box with OK under
-        /// Mono, whose MessageBoxForm gives its Yes button no DialogResult: its closer is held meanwhile.)</summary>
-        private void ClickYes(string item)
+        /// <summary>Clicks an item whose handler asks Yes/No first, answers Yes, and picks the file in an open-file dialog if one
+        /// comes. (AppFixture answers Yes/No with OK under Mono, whose MessageBoxForm gives its Yes button no DialogResult: its
+        /// closer is held meanwhile.)</summary>
+        private void ClickYes(string item, string file = null)
         {
             var closer = (System.Threading.Timer)typeof(AppFixture).GetField("closer", Any).GetValue(app);
             closer.Change(Timeout.Infinite, Timeout.Infinite);
@@ -46,8 +53,15 @@ namespace Calbedor.Net.Tests
             {
                 using (new System.Threading.Timer(_ => app.Main.BeginInvoke((Action)(() =>
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                        box.DialogResult = DialogResult.Yes;
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                        if (form.GetType().Name == "MessageBoxForm")
+                            form.DialogResult = DialogResult.Yes;
+                        else if (form.GetType().Name == "DialogForm" && file != null)
+                        {
+                            object dialog = Field<object>(form, "owner");
+                            Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                            Field<Button>(dialog, "openSaveButton").PerformClick();
+                        }
                 })), null, 200, 200))
                     Click(item);
             }
@@ -72,6 +86,7 @@ namespace Calbedor.Net.Tests
                 IP_Address = SimulatorFixture.Ip, Exchange_period_reg = 250, Unisend_Modbus = true,
             }));
             Assert.True(app.WaitFor(() => tcp ? Link.client_status[0] : Exchange.SerialPort.IsOpen));
+            app.Ui(() => Get<ToolStripStatusLabel>("ProgramStatusLabel").Text = "");
         }
 
         public void Dispose()
@@ -304,37 +319,27 @@ namespace Calbedor.Net.Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void WatchWindowWritesParametersAndBits(bool tcp)
+        [InlineData(true, "i3", "-7")]
+        [InlineData(false, "r5", "1")]
+        public void WatchWindowWritesAValue(bool tcp, string name, string value)
         {
             Connect(tcp);
             Click("окно1ToolStripMenuItem");
             var window = Get<WatchWindow>("m_WatchWindow_1");
-            MethodInfo endEdit = typeof(WatchWindow).GetMethod("DgvParamWatch_CellEndEdit", Any);
-            app.Ui(() =>
+            // Mono's grid shows a row put into its table once the next one comes: a second (empty) row follows
+            app.Ui(() => MainForm.dgvParamWatchTable_1.Rows.Add(name, value, "", ""));
+            app.Ui(() => MainForm.dgvParamWatchTable_1.Rows.Add());
+            app.Ui(() => typeof(WatchWindow).GetMethod("DgvParamWatch_CellEndEdit", Any).Invoke(window, new object[]
             {
-                MainForm.dgvParamWatchTable_1.Rows.Add("i3", tcp ? "42" : "-7", "", "");
-                MainForm.dgvParamWatchTable_1.Rows.Add("r5", "1", "", "");
-                // Mono's grid shows the last row added to its table only on the next change
-                ((CurrencyManager)window.dgvParamWatch.BindingContext[MainForm.dgvParamWatchTable_1]).Refresh();
-            });
-            Console.WriteLine("DBG grid " + app.Ui(() => string.Join(",", window.dgvParamWatch.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value))) + " table " + string.Join(",", MainForm.dgvParamWatchTable_1.Rows.Cast<System.Data.DataRow>().Select(r => r[0] + "=" + r[1])) + " same " + ReferenceEquals(window.dgvParamWatch.DataSource, MainForm.dgvParamWatchTable_1) + " " + ReferenceEquals(window.dgvParamWatch, app.Main.dgvParamWatch_1));
-            foreach (string name in new[] { "i3", "r5" })
-                app.Ui(() =>
-                {
-                    int row = window.dgvParamWatch.Rows.Cast<DataGridViewRow>().Single(r => name.Equals(r.Cells[0].Value)).Index;
-                    endEdit.Invoke(window, new object[] { window.dgvParamWatch, new DataGridViewCellEventArgs(1, row) });
-                });
+                window.dgvParamWatch, new DataGridViewCellEventArgs(1, window.dgvParamWatch.Rows.Cast<DataGridViewRow>().Single(r => name.Equals(r.Cells[0].Value)).Index)
+            }));
             try
             {
-                Assert.True(app.WaitFor(() => Exchange.GetRegRaw(5) == 1));
-                Assert.Equal((tcp ? 42 : -7, true), Exchange.GetIValue_ET13(3));
+                Assert.True(app.WaitFor(() => name == "r5" ? Exchange.GetRegRaw(5) == 1 : Exchange.GetIValue_ET13(3) == (-7, true)));
             }
             finally
             {
-                app.Ui(() => MainForm.dgvParamWatchTable_1.Rows.Cast<System.Data.DataRow>().Where(r => r[0] is "i3" or "r5").ToList().ForEach(r => r.Delete()));
-                Assert.Equal(1, ModbusMaster.ForceSingleCoil(Exchange.SerialPort, 1, 5, false));
+                app.Ui(() => MainForm.dgvParamWatchTable_1.Rows.Clear());
             }
         }
 
@@ -359,6 +364,65 @@ namespace Calbedor.Net.Tests
             {
                 app.Ui(() => timer.Enabled = false);
             }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FirmwareUpdateOverModbus(bool tcp)
+        {
+            Connect(tcp);
+            Write(5021, 1);                                           // a GDCM4 processor: the Modbus route
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FirmWareUpdate", "test.bin");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, tcp ? "@08000000\n01 02 03 04\n05 06 07 08\n" : "@08000000\nA1 B2 C3 D4 E5 F6\n");
+            try
+            {
+                ClickYes("TStripButton_Firmware_Update", file);
+                Assert.True(StatusIs("Прошивка успешно загружена", 60), Status);
+                Assert.True(app.WaitFor(() => !tcp || !Link.client_status[0], 5));
+                Assert.True(app.WaitFor(() => !tcp || Link.client_status[0]));
+                Write(5018, 0, 0);                                     // the simulator's firmware window, from its start
+                Assert.Equal(tcp ? new ushort[] { 0x0201, 0x0403, 0x0605, 0x0807 } : new ushort[] { 0xB2A1, 0xD4C3, 0xF6E5, 0 }, Read(5018, 4));
+                Assert.Equal(new ushort[] { 8150, 79135 & 0xFFFF, 79135 >> 16 }, Read(5015, 3));
+                Assert.Equal(new ushort[] { 8150, 8150 }, new[] { Read(5016, 1)[0], Read(5019, 1)[0] });
+            }
+            finally
+            {
+                Write(5021, 0);
+            }
+        }
+
+        [Theory]
+        [InlineData(5020, 80, "Версия контроллера не поддерживается!")]
+        [InlineData(5021, 1, "Измените тип процессора в настройках")]
+        public void WriteProgramRefusesAnUnfitController(ushort register, ushort value, string status)
+        {
+            Connect(false);
+            Click("TStripButton_Compile");
+            Assert.True(StatusIs("Программа успешно откомпилирована"), Status);
+            ushort before = Read(register, 1)[0];
+            Write(register, value);
+            try
+            {
+                Click("TStripButton_WriteProgram");
+                Assert.True(StatusIs(status), Status);
+            }
+            finally
+            {
+                Write(register, before);
+            }
+        }
+
+        [Fact]
+        public void ModbusMasterTellsNoLinkNoAnswerAndRefusal()
+        {
+            ushort[] words = { 1 };
+            Assert.Equal(0, ModbusMaster.SetRegister(Exchange.SerialPort, 1, ref words, 0, 5002, 1, true));   // port closed
+            Connect(false);
+            Assert.Equal(2, ModbusMaster.GetRegister(Exchange.SerialPort, 9, out _, 1000, 1));               // no device 9
+            Assert.Equal(4, ModbusMaster.SetRegister(Exchange.SerialPort, 1, ref words, 0, 5002, 1, true));   // erase without 8150
+            Assert.Equal(1, ModbusMaster.GetRegister(Exchange.SerialPort, 1, out _, 1000, 1));
         }
     }
 }

@@ -190,6 +190,21 @@ namespace Calbedor.Net.Tests
             Assert.Equal(("g", key), (app.Main.ProjectHandler.ProjectName, app.Main.ProjectHandler.ControllerType));
         }
 
+        [Fact]
+        public void LegacyEt02XmlProjectOpens()
+        {
+            string file = Path.Combine(dir, "old.xml");
+            File.WriteAllText(file, "<CALBEDOR><program_text><line>#?100=PUMP</line></program_text><timers><timer><in>100</in><out>101</out><value>10</value>" +
+                "<comment>t</comment></timer></timers><timers_100msec/><dosers count=\"0\"/><modules><modules_et01 count=\"0\"/><modules_et05 count=\"0\"/>" +
+                "<modules_et07 count=\"0\"/></modules></CALBEDOR>");
+            MainForm.ControllerKey = Controllers.ET02;
+            Click(app, "открытьToolStripMenuItem");
+            FileDialog(app, file);
+            Assert.Equal("#?100=PUMP\n", app.Ui(() => app.Main.CalbedorCodeTextBox.Text));
+            Assert.Equal(new object[] { "100", "101", "10", "t" }, MainForm.TimersTable.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
+            Assert.Equal(Controllers.ET02, app.Main.ProjectHandler.ControllerType);
+        }
+
         /// <summary>Runs the action and answers the message box it shows with the button given. The fixture's closer is held
         /// meanwhile: it answers Mono's Yes/No boxes with OK, as their buttons carry no Yes result.</summary>
         internal static string Reply(AppFixture app, DialogResult answer, Action action)

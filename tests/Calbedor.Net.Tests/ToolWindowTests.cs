@@ -356,17 +356,211 @@ namespace Calbedor.Net.Tests
             Assert.Contains("Не найден файл Справки!!!", app.Messages);
         }
 
-        [Fact]
-        public void ExploreCompile()
+        private const string BlockProgram = "input int in_start;\nblock void cnt()\n{\n    static int n;\n    n = in_start;\n}\nvoid start()\n{\n}\nvoid main()\n{\n    logic->cnt();\n}";
+
+        /// <summary>Compiles the Logic text with the toolbar's Компиляция, connected to the simulator, with room for 4 ints.</summary>
+        private void CompileConnected(string logic)
         {
             app.Main.ProjectHandler.RAMIntCount = 4;
+            CompileTests.Compile(app, Controllers.ETXX, "", logic);
+            Assert.False(app.Main.TextNotCompiled, app.Ui(() => Field<ToolStripStatusLabel>("ProgramStatusLabel").Text));
+        }
+
+        [Fact]
+        public void ProjectPropertiesSetTheMemoryAndVersionOfTheProject()
+        {
+            var properties = app.Ui(() =>
+            {
+                var menu = Get<ContextMenuStrip>(app.Main.browser, "_projectMenu");
+                menu.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Свойства").PerformClick();
+                return app.Main.browser.propertiesWindow;
+            });
             Connect();
-            CompileTests.Compile(app, Controllers.ETXX, "", "input int in_start;\nblock void cnt()\n{\n    static int n;\n    n = in_start;\n}\nvoid start()\n{\n}\nvoid main()\n{\n    logic->cnt();\n    logic->cnt();\n}");
-            o.WriteLine("status " + app.Ui(() => Field<ToolStripStatusLabel>("ProgramStatusLabel").Text) + " notcompiled " + app.Main.TextNotCompiled);
-            o.WriteLine(string.Join("\n", CompileTests.ErrorRows(app)));
-            o.WriteLine(string.Join("\n", MainForm.Compiler.Functions.Select(f => f + " block " + f.IsBlock + " refs " + f.References.Count + " vars " + f.Variables.Count)));
-            o.WriteLine(string.Join(",", Calbedor.Net.Classes.Compilers.Namespace.GetGlobalVariables().Select(v => v.Name + ":" + v.Type + ":" + v.input + ":" + v.Address)));
-            Disconnect();
+            try
+            {
+                app.Ui(() =>
+                {
+                    Get<NumericUpDown>(properties, "numCharCount").Value = 8;
+                    Get<NumericUpDown>(properties, "numCharCount").Value = 6;
+                    Get<NumericUpDown>(properties, "prMajorVer").Value = 2;
+                    Assert.Equal(8, app.Main.ProjectHandler.RAMCharCount);
+                    Assert.Equal(8, Get<NumericUpDown>(properties, "numCharCount").Value);
+                    Assert.Equal(8, Get<ValneZo.DataSegmentBar>(properties, "dsbRam").Zones[0]);
+                    Assert.StartsWith("v2.0.0.", app.Main.ProjectHandler.Version);
+                });
+                CompileConnected(CompileTests.EmptyLogic);
+                string memory = MainForm.FileSystem.OpenFile("/lib/Memory.lgc").GetText();
+                Assert.Contains("#define RAM_CHAR_COUNT 8\n", memory);
+                Assert.Contains("#define RAM_UCHAR_OFFSET 8\n", memory);
+                SaveAndReopen(() => { app.Main.ProjectHandler.RAMCharCount = 0; app.Main.ProjectHandler.MajorVer = "0"; });
+                app.Ui(() =>
+                {
+                    Assert.Equal(8, app.Main.ProjectHandler.RAMCharCount);
+                    Assert.Equal("2", app.Main.ProjectHandler.MajorVer);
+                    Assert.Equal(8, Get<NumericUpDown>(properties, "numCharCount").Value);
+                });
+            }
+            finally
+            {
+                app.Ui(() => { Get<NumericUpDown>(properties, "numCharCount").Value = 0; Get<NumericUpDown>(properties, "prMajorVer").Value = 0; });
+                Disconnect();
+            }
+        }
+
+        [Fact]
+        public void VariableMapShowsTheGlobalsOfTheLastCompile()
+        {
+            Connect();
+            try
+            {
+                CompileConnected("input int in_start;\n" + CompileTests.EmptyLogic);
+                app.Ui(() => Menu("картаПеременныхToolStripMenuItem").PerformClick());
+                var map = Field<Form>("variableMap");
+                Func<string[]> names = () => app.Ui(() => Get<DataGridView>(map, "dgvVariables").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray());
+                Assert.Equal(new[] { "in_start" }, names());
+                CompileConnected("input int in_start;\noutput int out_x;\n" + CompileTests.EmptyLogic);
+                Assert.Equal(new[] { "in_start", "out_x" }, names());
+            }
+            finally
+            {
+                Disconnect();
+            }
+        }
+
+        [Fact]
+        public void BlocksBrowserPicksTheBlocksThatTheViewerShowsLive()
+        {
+            var browser = Field<Calbedor.Net.Forms.BlocksBrowser>("m_blocksBrowser");
+            var viewer = Field<Calbedor.Net.Forms.BlocksViewer>("m_BlocksViewer");
+            Connect();
+            try
+            {
+                CompileConnected(BlockProgram);
+                app.Ui(() =>
+                {
+                    Menu("просмотрБлоковToolStripMenuItem").PerformClick();
+                    Click(browser, "BT_Clear");
+                    var functions = Get<ValneZo.ActualListView>(browser, "actualListView1");
+                    functions.SelectedIndex = MainForm.Compiler.Functions.ToList().FindIndex(f => f.Name == "cnt");
+                    var tree = Get<TreeView>(browser, "referencesTreeView");
+                    tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).First(n => n.Text.Contains(" cnt()"));
+                    Click(browser, "BT_Add_Block");
+                    Click(browser, "BT_Add_Block");
+                    Assert.StartsWith("cnt", Get<ListBox>(browser, "List_Blocks").Items.Cast<string>().Single());
+                });
+                Assert.Contains("Блок уже есть, в таблице опроса!", app.Messages);
+                var entry = app.Main.WP_Memory_Table.Single();
+                // the controller's watch memory holds the block's variable n; the viewer sends the table to 5201 and reads 5202
+                Write(5202, 0, 7, 0);
+                app.Ui(() => { app.Main.GetType().GetMethod("ts_ViewBlocks_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(app.Main, new object[] { null, EventArgs.Empty }); Click(viewer, "bt_Refresh"); });
+                Func<string> value = () => app.Ui(() => Get<DataGridView>(viewer, "dataGridBlocks").Rows.Cast<DataGridViewRow>().First(r => ((string)r.Cells["VarName"].Value).Trim() == "n").Cells["VarValue"].Value as string);
+                Assert.True(app.WaitFor(() => value() == "7"), value());
+                Write(5201, 0);
+                ushort[] table = null;
+                Assert.Equal(1, Calbedor.Net.Classes.Modbus.GetRegister(app.Main.Exchange_Inst.SerialPort, 1, out table, 5201, 4));
+                Assert.Equal(new[] { (ushort)entry.function_index, (ushort)entry.function_call_index, (ushort)0xFFFF, (ushort)0xFFFF }, table);
+                SaveAndReopen(() => app.Main.WP_Memory_Table.Clear());
+                Assert.Equal(entry.function_call_index, app.Main.WP_Memory_Table.Single().function_call_index);
+            }
+            finally
+            {
+                app.Ui(() => Click(browser, "BT_Clear"));
+                Disconnect();
+            }
+        }
+
+        [Fact]
+        public void RegistersWindowShowsTheControllersRegisterBits()
+        {
+            Connect();
+            var exchange = Field<ToolStripButton>("TStripButton_Exchange");
+            try
+            {
+                Write(6002, 1 << 5);
+                app.Ui(() => { Menu("TSMI_Register").PerformClick(); exchange.PerformClick(); });
+                Assert.True(app.WaitFor(() => app.Main.CalbedorRegsChecksBox.GetItemChecked(37)));
+                Write(6002, 0);
+                Assert.True(app.WaitFor(() => !app.Main.CalbedorRegsChecksBox.GetItemChecked(37)));
+            }
+            finally
+            {
+                app.Ui(() => { if (exchange.Checked) exchange.PerformClick(); });
+                Disconnect();
+            }
+        }
+
+        [Fact]
+        public void DoserSettingsAreWrittenToAndReadFromTheController()
+        {
+            var root = (Calbedor.Net.Classes.Controls.DosersTreesNodes.DoserTreeNode)app.Main.ParentDoserNode;
+            Form window = Field<Form>("m_DoserSettingsWindow");
+            Func<string, Calbedor.Net.Forms.DoserSettingsTreeNode> node = text => app.Ui(() =>
+                ((Aga.Controls.Tree.TreeModel)Get<Aga.Controls.Tree.TreeViewAdv>(window, "treeViewAdv1").Model).Nodes[0].Nodes[0].Nodes
+                .OfType<Calbedor.Net.Forms.DoserSettingsTreeNode>().First(n => n.Text == text));
+            Connect();
+            try
+            {
+                app.Ui(() => { root.DoserCountStr = "1"; Menu("TSMI_DoserSettings").PerformClick(); });
+                app.Ui(() => { node("Положение точки").LcdDot = "2 знака"; node("Пауза загрузки, сек").PauIn = 5; Click(window, "Write_Bt"); });
+                Assert.True(app.WaitFor(() => Read(3901) == 2 && Read(3911) == 5));
+                Write(3912, 7);
+                app.Ui(() => Click(window, "Read_BT"));
+                Assert.True(app.WaitFor(() => node("Уход нуля, %").Zero == 7));
+                SaveAndReopen(() => node("Положение точки").LcdDot = "целое");
+                Assert.Equal("2 знака", node("Положение точки").LcdDot);
+            }
+            finally
+            {
+                app.Ui(() => root.DoserCountStr = "0");
+                Disconnect();
+            }
+        }
+
+        [Fact]
+        public void IoConfigurationJoinsProgramInputsToModuleVariables()
+        {
+            string blocks = "/lib/Blocks.lgc";
+            var window = Field<Form>("m_InputsOutputsWindow");
+            var grid = Get<DataGridView>(window, "dataGridView1");
+            Func<DataGridViewRow> row = () => grid.Rows.Cast<DataGridViewRow>().First(r => r.Tag as string == "argument" && (string)r.Cells[0].Value == "in_start");
+            Connect();
+            try
+            {
+                CompileConnected("input int in_start;\n" + CompileTests.EmptyLogic);
+                app.Ui(() =>
+                {
+                    (MainForm.FileSystem.OpenFile("/lib/Modules.lgc") ?? MainForm.FileSystem.CreateFile("/lib/Modules.lgc")).SetText("# M1 twDIO\nreg int  M1_DIN_1 = &1520;\n");
+                    Menu("TSMI_ConfigIO").PerformClick();
+                    Click(window, "btnRefresh");
+                    row().Cells[3].Value = true;
+                    // Выбрать: the selection window opens; pick the module's input
+                    app.Main.BeginInvoke((Action)(() =>
+                    {
+                        var select = Application.OpenForms.OfType<Calbedor.Net.Forms.InputForms.VarSelectionWindow>().Single();
+                        var list = Get<ListView>(select, "lvVariables");
+                        list.Items.Cast<ListViewItem>().First(i => i.Text == "M1_DIN_1").Selected = true;
+                        Click(select, "btnOK");
+                    }));
+                    typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new DataGridViewCellEventArgs(4, row().Index) });
+                });
+                string text = MainForm.FileSystem.OpenFile(blocks).GetText();
+                Assert.Contains("    in_start = !M1_DIN_1;\n", text);
+                // the window reads its choice back from /lib/Blocks.lgc, which the project keeps
+                app.Ui(() =>
+                {
+                    Click(window, "btnRefresh");
+                    Assert.Equal("M1_DIN_1", row().Cells[4].Value);
+                    Assert.Equal(true, row().Cells[3].Value);
+                });
+                SaveAndReopen(() => MainForm.FileSystem.OpenFile(blocks).SetText(""));
+                Assert.Equal(text, MainForm.FileSystem.OpenFile(blocks).GetText());
+            }
+            finally
+            {
+                MainForm.FileSystem.OpenFile(blocks)?.Delete();
+                MainForm.FileSystem.OpenFile("/lib/Modules.lgc")?.Delete();
+                Disconnect();
+            }
         }
 
         [Fact]

@@ -111,7 +111,7 @@ namespace Calbedor.Net.Forms
         public void UpdateTextBox(string text)
         {
             var invokeAction = () => { TextBox.Text = text; };
-            Invoke(invokeAction);
+            this.InvokeIfRequired(invokeAction);
         }
 
         public void Reload()

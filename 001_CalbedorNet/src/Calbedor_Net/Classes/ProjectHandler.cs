@@ -551,6 +551,20 @@ namespace Calbedor.Net.Classes
                 IsMultifileProject = false;
             }
 
+            // Версия проекта (MajorVer записан без <value>: значение - последний узел свойства)
+            foreach (XmlElement property in doc["CALBEDOR"]["project"]?.ChildNodes.OfType<XmlElement>() ?? Enumerable.Empty<XmlElement>())
+            {
+                string value = property.LastChild?.InnerText ?? "";
+                switch (property.FirstChild?.InnerText)
+                {
+                    case "MajorVer": MajorVer = value; break;
+                    case "MinorVer": MinorVer = value; break;
+                    case "PatchVer": PatchVer = value; break;
+                    case "BuildVer": BuildVer = value; break;
+                    case "LabelVer": LabelVer = value; break;
+                }
+            }
+
             if (DoserDatas != null) DoserDatas.Clear();
             if (TimersTable != null) TimersTable.Rows.Clear();
             if (TimersMsTable != null) TimersMsTable.Rows.Clear();
