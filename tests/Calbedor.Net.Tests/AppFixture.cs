@@ -21,6 +21,9 @@ namespace Calbedor.Net.Tests
         private readonly System.Threading.Timer closer;
 
         public MainForm Main => Program.MainForm;
+        /// <summary>Where each standard window stood just after start ("-" when not shown), by its type name.</summary>
+        public Dictionary<string, string> StartLayout { get; }
+        public string StartLogicText { get; }
         public List<string> Messages { get; } = new List<string>();
         /// <summary>The button a message box is answered with (Yes/No/Cancel prompts); OK otherwise.</summary>
         public DialogResult Answer { get; set; } = DialogResult.No;
@@ -47,6 +50,11 @@ namespace Calbedor.Net.Tests
             var shown = new ManualResetEventSlim();
             Program.MainForm.Shown += (s, e) => shown.Set();
             Assert.True(shown.Wait(60000), "the main window did not start");
+            // Other tests change the layout: the start test reads it as it was right after start.
+            StartLayout = Ui(() => new[] { Main.CalbedorCodeTextBox.FindForm(), Main.LogicCodeTextBox.FindForm(), Main.browser }
+                .OfType<WeifenLuo.WinFormsUI.Docking.DockContent>()
+                .ToDictionary(w => w.GetType().Name, w => w.DockPanel == Main.Main_DockPanel && !w.IsHidden ? w.DockState.ToString() : "-"));
+            StartLogicText = Ui(() => Main.LogicCodeTextBox.Text);
             closer = new System.Threading.Timer(_ => CloseMessageBoxes(), null, 200, 200);
         }
 

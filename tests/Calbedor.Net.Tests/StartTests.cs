@@ -1,5 +1,3 @@
-using Calbedor.Net.Forms;
-using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Calbedor.Net.Tests
@@ -15,10 +13,10 @@ namespace Calbedor.Net.Tests
         public void MainWindowStartsWithItsStandardDockWindows()
         {
             Assert.True(app.Ui(() => app.Main.Visible));
-            Assert.True(app.Ui(() => app.Main.CalbedorCodeTextBox.FindForm() is CalbedorDoc doc && doc.DockPanel == app.Main.Main_DockPanel && doc.DockState == DockState.Document));
-            Assert.True(app.Ui(() => app.Main.LogicCodeTextBox.FindForm() is LogicDoc doc && !doc.IsHidden));
-            Assert.Contains("void main()", app.Ui(() => app.Main.LogicCodeTextBox.Text));
-            Assert.True(app.Ui(() => app.Main.browser.DockState == DockState.DockLeft));
+            Assert.Equal("Document", app.StartLayout["CalbedorDoc"]);
+            Assert.Equal("Document", app.StartLayout["LogicDoc"]);
+            Assert.Equal("DockLeft", app.StartLayout["ProjectBrowser"]);
+            Assert.Contains("void main()", app.StartLogicText);
         }
     }
 }
