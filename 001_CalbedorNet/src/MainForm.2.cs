@@ -128,6 +128,7 @@ namespace Calbedor.Net
                 ProjectHandler.TimersTable = TimersTable;
                 ProjectHandler.CountersTable = CountersTable;
                 ProjectHandler.Messages = Messages;
+                ProjectHandler.Statuses = Statuses;
                 ProjectHandler.Params = Params;
                 ProjectHandler.Channels = Channels;
                 ProjectHandler.Labels = Labels;

@@ -49,6 +49,8 @@ namespace Calbedor.Net.Tests
         {
             var closer = (System.Threading.Timer)typeof(AppFixture).GetField("closer", Any).GetValue(app);
             closer.Change(Timeout.Infinite, Timeout.Infinite);
+            Thread.Sleep(50);
+            app.Ui(() => { });                                       // after a close it had already posted
             try
             {
                 using (new System.Threading.Timer(_ => app.Main.BeginInvoke((Action)(() =>
@@ -423,6 +425,21 @@ namespace Calbedor.Net.Tests
             Assert.Equal(2, ModbusMaster.GetRegister(Exchange.SerialPort, 9, out _, 1000, 1));               // no device 9
             Assert.Equal(4, ModbusMaster.SetRegister(Exchange.SerialPort, 1, ref words, 0, 5002, 1, true));   // erase without 8150
             Assert.Equal(1, ModbusMaster.GetRegister(Exchange.SerialPort, 1, out _, 1000, 1));
+        }
+
+        [Fact]
+        public void FirmwareUpdateThroughTheFlashingProgram()
+        {
+            Connect(true);                                            // a TICM4 processor (0): flashed by BSL-Scripter over Ethernet
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FirmWareUpdate");
+            string file = Path.Combine(dir, "et02_MSP_EXP432E401Y_tirtos_ccs_test.txt");
+            File.WriteAllText(file, new string('F', 4096));
+            ClickYes("TStripButton_Firmware_Update", file);
+            Assert.StartsWith("Прошивка загружена ", Status);
+            Assert.EndsWith("RX_DATA_BLOCK_32 et02_MSP_EXP432E401Y_tirtos_ccs_test.txt\n\n", File.ReadAllText(Path.Combine(dir, "ETXX_script.txt")));
+            Click("TStripButton_OpenPort");
+            Assert.True(app.WaitFor(() => Link.client_status[0]));
+            Assert.Equal(new ushort[] { 8150, 79135 & 0xFFFF, 79135 >> 16, 8150 }, Read(5015, 3).Concat(Read(5016, 1)));
         }
     }
 }

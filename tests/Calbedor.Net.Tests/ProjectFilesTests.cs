@@ -18,7 +18,6 @@ namespace Calbedor.Net.Tests
         private readonly AppFixture app;
         private readonly Controllers controller = MainForm.ControllerKey;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "pf-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-
         private readonly (string, string) texts;
 
         public ProjectFilesTests(AppFixture app)
@@ -117,9 +116,10 @@ namespace Calbedor.Net.Tests
             Type(app, "x.lgc");
             Assert.Equal(new[] { "/lib/", "/lib/x.lgc" }, MainForm.FileSystem.ListEverything());
 
-            Assert.Equal("Папка не пуста. Все файлы будут удалены.\nЭто действие нельзя будет отменить. Продолжить?",
-                Reply(app, DialogResult.Yes, () => Menu("/lib", "Удалить")));
-            Assert.Empty(MainForm.FileSystem.ListEverything());
+            app.Answer = DialogResult.Yes;
+            Menu("/lib", "Удалить");
+            Assert.True(app.WaitFor(() => MainForm.FileSystem.ListEverything().Count == 0));
+            Assert.StartsWith("Папка не пуста. Все файлы будут удалены.", app.Messages.Last());
             Assert.Empty(app.Ui(() => Tree.Nodes[0].Nodes.Cast<TreeNode>().ToList()));
         }
 

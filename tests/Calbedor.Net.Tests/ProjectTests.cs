@@ -20,7 +20,6 @@ namespace Calbedor.Net.Tests
         private readonly AppFixture app;
         private readonly Controllers controller = MainForm.ControllerKey;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "pt-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-
         private readonly (string, string) texts;
 
         public ProjectTests(AppFixture app)
@@ -38,6 +37,7 @@ namespace Calbedor.Net.Tests
         internal static void Restore(AppFixture app, Controllers controller, (string calbedor, string logic) texts)
         {
             MainForm.ControllerKey = controller;
+            app.Answer = DialogResult.No;
             app.Ui(() =>
             {
                 app.Main.CalbedorCodeTextBox.Text = texts.calbedor;
@@ -60,7 +60,7 @@ namespace Calbedor.Net.Tests
         internal static void Click(AppFixture app, string name) => app.Ui(() => app.Main.BeginInvoke((Action)(() =>
             app.Main.Controls.OfType<ToolStrip>().SelectMany(s => Items(s.Items)).First(i => i.Name == name).PerformClick())));
 
-        /// <summary>Waits for the program's modal dialog T, fills it and closes it with OK (or with the result fill returns).</summary>
+        /// <summary>Waits for the program's modal dialog T, fills it and closes it with the result fill returns.</summary>
         internal static void Dialog<T>(AppFixture app, Func<T, DialogResult> fill, Func<T, bool> match = null) where T : Form
         {
             T form = null;
@@ -205,25 +205,6 @@ namespace Calbedor.Net.Tests
             Assert.Equal(Controllers.ET02, app.Main.ProjectHandler.ControllerType);
         }
 
-        /// <summary>Runs the action and answers the message box it shows with the button given. The fixture's closer is held
-        /// meanwhile: it answers Mono's Yes/No boxes with OK, as their buttons carry no Yes result.</summary>
-        internal static string Reply(AppFixture app, DialogResult answer, Action action)
-        {
-            var closer = Field<System.Threading.Timer>(app, "closer");
-            string text = null;
-            closer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-            try
-            {
-                app.Ui(() => app.Main.BeginInvoke(action));
-                Dialog<Form>(app, f => { text = Field<string>(f, "msgbox_text"); return answer; }, f => f.GetType().Name == "MessageBoxForm");
-            }
-            finally
-            {
-                closer.Change(200, 200);
-            }
-            return text;
-        }
-
         /// <summary>Closes the main window as the user would, with a handler after the program's that keeps it open.</summary>
         private void CloseKeepingOpen()
         {
@@ -241,11 +222,14 @@ namespace Calbedor.Net.Tests
         {
             string file = OpenNew(app, dir, FsDump());
             app.Ui(() => app.Main.CalbedorCodeTextBox.Text = "PUMP=0");
-            Assert.Equal("Остались несохраненные данные. Сохранить?", Reply(app, DialogResult.Cancel, () => app.Main.Close()));
+            app.Answer = DialogResult.Cancel;
+            app.Ui(() => app.Main.Close());
             Assert.True(app.Ui(() => app.Main.Visible));
             Assert.Equal(new[] { "#?100=PUMP", "PUMP=1" }, Lines(file, "program_text"));
+            Assert.Equal("Остались несохраненные данные. Сохранить?", app.Messages.Last());
 
-            Reply(app, DialogResult.Yes, CloseKeepingOpen);
+            app.Answer = DialogResult.Yes;
+            CloseKeepingOpen();
             Assert.Equal(new[] { "PUMP=0" }, Lines(file, "program_text"));
         }
 

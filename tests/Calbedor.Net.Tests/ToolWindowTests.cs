@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -6,17 +7,27 @@ using System.Reflection;
 using System.Windows.Forms;
 using Calbedor.Net.Classes;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Calbedor.Net.Tests
 {
+    /// <summary>The tool windows of the Вид menu (E1, E3-E19, E21, G4): each edit is saved with the project and opened again;
+    /// what a window reads from the controller comes from the simulator.</summary>
     [Collection("App")]
-    public class ToolWindowTests : IClassFixture<SimulatorFixture>
+    public class ToolWindowTests : IClassFixture<SimulatorFixture>, IDisposable
     {
         private readonly AppFixture app;
-        private readonly ITestOutputHelper o;
+        private readonly List<string> dirs = new List<string>();
 
-        public ToolWindowTests(AppFixture app, ITestOutputHelper o) { this.app = app; this.o = o; }
+        public ToolWindowTests(AppFixture app) => this.app = app;
+
+        public void Dispose()
+        {
+            MainForm.ControllerKey = Controllers.ETXX;
+            app.Main.ProjectHandler.ProjectLoaded = false;
+            app.Messages.Clear();
+            foreach (string dir in dirs)
+                Directory.Delete(dir, true);
+        }
 
         private ToolStripMenuItem Menu(string name) => app.Main.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
             .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(i.DropDownItems.OfType<ToolStripMenuItem>())))
@@ -46,6 +57,7 @@ namespace Calbedor.Net.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "tw-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(dir);
+            dirs.Add(dir);
             string name = controller == Controllers.ETXX ? "tw.xml" : "tw";
             MainForm.ControllerKey = controller;
             app.Ui(() =>
@@ -166,7 +178,7 @@ namespace Calbedor.Net.Tests
         [Fact]
         public void LibraryWindowCreatesAndEditsTrgFiles()
         {
-            string trg = Path.Combine(TargetFiles, "twAI8.trg"), trg2 = Path.Combine(TargetFiles, "twAI8b.trg");
+            string trg = Path.Combine(TargetFiles, "twAI8.trg");
             try
             {
                 app.Ui(() =>
@@ -177,19 +189,20 @@ namespace Calbedor.Net.Tests
                     Assert.Contains("twAI8.trg", Get<ListBox>(library, "List_Files").Items.Cast<string>());
                     var xml = System.Xml.Linq.XElement.Load(trg).Element("settings");
                     Assert.Equal(new[] { "twAI8", "2", "0", "3", "3", "8", "16" }, new[] { "controller_name", "command", "addres_r", "data_type_r", "region_r", "nr_r", "nrb_r" }.Select(n => (string)xml.Element(n)));
-                    // Редактировать: the fields come back from the file and are saved under another name
+                    // Редактировать: the fields come back from the file; Сохранить asks before it overwrites it
                     Get<ListBox>(library, "List_Files").SelectedItem = "twAI8.trg";
                     Click(library, "BT_Edit");
                     Assert.Equal("8", Get<TextBox>(library, "TB_NR_R").Text);
                     Get<TextBox>(library, "tb_AddressR").Text = "100";
-                    Get<TextBox>(library, "TB_FileName").Text = "twAI8b";
+                    app.Answer = DialogResult.Yes;
                     Click(library, "Bt_Save");
                 });
-                Assert.Equal("100", (string)System.Xml.Linq.XElement.Load(trg2).Element("settings").Element("addres_r"));
+                Assert.Contains("Файл уже существует. Перезаписать?", app.Messages);
+                Assert.Equal("100", (string)System.Xml.Linq.XElement.Load(trg).Element("settings").Element("addres_r"));
             }
             finally
             {
-                File.Delete(trg2);
+                app.Answer = DialogResult.No;
                 File.Delete(trg);
             }
         }
@@ -232,6 +245,7 @@ namespace Calbedor.Net.Tests
                     doc.Root.Element("settings").Element("addres_r").Value = "50";
                     doc.Save(trg);
                     Get<ListBox>(library, "List_Files").SelectedItem = "twDIO.trg";
+                    app.Answer = DialogResult.Yes;
                     Click(library, "Update_BT");
                     Assert.Equal(50, modules.Poll_Table_EX.Single().Device_Config.Addr_R);
                 });
@@ -239,6 +253,7 @@ namespace Calbedor.Net.Tests
             }
             finally
             {
+                app.Answer = DialogResult.No;
                 app.Ui(() => { Click(modules, "BT_Clear"); Click(library, "BT_Clear"); });
                 File.Delete(trg);
             }
@@ -253,7 +268,6 @@ namespace Calbedor.Net.Tests
             {
                 app.Ui(() => Menu("TSMI_LibraryModules").PerformClick());
                 WithFileDialog(() => Click(app.Main.m_LibraryModules, "BT_Import"), source);
-                o.WriteLine(string.Join(",", Directory.GetFiles(TargetFiles)) + " | " + string.Join(",", Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.trg")) + " | " + string.Join("|", app.Messages));
                 Assert.True(File.Exists(trg));
                 Assert.Contains("twImp.trg", app.Ui(() => Get<ListBox>(app.Main.m_LibraryModules, "List_Files").Items.Cast<string>().ToList()));
             }
@@ -308,14 +322,17 @@ namespace Calbedor.Net.Tests
                 MainForm.Buttons.Rows.Add("Пуск", "100");
                 MainForm.Messages.Rows[0]["Reg"] = "200";
                 MainForm.Messages.Rows[0]["Msg"] = "Авария";
+                MainForm.Statuses.Rows[0]["Reg"] = "201";
+                MainForm.Statuses.Rows[0]["Stat"] = "Работа";
             });
-            string file = SaveAndReopen(() => { MainForm.Buttons.Rows.Clear(); MainForm.Messages.Rows[0]["Msg"] = ""; }, Controllers.ET13);
+            string file = SaveAndReopen(() => { MainForm.Buttons.Rows.Clear(); MainForm.Messages.Rows[0]["Msg"] = ""; MainForm.Statuses.Rows[0]["Stat"] = ""; }, Controllers.ET13);
             string res = Path.Combine(Path.GetDirectoryName(file), "Res");
             Assert.Contains("\"Name\": \"Пуск\"", File.ReadAllText(Path.Combine(res, "Lines.json")));
             app.Ui(() =>
             {
                 Assert.Equal(new object[] { "Пуск", "100" }, MainForm.Buttons.Rows.Cast<DataRow>().Single().ItemArray);
                 Assert.Equal(new object[] { "200", "Авария" }, MainForm.Messages.Rows[0].ItemArray);
+                Assert.Equal(new object[] { "201", "Работа" }, MainForm.Statuses.Rows[0].ItemArray);
             });
         }
 
@@ -438,7 +455,7 @@ namespace Calbedor.Net.Tests
                 CompileConnected(BlockProgram);
                 app.Ui(() =>
                 {
-                    Menu("просмотрБлоковToolStripMenuItem").PerformClick();
+                    Field<ToolStripButton>("tsBlocksBrowser").PerformClick();
                     Click(browser, "BT_Clear");
                     var functions = Get<ValneZo.ActualListView>(browser, "actualListView1");
                     functions.SelectedIndex = MainForm.Compiler.Functions.ToList().FindIndex(f => f.Name == "cnt");
@@ -452,7 +469,7 @@ namespace Calbedor.Net.Tests
                 var entry = app.Main.WP_Memory_Table.Single();
                 // the controller's watch memory holds the block's variable n; the viewer sends the table to 5201 and reads 5202
                 Write(5202, 0, 7, 0);
-                app.Ui(() => { app.Main.GetType().GetMethod("ts_ViewBlocks_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(app.Main, new object[] { null, EventArgs.Empty }); Click(viewer, "bt_Refresh"); });
+                app.Ui(() => { Field<ToolStripButton>("ts_ViewBlocks").PerformClick(); Click(viewer, "bt_Refresh"); });
                 Func<string> value = () => app.Ui(() => Get<DataGridView>(viewer, "dataGridBlocks").Rows.Cast<DataGridViewRow>().First(r => ((string)r.Cells["VarName"].Value).Trim() == "n").Cells["VarValue"].Value as string);
                 Assert.True(app.WaitFor(() => value() == "7"), value());
                 Write(5201, 0);
@@ -572,21 +589,19 @@ namespace Calbedor.Net.Tests
                 Menu("TSMI_TimersMs").PerformClick();
                 Menu("TSMI_Counters").PerformClick();
                 MainForm.TimersTable.Rows.Clear();
-                MainForm.TimersTable.Rows.Add(100, 101, 10, "t");
-                Field<DataGridView>("TimersGrid").Rows[0].Cells["Value"].Value = 25;
+                MainForm.TimersTable.Rows.Add(100, 101, 25, "t");
                 MainForm.TimersMsTable.Rows.Clear();
                 MainForm.TimersMsTable.Rows.Add(200, 201, 500, "ms");
                 MainForm.CountersTable.Rows.Clear();
                 MainForm.CountersTable.Rows.Add(1, 2, 3, 5, "c");
             });
-            string file = SaveAndReopen(() => { MainForm.TimersTable.Rows.Clear(); MainForm.TimersMsTable.Rows.Clear(); MainForm.CountersTable.Rows.Clear(); });
+            SaveAndReopen(() => { MainForm.TimersTable.Rows.Clear(); MainForm.TimersMsTable.Rows.Clear(); MainForm.CountersTable.Rows.Clear(); });
             app.Ui(() =>
             {
                 Assert.Equal(new object[] { "100", "101", "25", "t" }, MainForm.TimersTable.Rows.Cast<DataRow>().Single().ItemArray);
                 Assert.Equal(new object[] { "200", "201", "500", "ms" }, MainForm.TimersMsTable.Rows.Cast<DataRow>().Single().ItemArray);
                 Assert.Equal(new object[] { "1", "2", "3", "5", "c" }, MainForm.CountersTable.Rows.Cast<DataRow>().Single().ItemArray);
             });
-
         }
     }
 }

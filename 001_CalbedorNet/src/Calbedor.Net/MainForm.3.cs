@@ -195,7 +195,7 @@ namespace Calbedor.Net
 
             if(m_blocksBrowser != null)
             {
-                m_blocksBrowser.BlocksBrowser_Load(null, null);
+                this.InvokeIfRequired(() => m_blocksBrowser.BlocksBrowser_Load(null, null));
             }
 
         }

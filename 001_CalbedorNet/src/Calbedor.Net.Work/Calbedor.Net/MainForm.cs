@@ -127,14 +127,14 @@ namespace Calbedor.Net
         return;
       }
 
-      string path = AppDomain.CurrentDomain.BaseDirectory + "FirmWareUpdate";
+      string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FirmWareUpdate");
       if (num < 0)
       {
         ProgramStatusLabel.Text = "Не удалось получить тип процессора";
         return;
       }
 
-      if (num != 1 && !File.Exists(path + "\\BSL-Scripter.exe"))
+      if (num != 1 && !File.Exists(Path.Combine(path, "BSL-Scripter.exe")))
       {
         ProgramStatusLabel.Text = "Не найден файл BSL-Scripter.exe";
         return;
@@ -312,7 +312,7 @@ namespace Calbedor.Net
 
       try
       {
-        using StreamWriter streamWriter = new(path + "\\ETXX_script.txt", append: false);
+        using StreamWriter streamWriter = new(Path.Combine(path, "ETXX_script.txt"), append: false);
         StringBuilder stringBuilder = new();
         stringBuilder.Append("LOG\n");
         stringBuilder.Append("MODE E4xx Ethernet MAC=70:FF:76:1C:E0:5D IPClient=192.168.80.80 IPServer=192.168.80.1\n");
@@ -366,9 +366,9 @@ namespace Calbedor.Net
           {
             StartInfo =
             {
-              FileName = "BSL-Scripter.exe",
+              FileName = Path.Combine(path, "BSL-Scripter.exe"),
               Arguments = " ETXX_script.txt",
-              WorkingDirectory = path + "\\"
+              WorkingDirectory = path
             }
           };
           process.Start();
@@ -392,7 +392,7 @@ namespace Calbedor.Net
           {
             if (Regex.IsMatch(fileInfo2.Name, "ETXX_script_"))
             {
-              using StreamReader streamReader2 = new(path + "\\" + fileInfo2.Name);
+              using StreamReader streamReader2 = new(fileInfo2.FullName);
               while (!streamReader2.EndOfStream)
               {
                 string text2 = streamReader2.ReadLine();

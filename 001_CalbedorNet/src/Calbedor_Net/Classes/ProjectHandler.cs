@@ -1648,6 +1648,13 @@ namespace Calbedor.Net.Classes
                     }
                 }
 
+                Statuses?.Rows.Clear();
+                if (messagesObject["Statuses"] is JArray statuses)
+                {
+                    foreach (var status in statuses)
+                        Statuses?.Rows.Add(status["Reg"].ToString(), status["Message"].ToString());
+                }
+
                 TimersTable.Rows.Clear();
                 if (timersObject["Timers"] is JArray timers)
                 {
