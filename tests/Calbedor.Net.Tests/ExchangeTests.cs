@@ -42,34 +42,26 @@ namespace Calbedor.Net.Tests
 
         private void Click(string item) => app.Ui(() => Get<ToolStripItem>(item).PerformClick());
 
-        /// <summary>Clicks an item whose handler asks Yes/No first, answers Yes, and picks the file in an open-file dialog if one
-        /// comes. (AppFixture answers Yes/No with OK under Mono, whose MessageBoxForm gives its Yes button no DialogResult: its
-        /// closer is held meanwhile.)</summary>
+        /// <summary>Clicks an item whose handler asks Yes/No first, answers Yes, and picks the file in an open-file dialog if one comes.</summary>
         private void ClickYes(string item, string file = null)
         {
-            var closer = (System.Threading.Timer)typeof(AppFixture).GetField("closer", Any).GetValue(app);
-            closer.Change(Timeout.Infinite, Timeout.Infinite);
-            Thread.Sleep(50);
-            app.Ui(() => { });                                       // after a close it had already posted
+            app.Answer = DialogResult.Yes;
             try
             {
                 using (new System.Threading.Timer(_ => app.Main.BeginInvoke((Action)(() =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                        if (form.GetType().Name == "MessageBoxForm")
-                            form.DialogResult = DialogResult.Yes;
-                        else if (form.GetType().Name == "DialogForm" && file != null)
-                        {
-                            object dialog = Field<object>(form, "owner");
-                            Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
-                            Field<Button>(dialog, "openSaveButton").PerformClick();
-                        }
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm").ToList())
+                    {
+                        object dialog = Field<object>(form, "owner");
+                        Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                        Field<Button>(dialog, "openSaveButton").PerformClick();
+                    }
                 })), null, 200, 200))
                     Click(item);
             }
             finally
             {
-                closer.Change(200, 200);
+                app.Answer = DialogResult.No;
             }
         }
 

@@ -234,6 +234,8 @@ namespace Calbedor.Net.Tests
                 });
                 Assert.Contains("Файл - twDIO.trg уже есть в проекте!", app.Messages);
                 Assert.Contains("Модуль используется в проекте!!!", app.Messages);
+                if (MainForm.FileSystem.OpenFile("/lib/Modules.lgc") == null)
+                    MainForm.FileSystem.CreateFile("/lib/Modules.lgc");
                 SaveAndReopen(() => { Click(app.Main.m_ModulesWindowEX, "BT_Clear"); Click(app.Main.m_LibraryModules, "BT_Clear"); });
                 app.Ui(() =>
                 {
@@ -250,12 +252,20 @@ namespace Calbedor.Net.Tests
                     Assert.Equal(50, modules.Poll_Table_EX.Single().Device_Config.Addr_R);
                 });
                 Assert.Contains("Оновлено  1 записей в таблице обмена", app.Messages);
+                // the project's editor of /lib/Modules.lgc gets the module's variables when the program compiles
+                Connect();
+                CompileConnected(CompileTests.EmptyLogic);
+                string variables = MainForm.FileSystem.OpenFile("/lib/Modules.lgc").GetText();
+                Assert.StartsWith("# M", variables);
+                Assert.Contains(" reg int  M1_DIN_1 = &1520;\n", variables);
             }
             finally
             {
                 app.Answer = DialogResult.No;
                 app.Ui(() => { Click(modules, "BT_Clear"); Click(library, "BT_Clear"); });
+                MainForm.FileSystem.OpenFile("/lib/Modules.lgc")?.Delete();
                 File.Delete(trg);
+                Disconnect();
             }
         }
 
