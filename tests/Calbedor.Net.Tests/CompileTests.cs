@@ -90,7 +90,7 @@ namespace Calbedor.Net.Tests
             {
                 app.Main.CalbedorCodeTextBox.Text = calbedor;
                 app.Main.LogicCodeTextBox.Text = logic;
-                Assert.True(Get<ToolStripButton>(app, "TStripButton_Compile").Enabled, "DIAG disabled before click " + Get<ToolStripStatusLabel>(app, "ProgramStatusLabel").Text + " " + SettingsReader.Settings.Unisend_Modbus_EN + " " + (Compiler.pollTableList == null));
+                Assert.True(Get<ToolStripButton>(app, "TStripButton_Compile").Enabled, "the compile button was left disabled by an unfinished compile");
                 Get<ToolStripButton>(app, "TStripButton_Compile").PerformClick();
             });
             Assert.True(app.WaitFor(() => Get<ToolStripButton>(app, "TStripButton_Compile").Enabled, 60));

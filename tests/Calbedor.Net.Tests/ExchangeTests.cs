@@ -172,7 +172,7 @@ namespace Calbedor.Net.Tests
         {
             Connect(tcp);
             FastColoredTextBox editor = app.Main.CalbedorCodeTextBox;
-            string before = app.Ui(() => editor.Text);
+            string[] before = app.Ui(() => new[] { editor.Text, app.Main.LogicCodeTextBox.Text });
             app.Ui(() => editor.Text = "# текст в контроллере " + tcp);
             Click("tsBt_WriteText");
             Assert.True(app.WaitFor(() => Get<ToolStripItem>("tsBt_WriteText").Enabled && Status == "Программа успешно запущена", 30), Status);
@@ -189,7 +189,7 @@ namespace Calbedor.Net.Tests
             Click("TStripButton_ReadText");
             Assert.True(StatusIs("Текст программы отсутвует в контроллере"), Status);
             Assert.True(StatusIs("Программа успешно запущена"), Status);
-            app.Ui(() => editor.Text = before);
+            app.Ui(() => (editor.Text, app.Main.LogicCodeTextBox.Text) = (before[0], before[1]));
         }
 
         [Theory]
