@@ -30,13 +30,7 @@ namespace Calbedor.Net.Tests
             this.sim = sim;
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            Type type = owner.GetType();
-            while (type.GetField(name, Any) == null)
-                type = type.BaseType;
-            return (T)type.GetField(name, Any).GetValue(owner);
-        }
+        private static T Field<T>(object owner, string name) => ProjectTests.Field<T>(owner, name);
 
         private T Get<T>(string name) => (T)typeof(MainForm).GetField(name, Any).GetValue(app.Main);
 
