@@ -472,8 +472,10 @@ namespace FastColoredTextBoxNS
 		static readonly MethodInfo streamline = lineType?.GetMethod("Streamline", Any);
 		static readonly PropertyInfo lineCount = documentType?.GetProperty("Lines", Any);
 		static readonly MethodInfo getLine = documentType?.GetMethod("GetLine", Any, null, new[] { typeof(int) }, null);
+		static readonly FieldInfo[] markers = documentType?.GetFields(Any).Where(f => f.FieldType.Name == "Marker").ToArray();
+		static readonly MethodInfo findTag = charIndexToLineTag?.GetParameters()[2].ParameterType.GetElementType().GetMethod("FindTag", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
 		static readonly bool available = formatText != null && charIndexToLineTag != null && updateView != null
-			&& lineNo != null && streamline != null && lineCount != null && getLine != null;
+			&& lineNo != null && streamline != null && lineCount != null && getLine != null && findTag != null;
 
 		static (object line, int pos) At(object doc, int index)
 		{
@@ -505,6 +507,15 @@ namespace FastColoredTextBoxNS
 			for (int i = from; i <= to; i++)
 				streamline.Invoke(getLine.Invoke(doc, new object[] { i }), new object[] { count });
 			updateView.Invoke(doc, new[] { first, to - from + 1, 0 });
+			// Formatting splits and merges runs: point the caret and the selection's ends, where Mono types, at the runs now holding them.
+			foreach (var marker in markers)
+			{
+				object m = marker.GetValue(doc), line = marker.FieldType.GetField("line", Any).GetValue(m);
+				if (line == null)
+					continue;
+				marker.FieldType.GetField("tag", Any).SetValue(m, findTag.Invoke(null, new[] { line, marker.FieldType.GetField("pos", Any).GetValue(m) }));
+				marker.SetValue(doc, m);
+			}
 		}
 	}
 }

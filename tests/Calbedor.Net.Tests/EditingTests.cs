@@ -57,6 +57,14 @@ namespace Calbedor.Net.Tests
         private static void Key(Control control, Keys keys) =>
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new KeyEventArgs(keys) });
 
+        /// <summary>Types the chars ('\r' is Enter) through the editor's RichTextBox as WM_CHAR messages.</summary>
+        private static void Type(FastColoredTextBox tb, string chars)
+        {
+            RichTextBox box = tb.Controls.OfType<RichTextBox>().First();
+            foreach (char c in chars)
+                typeof(RichTextBox).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { Message.Create(box.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
+        }
+
         /// <summary>The colour the editor shows at a char of a line.</summary>
         private static int ColorAt(FastColoredTextBox tb, int line, int ch)
         {
@@ -74,10 +82,11 @@ namespace Calbedor.Net.Tests
         [Fact]
         public void CalbedorEditHighlightsCommentsAndDefinesAndMarksTheTextUnsavedAndNotCompiled()
         {
+            Press("TSMI_Calbedor", CalbedorBox, "");
             app.Ui(() => app.Main.TextNotSaved = app.Main.TextNotCompiled = false);
-            Press("TSMI_Calbedor", CalbedorBox, "# note\n#?100=PUMP\nPUMP=1");
+            Assert.Equal("5=6\n5=6\n# note\n#?100=PUMP\nPUMP=1", app.Ui(() => { Type(CalbedorBox, "5=6\r5=6\r# note\r#?100=PUMP\rPUMP=1"); return CalbedorBox.Text; }));
             Assert.True(app.Ui(() => CalbedorBox.FindForm() is CalbedorDoc doc && doc.Visible && app.Main.TextNotSaved && app.Main.TextNotCompiled));
-            Assert.Equal((Color.Green.ToArgb(), Color.Coral.ToArgb()), app.Ui(() => (ColorAt(CalbedorBox, 0, 2), ColorAt(CalbedorBox, 1, 0))));
+            Assert.Equal((Color.Green.ToArgb(), Color.Coral.ToArgb()), app.Ui(() => (ColorAt(CalbedorBox, 2, 2), ColorAt(CalbedorBox, 3, 0))));
         }
 
         [Fact]
