@@ -150,7 +150,7 @@ namespace Calbedor.Net
             }
             try
             {
-                PopulateModules(false);
+                PopulateModules(true);
             }
             catch { }
 

@@ -374,6 +374,7 @@ public partial class MainForm : Form
         this.Main_DockPanel.ResumeLayout(true, true);
 
         LogicCodeTextBox.Text = "# стартовая функция, выполняющаяся один раз на старте контроллера\r\nvoid start()\r\n{\r\n\r\n}\r\n\r\n# основная функция, выполняющаяся в цикле\r\nvoid main()\r\n{\r\n\r\n}\r\n";
+        TextNotSaved = false;
     }
 
     public void SendRegisterOrParam(string name, object value)
@@ -492,6 +493,62 @@ public partial class MainForm : Form
 
     private void PopulateModules(bool clear = false)
     {
+        DataGridView[] grids = { ET01Inputs, ET01Outputs, ET05Outputs, ET07Inputs };
+
+        if (clear)
+        {
+            // Одна строка - число регистров модуля, в заголовке столбца - его адрес Modbus; затем модули проекта
+            foreach (DataGridView grid in grids)
+            {
+                grid.Rows.Clear();
+                _ = grid.Rows.Add();
+                for (int i = 0; i < grid.Columns.Count; i++)
+                {
+                    grid.Columns[i].HeaderCell.Value = $"#{i + 1}";
+                    grid.Rows[0].Cells[i].Value = 0;
+                }
+            }
+
+            numericUpDown1.Value = ProjectHandler.ET01ModulesCount;
+            numericUpDown2.Value = ProjectHandler.ET05ModulesCount;
+            numericUpDown3.Value = ProjectHandler.ET07ModulesCount;
+            numericUpDown4.Value = ProjectHandler.ET10ModulesCount;
+            numericUpDown5.Value = ProjectHandler.ET04ModulesCount;
+
+            int[] index = new int[3];
+            foreach (Compiler.PollTable pt in ProjectHandler.PollTableDatas ?? new List<Compiler.PollTable>())
+            {
+                int i = index[pt.Type]++;
+                DataGridView grid = pt.Type == 0 ? ET01Inputs : pt.Type == 1 ? ET05Outputs : ET07Inputs;
+                grid.Columns[i].HeaderCell.Value = '#' + pt.Adr.ToString();
+                grid.Rows[0].Cells[i].Value = (pt.Type == 1 ? pt.RegsOut : pt.RegsIn) * 8;
+                if (pt.Type == 0)
+                {
+                    ET01Outputs.Columns[i].HeaderCell.Value = '#' + pt.Adr.ToString();
+                    ET01Outputs.Rows[0].Cells[i].Value = pt.RegsOut * 8;
+                }
+            }
+        }
+
+        // Столбцы модулей сверх заданного количества недоступны
+        int[] counts = { (int)numericUpDown1.Value, (int)numericUpDown1.Value, (int)numericUpDown2.Value, (int)numericUpDown3.Value };
+        for (int g = 0; g < grids.Length; g++)
+        {
+            for (int i = grids[g].Columns.Count; i < counts[g]; i++)
+            {
+                _ = grids[g].Columns.Add(i.ToString(), $"#{i + 1}");
+                grids[g].Columns[i].Width = 30;
+                grids[g].Rows[0].Cells[i].Value = 0;
+            }
+
+            for (int i = 0; i < grids[g].Columns.Count; i++)
+            {
+                grids[g].Columns[i].ReadOnly = i >= counts[g];
+                grids[g].Columns[i].DefaultCellStyle.BackColor = i < counts[g] ? Color.White : Color.LightGray;
+            }
+
+            grids[g].Invalidate();
+        }
     }
 
     private void SyncModulesTreeView()

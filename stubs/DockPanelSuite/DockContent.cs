@@ -114,17 +114,21 @@ namespace WeifenLuo.WinFormsUI.Docking
                 dockPanel.ActivateContent(this);
         }
 
-        // Closing a docked content hides it when HideOnClose is set; otherwise it raises the closing events and disposes it.
+        // The close control of its tab or floating window hides a content with HideOnClose and closes any other.
+        internal void CloseByControl()
+        {
+            if (HideOnClose)
+                Hide();
+            else
+                Close();
+        }
+
+        // Close() raises the closing events of a docked content and disposes it.
         public new void Close()
         {
             if (dockPanel == null || IsDisposed)
             {
                 base.Close();
-                return;
-            }
-            if (HideOnClose)
-            {
-                Hide();
                 return;
             }
             var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
@@ -134,6 +138,21 @@ namespace WeifenLuo.WinFormsUI.Docking
             OnFormClosed(new FormClosedEventArgs(CloseReason.UserClosing));
             Dispose();
         }
+
+        private bool raisedVisible;
+
+        // Mono raises VisibleChanged of a Form hosted in a tab twice for one showing (when its window is mapped and when
+        // its tab page shows), and not always when the panel hides it: it is raised once for each change, as
+        // DockPanelSuite does.
+        protected override void OnVisibleChanged(System.EventArgs e)
+        {
+            if (Visible == raisedVisible)
+                return;
+            raisedVisible = Visible;
+            base.OnVisibleChanged(e);
+        }
+
+        internal void RaiseVisibleChanged() => OnVisibleChanged(System.EventArgs.Empty);
 
         protected override void OnTextChanged(System.EventArgs e)
         {

@@ -189,6 +189,7 @@ namespace WeifenLuo.WinFormsUI.Docking
             Detach(content);
             content.Hidden = true;
             content.Visible = false;
+            content.RaiseVisibleChanged();
             if (lastActivated == content)
                 lastActivated = null;
         }
@@ -274,7 +275,7 @@ namespace WeifenLuo.WinFormsUI.Docking
             tabs.SelectedIndexChanged += (s, e) => panel.PaneSelected(ActiveContent as DockContent);
             tabs.MouseUp += Tabs_MouseUp;
             tabs.DrawItem += Tabs_DrawItem;
-            menu.Items.Add("Закрыть", null, (s, e) => menuContent?.Close());
+            menu.Items.Add("Закрыть", null, (s, e) => menuContent?.CloseByControl());
             Controls.Add(tabs);
         }
 
@@ -348,7 +349,7 @@ namespace WeifenLuo.WinFormsUI.Docking
                     continue;
                 var content = (DockContent)tabs.TabPages[i].Tag;
                 if (e.Button == MouseButtons.Middle)
-                    content.Close();
+                    content.CloseByControl();
                 else if (e.Button == MouseButtons.Right)
                 {
                     menuContent = content;
@@ -384,7 +385,7 @@ namespace WeifenLuo.WinFormsUI.Docking
             if (e.CloseReason != CloseReason.UserClosing)
                 return;
             e.Cancel = true;
-            BeginInvoke((Action)content.Close);
+            BeginInvoke((Action)content.CloseByControl);
         }
     }
 }

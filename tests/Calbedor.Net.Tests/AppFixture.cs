@@ -24,6 +24,9 @@ namespace Calbedor.Net.Tests
         /// <summary>Where each standard window stood just after start ("-" when not shown), by its type name.</summary>
         public Dictionary<string, string> StartLayout { get; }
         public string StartLogicText { get; }
+        /// <summary>The controller type the program took at start (ET13 is saved before it starts) and whether it had unsaved data.</summary>
+        public Controllers StartController { get; }
+        public bool StartUnsaved { get; }
         public List<string> Messages { get; } = new List<string>();
         /// <summary>The button a message box is answered with (Yes/No/Cancel prompts); OK otherwise.</summary>
         public DialogResult Answer { get; set; } = DialogResult.No;
@@ -35,6 +38,7 @@ namespace Calbedor.Net.Tests
             SettingsReader.Settings.EnableTCP = false;
             SettingsReader.Settings.COMPort = "/tmp/calbedor-no-port";
             SettingsReader.Settings.Last_Project_Path = Path.GetTempPath();
+            SettingsReader.Settings.Controllerkey = (int)Controllers.ET13;
             SettingsReader.Save();
             // The program reads its window layout beside its exe, which under the test runner is the runner's.
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Main_DockPanel.config"),
@@ -55,6 +59,9 @@ namespace Calbedor.Net.Tests
                 .OfType<WeifenLuo.WinFormsUI.Docking.DockContent>()
                 .ToDictionary(w => w.GetType().Name, w => w.DockPanel == Main.Main_DockPanel && !w.IsHidden ? w.DockState.ToString() : "-"));
             StartLogicText = Ui(() => Main.LogicCodeTextBox.Text);
+            StartUnsaved = Ui(() => Main.TextNotSaved);
+            StartController = MainForm.ControllerKey;
+            MainForm.ControllerKey = Controllers.ET02; // the tests start from the default type, as before
             closer = new System.Threading.Timer(_ => CloseMessageBoxes(), null, 200, 200);
         }
 

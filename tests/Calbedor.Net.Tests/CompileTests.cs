@@ -267,11 +267,14 @@ namespace Calbedor.Net.Tests
             Assert.Equal(-1, app.Main.Get_Name_Reg_Number("NONE"));
         }
 
-        [Fact]
-        public void ErrorsWindowListsTheErrorAndOpensItsLine()
+        [Theory]
+        [InlineData(Controllers.ET13)]
+        [InlineData(Controllers.ETXX)]
+        public void ErrorsWindowListsTheErrorAndOpensItsLine(Controllers kind)
         {
-            Compile(app, Controllers.ET13, "", "void start()\n{\n}\nvoid main()\n{\n\tint a;\n\ta = a + 1;\n}");
+            Compile(app, kind, "", "void start()\n{\n}\nvoid main()\n{\n\tint a;\n\ta = a + 1;\n}");
             Assert.Equal(new[] { ("Использование знакового и беззнакового типов переменных в одном выражении.", "7") }, ErrorRows(app));
+            Assert.True(StatusIs("Использование знакового и беззнакового типов переменных в одном выражении. - стр. 7"), Status);
             app.Ui(() =>
             {
                 typeof(MainForm).GetMethod("TSMI_Errors_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(app.Main, new object[] { null, EventArgs.Empty });
@@ -283,6 +286,30 @@ namespace Calbedor.Net.Tests
                 Assert.True(window.Visible);
             });
             Assert.Equal(6, app.Ui(() => app.Main.LogicCodeTextBox.Selection.Start.iLine));
+        }
+
+        [Fact]
+        public void OpenedProjectCompilesWithoutUniSend()
+        {
+            SettingsReader.Settings.Unisend_Modbus_EN = false;
+            ProjectTests.OpenNew(app, Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ct-" + Guid.NewGuid().ToString("N"))).FullName, ProjectTests.FsDump());
+            MainForm.TimersTable.Rows.Clear(); // its timer's registers would take names left by other tests' compiles
+            Compile(app, Controllers.ETXX, Calbedor, EmptyLogic);
+            Assert.True(StatusIs("Программа успешно откомпилирована"), Status);
+        }
+
+        [Fact]
+        public void StatusShowsTheErrorThatStoppedTheCompile()
+        {
+            MainForm.TimersTable.Rows.Add("100", "101", "70000", "");
+            Compile(app, Controllers.ETXX, Calbedor, EmptyLogic);
+            Assert.True(StatusIs("Ошибка компиляции 5 - стр. 1"), Status);
+            Assert.Equal(new[] { ("Уставка таймера вне диапазона 0-65535!  Таймер №", "") }, ErrorRows(app));
+
+            for (int i = 0; i < 40; i++)
+                MainForm.TimersTable.Rows.Add("100", "101", "10", "");
+            Compile(app, Controllers.ETXX, Calbedor, EmptyLogic);
+            Assert.True(StatusIs("Ошибка!Превышено допустимое количество таймеров. - стр. 1"), Status);
         }
 
         [Fact]

@@ -167,15 +167,19 @@ namespace Calbedor.Net.Tests
             Connect(tcp);
             FastColoredTextBox editor = app.Main.CalbedorCodeTextBox;
             string[] before = app.Ui(() => new[] { editor.Text, app.Main.LogicCodeTextBox.Text });
-            app.Ui(() => editor.Text = "# текст в контроллере " + tcp);
+            string file = ProjectTests.OpenNew(app, Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ex-" + Guid.NewGuid().ToString("N"))).FullName, ProjectTests.FsDump());
+            app.Ui(() => editor.Text = "# текст\n# в контроллере " + tcp);
             Click("tsBt_WriteText");
             Assert.True(app.WaitFor(() => Get<ToolStripItem>("tsBt_WriteText").Enabled && Status == "Программа успешно запущена", 30), Status);
             Assert.Equal(new ushort[] { 2003, 1 }, Read(5153, 2));
+            // the open project stays the project: «Сохранить» writes its file
+            Assert.Equal("a.xml", app.Main.ProjectHandler.ProjectName);
+            ProjectTests.Click(app, "TStripButton_Save");
+            Assert.True(app.WaitFor(() => File.ReadAllText(file).Contains("в контроллере " + tcp)));
 
             app.Ui(() => editor.Text = "");
             Click("TStripButton_ReadText");
-            // the loaded text gets "\n" after each line
-            Assert.True(app.WaitFor(() => editor.Text == "# текст в контроллере " + tcp + "\n" && Status == "Программа успешно запущена", 30), Status);
+            Assert.True(app.WaitFor(() => editor.Text == "# текст\n# в контроллере " + tcp && Status == "Программа успешно запущена", 30), Status);
             Assert.Equal("Loaded From Memory", app.Main.ProjectHandler.ProjectName);
 
             ClickYes("TStripButton_EraseProgram");
@@ -269,6 +273,24 @@ namespace Calbedor.Net.Tests
             {
                 Click("TStripButton_Exchange");
                 app.Ui(() => editor.Text = before);
+            }
+            Assert.False(app.Main.Exchange_Enabled);
+        }
+
+        [Fact]
+        public void RegisterPollingCheckBoxTurnsPollingOnAndOff()
+        {
+            Connect(true);
+            Assert.Equal(1, ModbusMaster.ForceSingleCoil(Exchange.SerialPort, 1, 98, true));
+            CheckBox box = Get<CheckBox>("checkRegReading");
+            app.Ui(() => box.Checked = true);
+            try
+            {
+                Assert.True(app.WaitFor(() => app.Main.CalbedorRegsChecksBox.GetItemChecked(98)), "the registers are polled");
+            }
+            finally
+            {
+                app.Ui(() => box.Checked = false);
             }
             Assert.False(app.Main.Exchange_Enabled);
         }

@@ -108,7 +108,7 @@ namespace Calbedor.Net.Tests
         {
             string file = OpenNew(app, dir, FsDump(("/lib/Memory.lgc", "#define X 1")));
 
-            Assert.Equal("#?100=PUMP\nPUMP=1\n", app.Ui(() => app.Main.CalbedorCodeTextBox.Text));
+            Assert.Equal("#?100=PUMP\nPUMP=1", app.Ui(() => app.Main.CalbedorCodeTextBox.Text));
             Assert.StartsWith("void start(){}", app.Ui(() => app.Main.LogicCodeTextBox.Text));
             Assert.Equal(new object[] { "100", "101", "10", "t" }, MainForm.TimersTable.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
             Assert.Equal("#define X 1", MainForm.FileSystem.OpenFile("/lib/Memory.lgc").GetText());
@@ -127,6 +127,13 @@ namespace Calbedor.Net.Tests
             Assert.Equal("1", XDocument.Load(file).Root.Element("timers").Attribute("count").Value);
             Assert.Equal("0", XDocument.Load(file).Root.Element("c_mode").Attribute("mode").Value);
             Assert.False(app.Main.TextNotSaved);
+
+            // opened and saved again, the texts keep their lines
+            Click(app, "открытьToolStripMenuItem");
+            FileDialog(app, file);
+            Click(app, "TStripButton_Save");
+            app.Ui(() => { });
+            Assert.Equal(new[] { "#?100=PUMP", "PUMP=0", "void start(){}" }, Lines(file, "program_text").Concat(Lines(file, "logic_text")));
         }
 
         [Theory]
@@ -155,6 +162,21 @@ namespace Calbedor.Net.Tests
             Assert.Equal("#?7=X", app.Ui(() => app.Main.CalbedorCodeTextBox.Text));
             Assert.Equal("#define Y 2", MainForm.FileSystem.OpenFile("/lib/Memory.lgc").GetText());
             Assert.True(app.Main.ProjectHandler.IsMultifileProject);
+        }
+
+        [Fact]
+        public void MultiFileProjectKeepsFileFlagsAndPasswords()
+        {
+            string file = OpenNew(app, dir, FsDump(("/lib/u1.upk", "x"), ("/a.txt", "y")));
+            app.Main.ProjectHandler.IsMultifileProject = true;
+            MainForm.FileSystem.OpenFile("/lib/u1.upk").SetFlags(FileFlags.ReadOnly);
+            MainForm.FileSystem.OpenFile("/a.txt").SetPassword("pw");
+            Click(app, "TStripButton_Save");
+            Click(app, "открытьToolStripMenuItem");
+            FileDialog(app, file);
+            Assert.True(app.Main.ProjectHandler.IsMultifileProject);
+            Assert.Equal(FileFlags.ReadOnly, MainForm.FileSystem.OpenFile("/lib/u1.upk").GetFlags());
+            Assert.Equal((FileFlags.PasswordProtected, "pw"), (MainForm.FileSystem.OpenFile("/a.txt").GetFlags(), MainForm.FileSystem.OpenFile("/a.txt").GetPassword()));
         }
 
         [Theory]

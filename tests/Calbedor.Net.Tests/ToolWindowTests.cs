@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Calbedor.Net.Classes;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Calbedor.Net.Tests
@@ -319,6 +321,51 @@ namespace Calbedor.Net.Tests
             }
         }
 
+        [Theory]
+        [InlineData(Controllers.ET13)]
+        [InlineData(Controllers.ET02)]
+        public void ModuleMapKeepsCountsAddressesAndRegistersOfTheProject(Controllers controller)
+        {
+            string[] counts = { "numericUpDown1", "numericUpDown2", "numericUpDown3" };
+            DataGridView[] grids = new[] { "ET01Inputs", "ET01Outputs", "ET05Outputs", "ET07Inputs" }.Select(Field<DataGridView>).ToArray();
+            // the grids' text: "#address:registers" of each module
+            string Shown() => string.Join(" | ", grids.Zip(new[] { 2, 2, 1, 1 }, (g, n) => string.Join(" ", Enumerable.Range(0, n).Select(i => $"{g.Columns[i].HeaderCell.Value}:{g.Rows[0].Cells[i].Value}"))));
+            app.Ui(() =>
+            {
+                Menu("TSMI_ModuleMap").PerformClick();
+                foreach (var (name, count) in counts.Zip(new[] { 2, 1, 1 }, (n, c) => (n, c)))
+                    Field<NumericUpDown>(name).Value = count;
+                foreach (var (grid, column, value) in new[] { (0, 0, "16"), (0, 1, "8"), (1, 0, "8"), (1, 1, "8"), (2, 0, "24"), (3, 0, "32") })
+                    grids[grid].Rows[0].Cells[column].Value = value;
+            });
+            // each module's address through its column header's dialog
+            foreach (var (grid, column, address) in new[] { (0, 0, 3), (1, 1, 4), (2, 0, 5), (3, 0, 7) })
+            {
+                app.Main.BeginInvoke((Action)(() => typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(grids[grid], new object[] { new DataGridViewCellMouseEventArgs(column, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) })));
+                Form dialog = null;
+                Assert.True(app.WaitFor(() => (dialog = Application.OpenForms.OfType<Calbedor.Net.Forms.ModbusAddressEdit>().FirstOrDefault()) != null));
+                app.Ui(() => { ((NumericUpDown)dialog.Controls["numAddress"]).Value = address; ((Button)dialog.Controls["btnOK"]).PerformClick(); });
+                Assert.True(app.WaitFor(() => !dialog.Visible));
+            }
+            string expected = "#3:16 #4:8 | #3:8 #4:8 | #5:24 | #7:32";
+            Assert.Equal(expected, app.Ui(Shown));
+            try
+            {
+                SaveAndReopen(() => { foreach (string name in counts) Field<NumericUpDown>(name).Value = 0; }, controller);
+                app.Ui(() =>
+                {
+                    Assert.Equal("2 1 1", string.Join(" ", counts.Select(n => Field<NumericUpDown>(n).Value)));
+                    Assert.Equal(expected, Shown());
+                    Assert.True(grids[0].Columns[2].ReadOnly && !grids[0].Columns[1].ReadOnly, "ET-01 has 2 columns in use");
+                });
+            }
+            finally
+            {
+                app.Ui(() => { foreach (string name in counts) Field<NumericUpDown>(name).Value = 0; });
+            }
+        }
+
         [Fact]
         public void TitlesAndMessagesReachTheEt13Project()
         {
@@ -454,6 +501,22 @@ namespace Calbedor.Net.Tests
             }
         }
 
+        /// <summary>Compiles the block program and adds the block cnt to the watch table with the blocks browser.</summary>
+        private void PickBlock(Calbedor.Net.Forms.BlocksBrowser browser)
+        {
+            CompileConnected(BlockProgram);
+            app.Ui(() =>
+            {
+                Field<ToolStripButton>("tsBlocksBrowser").PerformClick();
+                Click(browser, "BT_Clear");
+                var functions = Get<ValneZo.ActualListView>(browser, "actualListView1");
+                functions.SelectedIndex = MainForm.Compiler.Functions.ToList().FindIndex(f => f.Name == "cnt");
+                var tree = Get<TreeView>(browser, "referencesTreeView");
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).First(n => n.Text.Contains(" cnt()"));
+                Click(browser, "BT_Add_Block");
+            });
+        }
+
         [Fact]
         public void BlocksBrowserPicksTheBlocksThatTheViewerShowsLive()
         {
@@ -462,16 +525,9 @@ namespace Calbedor.Net.Tests
             Connect();
             try
             {
-                CompileConnected(BlockProgram);
+                PickBlock(browser);
                 app.Ui(() =>
                 {
-                    Field<ToolStripButton>("tsBlocksBrowser").PerformClick();
-                    Click(browser, "BT_Clear");
-                    var functions = Get<ValneZo.ActualListView>(browser, "actualListView1");
-                    functions.SelectedIndex = MainForm.Compiler.Functions.ToList().FindIndex(f => f.Name == "cnt");
-                    var tree = Get<TreeView>(browser, "referencesTreeView");
-                    tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).First(n => n.Text.Contains(" cnt()"));
-                    Click(browser, "BT_Add_Block");
                     Click(browser, "BT_Add_Block");
                     Assert.StartsWith("cnt", Get<ListBox>(browser, "List_Blocks").Items.Cast<string>().Single());
                 });
@@ -494,6 +550,139 @@ namespace Calbedor.Net.Tests
                 app.Ui(() => Click(browser, "BT_Clear"));
                 Disconnect();
             }
+        }
+
+        [Fact]
+        public void BlocksViewerRunShowsTheVariablesOfTheBlockWithTheirValues()
+        {
+            var browser = Field<Calbedor.Net.Forms.BlocksBrowser>("m_blocksBrowser");
+            var viewer = Field<Calbedor.Net.Forms.BlocksViewer>("m_BlocksViewer");
+            var grid = Get<DataGridView>(viewer, "dataGridBlocks");
+            Connect();
+            try
+            {
+                PickBlock(browser);
+                Write(5202, 0, 9, 0);
+                app.Ui(() => { Field<ToolStripButton>("ts_ViewBlocks").PerformClick(); Click(viewer, "bt_Run"); });
+                DataGridViewRow row = null;
+                Assert.True(app.WaitFor(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells["VarValue"].Value as string == "9")) != null));
+                Assert.Equal(("n", "Static Int"), (((string)row.Cells["VarName"].Value).Trim(), row.Cells["VarType"].Value));
+                // the grid draws the text of the row's name, value and type (dark pixels in each cell)
+                app.Ui(() =>
+                {
+                    using (var bitmap = new Bitmap(grid.Width, grid.Height))
+                    {
+                        grid.DrawToBitmap(bitmap, new Rectangle(Point.Empty, grid.Size));
+                        foreach (string column in new[] { "VarName", "VarValue", "VarType" })
+                        {
+                            Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns[column].Index, row.Index, true);
+                            Assert.True(Enumerable.Range(cell.Left, cell.Width).Any(x => Enumerable.Range(cell.Top, cell.Height).Any(y => bitmap.GetPixel(x, y).GetBrightness() < 0.3f)), column);
+                        }
+                    }
+                });
+            }
+            finally
+            {
+                app.Ui(() => { Click(viewer, "bt_Stop"); Click(browser, "BT_Clear"); });
+                Disconnect();
+            }
+        }
+
+        /// <summary>Closes a dock window as a user does: a middle click on its tab, or the × of its floating window.</summary>
+        private static void CloseTab(DockContent window)
+        {
+            var pane = Get<DockPane>(window, "Pane");
+            if (pane == null)
+            {
+                Get<Form>(window, "FloatWindow").Close();
+                return;
+            }
+            var tabs = Get<TabControl>(pane, "tabs");
+            Rectangle tab = tabs.GetTabRect(tabs.TabPages.IndexOf(Get<TabPage>(window, "Page")));
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { new MouseEventArgs(MouseButtons.Middle, 1, tab.X + 2, tab.Y + 2, 0) });
+        }
+
+        [Fact]
+        public void EveryWindowOfTheViewMenuClosesAndComesBackFromItsItem()
+        {
+            // each item of Вид (and the tool bar's «Блоки») and the field of its window
+            string[] windows = ("TSMI_ProjectExploler browser TSMI_Calbedor m_CalbedorDoc TSMI_logic m_LogicDoc окно1ToolStripMenuItem m_WatchWindow_1 " +
+                "окно2ToolStripMenuItem m_WatchWindow_2 окно3ToolStripMenuItem m_WatchWindow_3 TSMI_Register m_RegistersWindow TSMI_Timers m_TimersWindow " +
+                "TSMI_TimersMs m_TimersMsWindow TSMI_Counters m_CountersWindow TSMI_ModulesEX m_ModulesWindowEX TSMI_LibraryModules m_LibraryModules " +
+                "TSMI_ModuleMap m_ModulesMapWindow TSMI_ConfigIO m_InputsOutputsWindow TSMI_Dosers m_DosersWindow TSMI_DoserSettings m_DoserSettingsWindow " +
+                "TSMI_Titels m_TitelsWindow TSMI_Messages m_MessagesWindow TSMI_Errors m_ErrorsWindow просмотрБлоковToolStripMenuItem m_blocksBrowser " +
+                "картаПеременныхToolStripMenuItem variableMap ts_ViewBlocks m_BlocksViewer").Split(' ');
+            var shown = app.Ui(() => Get<List<DockContent>>(app.Main.Main_DockPanel, "contents").Where(w => !w.IsHidden).ToList());
+            for (int n = 0; n < windows.Length; n += 2)
+            {
+                ToolStripItem item = n == windows.Length - 2 ? Field<ToolStripButton>(windows[n]) : Menu(windows[n]);
+                string field = windows[n + 1];
+                Func<DockContent> show = () => app.Ui(() => { item.PerformClick(); return Field<DockContent>(field); });
+                DockContent window = show();
+                bool wasShown = shown.Contains(window);
+                for (int i = 0; i < 2; i++)
+                {
+                    app.Ui(() => CloseTab(window));
+                    Assert.True(app.WaitFor(() => window.IsHidden), item.Text);
+                    window = show();
+                    Assert.True(app.Ui(() => window.Visible), item.Text);
+                }
+                if (!wasShown)
+                    app.Ui(() => CloseTab(window)); // as it was before
+            }
+        }
+
+        [Fact]
+        public void ProtectedFileAsksItsPasswordOnceAndOpensOnlyOnTheRightOne()
+        {
+            var file = MainForm.FileSystem.CreateFile("/pw/p.lgc");
+            file.SetText("x = 1;");
+            file.SetPassword("123");
+            var tree = Get<TreeView>(app.Main.browser, "treeView1");
+            try
+            {
+                foreach (string password in new[] { "1", "123" })
+                {
+                    // a double click on the file in the explorer
+                    app.Ui(() => app.Main.BeginInvoke((Action)(() =>
+                    {
+                        app.Main.browser.UpdateFS();
+                        tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "pw").Nodes[0];
+                        typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.SelectedNode, MouseButtons.Left, 2, 0, 0) });
+                    })));
+                    ProjectTests.Dialog<Calbedor.Net.Forms.InputForms.InputTextForm>(app, f => { Get<TextBox>(f, "tbValue").Text = password; return DialogResult.OK; });
+                    Assert.False(app.Ui(() => Application.OpenForms.OfType<Calbedor.Net.Forms.InputForms.InputTextForm>().Any(f => f.Visible)), "asked again");
+                    var editor = app.Ui(() => app.Main.editorWindows.OfType<Calbedor.Net.Forms.TextEditorWindow>().Single(w => w.Path == "/pw/p.lgc"));
+                    Assert.Equal((password == "123", "x = 1;"), app.Ui(() => (editor.Visible, editor.TextBox.Text)));
+                }
+            }
+            finally
+            {
+                app.Ui(() => app.Main.editorWindows.OfType<Calbedor.Net.Forms.TextEditorWindow>().Where(w => w.Path == "/pw/p.lgc").ToList().ForEach(w => w.Close()));
+                MainForm.FileSystem.GetRoot().DeleteDirectory("pw");
+            }
+        }
+
+        [Fact]
+        public void GridWindowsShowTheHeadersAndHiddenColumnsThatMainFormLoadSets()
+        {
+            var grids = new[] { "TimersGrid", "dgvParamWatch_1" }.Select(Field<DataGridView>).ToArray();
+            var windows = grids.Select(g => (DockContent)g.FindForm()).ToArray();
+            var hidden = windows.Where(w => w.IsHidden).ToList();
+            Func<string> open = () => app.Ui(() =>
+            {
+                Menu("TSMI_Timers").PerformClick();
+                Menu("окно1ToolStripMenuItem").PerformClick();
+                return string.Join(" | ", grids.Select(g => string.Join(" ",
+                    g.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText))));
+            });
+            const string expected = "Вход Выход Уставка Описание | Имя Значение Тип";
+            Assert.Equal(expected, open());
+            // closed and opened again: the windows are hosted anew
+            app.Ui(() => Array.ForEach(windows, CloseTab));
+            Assert.True(app.WaitFor(() => windows.All(w => w.IsHidden)));
+            Assert.Equal(expected, open());
+            app.Ui(() => hidden.ForEach(CloseTab));
         }
 
         [Fact]

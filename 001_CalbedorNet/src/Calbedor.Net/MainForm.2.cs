@@ -270,10 +270,11 @@ namespace Calbedor.Net
         }
         private void checkRegReading_CheckedChanged(object sender, EventArgs e)
         {
-
+            Exchange_Enabled = checkRegReading.Checked;
         }
         private void опросРегистровИПараметровToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            checkRegReading.Checked = !checkRegReading.Checked;
         }
         private void TStripButton_Exchange_Click(object sender, EventArgs e)
         {

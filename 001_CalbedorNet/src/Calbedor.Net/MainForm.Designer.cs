@@ -20,10 +20,13 @@ namespace Calbedor.Net
 
             // Обработчики главного окна на элементах окон, созданных в CreateStandardControls
             CalbedorCodeTextBox.ContextMenuStrip = codeContextMenu;
-            ET01Inputs.CellClick += ET01Inputs_CellClick;
-            ET01Outputs.CellClick += ET01Outputs_CellClick;
-            ET05Outputs.CellClick += ET05Outputs_CellClick;
-            ET07Inputs.CellClick += ET07Inputs_CellClick;
+            // Щелчок по заголовку столбца (адрес модуля): Mono не передаёт его в CellClick, как .NET
+            ET01Inputs.ColumnHeaderMouseClick += (s, e) => ET01Inputs_CellClick(s, new DataGridViewCellEventArgs(e.ColumnIndex, -1));
+            ET01Outputs.ColumnHeaderMouseClick += (s, e) => ET01Outputs_CellClick(s, new DataGridViewCellEventArgs(e.ColumnIndex, -1));
+            ET05Outputs.ColumnHeaderMouseClick += (s, e) => ET05Outputs_CellClick(s, new DataGridViewCellEventArgs(e.ColumnIndex, -1));
+            ET07Inputs.ColumnHeaderMouseClick += (s, e) => ET07Inputs_CellClick(s, new DataGridViewCellEventArgs(e.ColumnIndex, -1));
+            foreach (DataGridView grid in new[] { ET01Inputs, ET01Outputs, ET05Outputs, ET07Inputs })
+                grid.ColumnHeaderMouseClick += (s, e) => m_ModulesMapWindow.Invalidate(true);
             ET05Outputs.CellBeginEdit += ET05Outputs_CellBeginEdit;
             ET05Outputs.CellEndEdit += ET05Outputs_CellEndEdit;
             foreach (DataGridView grid in new[] { dgvParamWatch_1, dgvParamWatch_2, dgvParamWatch_3 })

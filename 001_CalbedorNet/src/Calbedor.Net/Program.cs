@@ -17,6 +17,7 @@ namespace Calbedor.Net
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             SettingsReader.Load();
+            MainForm.ControllerKey = (Controllers)SettingsReader.Settings.Controllerkey;
             Application.Run(MainForm = new MainForm());
         }
     }

@@ -45,7 +45,7 @@ namespace Calbedor.Net.Forms
 
         private DataGridView AddGrid(string caption, string name, int row)
         {
-            DataGridView grid = new DataGridView() { Name = name, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Horizontal };
+            DataGridView grid = new DataGridView() { Name = name, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Horizontal, AllowUserToAddRows = false };
             this.gridsPanel.Controls.Add(new Label() { Text = caption, AutoSize = true }, 0, row * 2);
             this.gridsPanel.Controls.Add(grid, 0, row * 2 + 1);
             return grid;

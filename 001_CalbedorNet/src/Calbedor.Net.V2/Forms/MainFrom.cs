@@ -186,7 +186,7 @@ namespace Calbedor.Net
                             return;
                         }
 
-                        ProgramStatusLabel.Text = Compiler.LastErrorLine + " - стр. " + Compiler.ErorStrNum;
+                        ProgramStatusLabel.Text = Compiler.LastErrorLine + " - стр. " + (Compiler.LastCompiledLine.line + 1);
 
                         switch (Compiler.LastErrorArea)
                         {

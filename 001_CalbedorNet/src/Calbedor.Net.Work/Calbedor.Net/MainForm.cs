@@ -452,7 +452,10 @@ namespace Calbedor.Net
         }
       }
       if (!e.Cancel)
+      {
+        Exchange_Inst.Close_ETXX();
         Main_DockPanel.SaveAsXml(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Main_DockPanel.config"));
+      }
     }
 
     #region Window2_3

@@ -66,7 +66,7 @@ namespace Calbedor.Net.Forms
 
             dataGridBlocks.Rows.Clear();
             dataGridBlocks.Columns["VarValue"].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
-            dataGridBlocks.RowTemplate.Height = 15;
+            dataGridBlocks.RowTemplate.Height = Math.Max(15, dataGridBlocks.Font.Height + 5); // Mono рисует текст ячейки, только если его строка помещается целиком
             if ((MainForm.Compiler.Functions?.Count ?? 0) == 0)
                 return;
 

@@ -151,7 +151,7 @@ namespace Calbedor.Net.Classes
         // Generic Project Properties
         public List<Compilers.Compiler.DoserData> DoserDatas { get; set; }
         public List<Compilers.Compiler.PollTable> PollTableDatas { get; set; }
-        public List<Compilers.Compiler.PollTable> PollTableDatas_ETXX { get; set; }
+        public List<Compilers.Compiler.PollTable> PollTableDatas_ETXX { get; set; } = new List<Compilers.Compiler.PollTable>();
 
         /// <summary>
         /// Library modules
@@ -1106,12 +1106,13 @@ namespace Calbedor.Net.Classes
             {
                 foreach (XmlElement el in element.ChildNodes)
                 {
+                    if (el != element.FirstChild)
+                        res += "\n";
                     if (el.ChildNodes.Count > 0)
                     {
                         var value = el.ChildNodes[0].Value;
-                        res += value + "\n";
+                        res += value;
                     }
-                    else res += "\n";
                 }
             }
             catch (Exception e)
@@ -1554,9 +1555,12 @@ namespace Calbedor.Net.Classes
                     writer.WriteEndElement();
                 }
 
-                fi = new FileInfo(FileName);
-                ProjectPath = fi.DirectoryName;
-                ProjectName = fi.Name;
+                if (!upload_flag)
+                {
+                    fi = new FileInfo(FileName);
+                    ProjectPath = fi.DirectoryName;
+                    ProjectName = fi.Name;
+                }
 
                 if (IsMultifileProject)
                 {
@@ -1774,6 +1778,17 @@ namespace Calbedor.Net.Classes
                 ET05ModulesCount = Convert.ToInt32(modulesObject["ET05Count"]?.ToString());
                 ET07ModulesCount = Convert.ToInt32(modulesObject["ET07Count"]?.ToString());
                 ET10ModulesCount = Convert.ToInt32(modulesObject["ET10Count"]?.ToString());
+
+                foreach (JToken tk in (modulesObject["Modules"] ?? new JArray()))
+                {
+                    uint val = Convert.ToUInt32(tk);
+                    Compiler.PollTable pt = new Compiler.PollTable();
+                    pt.Adr = val & 255u;
+                    pt.Type = (val >> 8) & 3u;
+                    pt.RegsIn = (val >> 11) & 511u;
+                    pt.RegsOut = (val >> 20) & 511u;
+                    PollTableDatas.Add(pt);
+                }
             }
             else if (ControllerType == Controllers.ET02)
             {
@@ -1835,8 +1850,8 @@ namespace Calbedor.Net.Classes
                     Compiler.PollTable pt = new Compiler.PollTable();
                     pt.Adr = val & 255u;
                     pt.Type = (val >> 8) & 3u;
-                    pt.RegsIn = (val >> 10) & 511u;
-                    pt.RegsOut = (val >> 19) & 511u;
+                    pt.RegsIn = (val >> 11) & 511u;
+                    pt.RegsOut = (val >> 20) & 511u;
                     PollTableDatas.Add(pt);
                 }
 
@@ -1980,8 +1995,8 @@ namespace Calbedor.Net.Classes
                     Compiler.PollTable pt = new Compiler.PollTable();
                     pt.Adr = val & 255u;
                     pt.Type = (val >> 8) & 3u;
-                    pt.RegsIn = (val >> 10) & 511u;
-                    pt.RegsOut = (val >> 19) & 511u;
+                    pt.RegsIn = (val >> 11) & 511u;
+                    pt.RegsOut = (val >> 20) & 511u;
                     PollTableDatas_ETXX.Add(pt);
                 }
             }
@@ -2149,6 +2164,8 @@ namespace Calbedor.Net.Classes
                     modules.Add("ET05Count", ET05ModulesCount);
                     modules.Add("ET07Count", ET07ModulesCount);
                     modules.Add("ET10Count", ET10ModulesCount);
+
+                    modules.Add("Modules", JArray.FromObject(PollTableDatas.Select(x => x.Value)));
 
                     File.WriteAllText(path + "/Res/Modules.json", modules.ToString());
                 }

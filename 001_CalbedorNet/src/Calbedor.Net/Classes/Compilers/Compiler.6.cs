@@ -32,8 +32,7 @@ namespace Calbedor.Net.Classes.Compilers
             bool logic = error?.Location == CompilerError.ErrorLocation.Logic;
             int line = Math.Max(error?.Line ?? 1, 1);
             if (error != null)
-                lastError = error.Message;
-            LastErrorLine = lastError;
+                LastErrorLine = lastError = error.Message;
             LastErrorArea = logic ? CompilerArea.LogicCode_BlinkLine : CompilerArea.CalbedorCode;
             ErorStrNum = logic ? line - 1 : line; // для логики - индекс выделяемой строки
             LastCompiledLine = (line - 1, logic);
@@ -61,9 +60,19 @@ namespace Calbedor.Net.Classes.Compilers
         /// </summary>
         public int Compile_ETXX(ref string[] Calbedor_Code_, ref string[] LogicCode_)
         {
+            LastErrorLine = null;
             Parent_Form.DoCompileAsync();
             // итог DoCompileAsync выставляет через BeginInvoke, Invoke выполнится после него
-            return (bool)Parent_Form.Invoke(new Func<bool>(() => Compile_Status)) ? 1 : 0;
+            return (bool)Parent_Form.Invoke(new Func<bool>(() =>
+            {
+                // компиляцию остановила не ошибка Compile() (таймеры, образ): её текст DoCompileAsync вывел в строку состояния
+                if (!Compile_Status && LastErrorLine == null)
+                {
+                    KeepLastError();
+                    LastErrorLine = Parent_Form.Controls.OfType<StatusStrip>().First().Items["ProgramStatusLabel"].Text;
+                }
+                return Compile_Status;
+            })) ? 1 : 0;
         }
     }
 }

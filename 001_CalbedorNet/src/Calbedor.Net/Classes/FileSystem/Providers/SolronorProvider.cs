@@ -7,6 +7,7 @@ namespace Calbedor.Net.Classes.FileSystem.Providers
     /// <summary>
     /// Многофайловый проект: файловая система проекта - каталоги и файлы папки проекта.
     /// Не входят в неё: файл проекта, calbedor.txt и logic.txt в корне и скрытые имена (.upakignore и т.п.)
+    /// Флаги и хэш пароля файлов - в .upakignore/flags.txt, строка на файл: флаги, хэш, путь (через табуляцию)
     /// </summary>
     public static class SolronorProvider
     {
@@ -23,6 +24,14 @@ namespace Calbedor.Net.Classes.FileSystem.Providers
             else
             {
                 Load(Path.GetDirectoryName(path), fs.GetRoot(), Path.GetFileName(path));
+            }
+            var flags = Path.Combine(Directory.Exists(path) ? path : Path.GetDirectoryName(path), ".upakignore", "flags.txt");
+            foreach (var line in File.Exists(flags) ? File.ReadAllLines(flags) : new string[0])
+            {
+                var parts = line.Split('\t');
+                var file = fs.OpenFile(parts[2]);
+                file?.SetFlags((FileFlags)int.Parse(parts[0]));
+                file?.SetPasswordHash(parts[1] == "" ? null : parts[1]);
             }
             return fs;
         }
@@ -53,19 +62,22 @@ namespace Calbedor.Net.Classes.FileSystem.Providers
         /// </summary>
         public static void Save(string path, UDirectory root)
         {
-            Save(path, root, true);
+            var flags = new StringBuilder();
+            Save(path, root, true, flags);
+            File.WriteAllText(Path.Combine(path, ".upakignore", "flags.txt"), flags.ToString());
         }
 
-        private static void Save(string dir, UDirectory source, bool isRoot)
+        private static void Save(string dir, UDirectory source, bool isRoot, StringBuilder flags)
         {
             Directory.CreateDirectory(dir);
             foreach (var file in source.GetFiles())
             {
                 File.WriteAllText(Path.Combine(dir, file.GetName()), file.GetText() ?? "", EncodingOf(file.GetName()));
+                flags.Append($"{(int)file.GetFlags()}\t{file.GetPasswordHash()}\t{file.GetPath()}\n");
             }
             foreach (var sub in source.GetDirectories())
             {
-                Save(Path.Combine(dir, sub.GetName()), sub, false);
+                Save(Path.Combine(dir, sub.GetName()), sub, false, flags);
             }
             if (isRoot)
             {
