@@ -1099,6 +1099,23 @@ namespace Calbedor.Net.Classes
             ProjectLoaded = true;
         }
 
+        /// <summary>
+        /// Таблица опроса модулей из упакованных значений (Compiler.PollTable.Value)
+        /// </summary>
+        private static void ReadPollTable(JToken modules, List<Compiler.PollTable> table)
+        {
+            foreach (JToken tk in modules)
+            {
+                uint val = Convert.ToUInt32(tk);
+                Compiler.PollTable pt = new Compiler.PollTable();
+                pt.Adr = val & 255u;
+                pt.Type = (val >> 8) & 3u;
+                pt.RegsIn = (val >> 11) & 511u;
+                pt.RegsOut = (val >> 20) & 511u;
+                table.Add(pt);
+            }
+        }
+
         private string GetProgramText(XmlElement element)
         {
             string res = "";
@@ -1779,16 +1796,7 @@ namespace Calbedor.Net.Classes
                 ET07ModulesCount = Convert.ToInt32(modulesObject["ET07Count"]?.ToString());
                 ET10ModulesCount = Convert.ToInt32(modulesObject["ET10Count"]?.ToString());
 
-                foreach (JToken tk in (modulesObject["Modules"] ?? new JArray()))
-                {
-                    uint val = Convert.ToUInt32(tk);
-                    Compiler.PollTable pt = new Compiler.PollTable();
-                    pt.Adr = val & 255u;
-                    pt.Type = (val >> 8) & 3u;
-                    pt.RegsIn = (val >> 11) & 511u;
-                    pt.RegsOut = (val >> 20) & 511u;
-                    PollTableDatas.Add(pt);
-                }
+                ReadPollTable(modulesObject["Modules"] ?? new JArray(), PollTableDatas);
             }
             else if (ControllerType == Controllers.ET02)
             {
@@ -1844,16 +1852,7 @@ namespace Calbedor.Net.Classes
                 ET05ModulesCount = Convert.ToInt32(modulesObject["ET05Count"]);
                 ET07ModulesCount = Convert.ToInt32(modulesObject["ET07Count"]);
 
-                foreach(JToken tk in ((JArray)modulesObject["Modules"]))
-                {
-                    uint val = Convert.ToUInt32(tk);
-                    Compiler.PollTable pt = new Compiler.PollTable();
-                    pt.Adr = val & 255u;
-                    pt.Type = (val >> 8) & 3u;
-                    pt.RegsIn = (val >> 11) & 511u;
-                    pt.RegsOut = (val >> 20) & 511u;
-                    PollTableDatas.Add(pt);
-                }
+                ReadPollTable((JArray)modulesObject["Modules"], PollTableDatas);
 
             }
             else if (ControllerType == Controllers.ETXX)
@@ -1989,16 +1988,7 @@ namespace Calbedor.Net.Classes
                 ET04ModulesCount = Convert.ToInt32(modulesObject["ET07Count"]);
                 ET10ModulesCount = Convert.ToInt32(modulesObject["ET07Count"]);
 
-                foreach (JToken tk in ((JArray)modulesObject["Modules"]))
-                {
-                    uint val = Convert.ToUInt32(tk);
-                    Compiler.PollTable pt = new Compiler.PollTable();
-                    pt.Adr = val & 255u;
-                    pt.Type = (val >> 8) & 3u;
-                    pt.RegsIn = (val >> 11) & 511u;
-                    pt.RegsOut = (val >> 20) & 511u;
-                    PollTableDatas_ETXX.Add(pt);
-                }
+                ReadPollTable((JArray)modulesObject["Modules"], PollTableDatas_ETXX);
             }
             ProjectLoaded = true;
             return true;
