@@ -41,9 +41,12 @@ namespace FastColoredTextBoxNS
 			box.KeyDown += (s, e) =>
 			{
 				OnKeyDown(e);
-				if (!e.Handled && e.KeyCode == Keys.Z && e.Modifiers == Keys.Control)
+				if (!e.Handled && (e.KeyCode == Keys.Z || e.KeyCode == Keys.V) && e.Modifiers == Keys.Control)
 				{
-					Undo();
+					if (e.KeyCode == Keys.Z)
+						Undo();
+					else
+						Paste();
 					e.Handled = true;
 				}
 			};
@@ -63,6 +66,7 @@ namespace FastColoredTextBoxNS
 				try
 				{
 					box.Text = (value ?? "").Replace("\r\n", "\n").Replace('\r', '\n');
+					box.Select(0, 0); // Mono keeps the old selection's length, and then ignores a Select of that length
 				}
 				finally
 				{
@@ -148,11 +152,20 @@ namespace FastColoredTextBoxNS
 		/// <summary>Brings the line with this number (1-based, as the program's line numbers) into view.</summary>
 		public void SetSelectedLine(int line) => Navigate(Math.Max(0, Math.Min(line - 1, lines.Count - 1)));
 
-		public virtual void InsertText(string text) => box.SelectedText = (text ?? "").Replace("\r\n", "\n").Replace('\r', '\n');
+		public virtual void InsertText(string text)
+		{
+			box.SelectedText = (text ?? "").Replace("\r\n", "\n").Replace('\r', '\n');
+			box.Invalidate(); // Mono draws again only the lines inserted, not those moved down
+		}
 
 		public void Copy() => box.Copy();
 
-		public void Paste() => box.Paste();
+		/// <summary>Inserts the clipboard's text as typed text (Mono's own paste loses the last line break of the text).</summary>
+		public void Paste()
+		{
+			if (!ReadOnly)
+				InsertText(Clipboard.GetText());
+		}
 
 		/// <summary>Puts back the lines as they were before the last change (Mono's own undo loses chars).</summary>
 		public void Undo()

@@ -57,12 +57,34 @@ namespace Calbedor.Net.Tests
         private static void Key(Control control, Keys keys) =>
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new KeyEventArgs(keys) });
 
+        /// <summary>Sends a message to the editor's RichTextBox.</summary>
+        private static void Send(FastColoredTextBox tb, int msg, int wParam)
+        {
+            RichTextBox box = tb.Controls.OfType<RichTextBox>().First();
+            typeof(RichTextBox).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { Message.Create(box.Handle, msg, (IntPtr)wParam, IntPtr.Zero) });
+        }
+
         /// <summary>Types the chars ('\r' is Enter) through the editor's RichTextBox as WM_CHAR messages.</summary>
         private static void Type(FastColoredTextBox tb, string chars)
         {
-            RichTextBox box = tb.Controls.OfType<RichTextBox>().First();
             foreach (char c in chars)
-                typeof(RichTextBox).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { Message.Create(box.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
+                Send(tb, 0x102, c);
+        }
+
+        /// <summary>Presses Ctrl+key on the editor's RichTextBox (WM_KEYDOWN) with Ctrl held in Mono's keyboard state.</summary>
+        private static void CtrlKey(FastColoredTextBox tb, Keys key)
+        {
+            object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard);
+            state[(int)Keys.ControlKey] = 0x80;
+            try
+            {
+                Send(tb, 0x100, (int)key);
+            }
+            finally
+            {
+                state[(int)Keys.ControlKey] = 0;
+            }
         }
 
         /// <summary>The colour the editor shows at a char of a line.</summary>
@@ -87,6 +109,22 @@ namespace Calbedor.Net.Tests
             Assert.Equal("5=6\n5=6\n# note\n#?100=PUMP\nPUMP=1", app.Ui(() => { Type(CalbedorBox, "5=6\r5=6\r# note\r#?100=PUMP\rPUMP=1"); return CalbedorBox.Text; }));
             Assert.True(app.Ui(() => CalbedorBox.FindForm() is CalbedorDoc doc && doc.Visible && app.Main.TextNotSaved && app.Main.TextNotCompiled));
             Assert.Equal((Color.Green.ToArgb(), Color.Coral.ToArgb()), app.Ui(() => (ColorAt(CalbedorBox, 2, 2), ColorAt(CalbedorBox, 3, 0))));
+        }
+
+        [Fact]
+        public void CtrlVPastesCopiedLinesWithTheirBreakAndCtrlZTakesThePasteBack()
+        {
+            Press("TSMI_Calbedor", CalbedorBox, "5=6\n7=8");
+            Assert.Equal(("5=6\n5=6\n7=8", "5=6\n7=8"), app.Ui(() =>
+            {
+                CalbedorBox.Selection = new FastColoredTextBoxNS.Range(CalbedorBox, 0, 0, 0, 1);
+                CalbedorBox.Copy();
+                CalbedorBox.Selection = new FastColoredTextBoxNS.Range(CalbedorBox, 0, 1, 0, 1);
+                CtrlKey(CalbedorBox, Keys.V);
+                string pasted = CalbedorBox.Text;
+                CtrlKey(CalbedorBox, Keys.Z);
+                return (pasted, CalbedorBox.Text);
+            }));
         }
 
         [Fact]
