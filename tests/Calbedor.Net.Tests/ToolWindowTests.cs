@@ -430,7 +430,7 @@ namespace Calbedor.Net.Tests
             Assert.Contains("Не найден файл Справки!!!", app.Messages);
         }
 
-        private const string BlockProgram = "input int in_start;\nblock void cnt()\n{\n    static int n;\n    n = in_start;\n}\nvoid start()\n{\n}\nvoid main()\n{\n    logic->cnt();\n}";
+        private const string BlockProgram = "input int in_start;\nblock void cnt()\n{\n    static int n;\n    static float f;\n    n = in_start;\n}\nvoid start()\n{\n}\nvoid main()\n{\n    logic->cnt();\n}";
 
         /// <summary>Compiles the Logic text with the toolbar's Компиляция, connected to the simulator, with room for 4 ints.</summary>
         private void CompileConnected(string logic)
@@ -562,11 +562,13 @@ namespace Calbedor.Net.Tests
             try
             {
                 PickBlock(browser);
-                Write(5202, 0, 9, 0);
+                // n holds 1234 (bytes D2 04 00 00), f holds 2.5 (00 00 20 40): each is read with the size of its type
+                Write(5202, 0, 1234, 0, 0, 0x4020);
                 app.Ui(() => { Field<ToolStripButton>("ts_ViewBlocks").PerformClick(); Click(viewer, "bt_Run"); });
                 DataGridViewRow row = null;
-                Assert.True(app.WaitFor(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells["VarValue"].Value as string == "9")) != null));
+                Assert.True(app.WaitFor(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells["VarValue"].Value as string == "1234")) != null));
                 Assert.Equal(("n", "Static Int"), (((string)row.Cells["VarName"].Value).Trim(), row.Cells["VarType"].Value));
+                Assert.Equal("2.5", app.Ui(() => grid.Rows[row.Index + 1].Cells["VarValue"].Value));
                 // the grid draws the text of the row's name, value and type (dark pixels in each cell)
                 app.Ui(() =>
                 {

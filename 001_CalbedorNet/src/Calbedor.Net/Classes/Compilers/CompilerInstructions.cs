@@ -105,13 +105,16 @@ namespace Calbedor.Net.Classes.Compilers
 
     public static class Tokenizer
     {
-        /// <summary>Типы, как их хранит FunctionVariable.Type (BOOL - байтовый тип).</summary>
+        /// <summary>
+        /// Типы FunctionVariable.Type по размеру, как их читает BlocksViewer.Get_Var_type: INT - 1 байт (char, byte, uchar),
+        /// BOOL - 4 байта (int), FLOAT - 2 байта (short), DOUBLE - real (float).
+        /// </summary>
         public enum TokenType : ushort
         {
-            INT = (ushort)FunctionVarTypes.Int,
-            FLOAT = (ushort)FunctionVarTypes.Float,
-            BOOL = (ushort)FunctionVarTypes.Byte,
-            DOUBLE = (ushort)FunctionVarTypes.Double,
+            INT = (ushort)FunctionVarTypes.Char,
+            FLOAT = (ushort)FunctionVarTypes.Short,
+            BOOL = (ushort)FunctionVarTypes.Int,
+            DOUBLE = (ushort)FunctionVarTypes.Float,
         }
     }
 }
