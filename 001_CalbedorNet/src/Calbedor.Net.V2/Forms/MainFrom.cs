@@ -178,6 +178,7 @@ namespace Calbedor.Net
 
                     BeginInvoke(new Action(() =>
                     {
+                        switch_state_BTC(true);
                         if (compile_return == 1)
                         {
                             TextNotCompiled = false;
@@ -349,12 +350,13 @@ namespace Calbedor.Net
                     dt.Columns.Add();
                 }
             }
-            object[] cellValues = new object[dgv.Columns.Count];
+            object[] cellValues = new object[dt.Columns.Count];
             foreach (DataGridViewRow row in dgv.Rows)
             {
-                for (int i = 0; i < row.Cells.Count; i++)
+                for (int i = 0, j = 0; i < row.Cells.Count; i++)
                 {
-                    cellValues[i] = row.Cells[i].Value;
+                    if (dgv.Columns[i].Visible)
+                        cellValues[j++] = row.Cells[i].Value;
                 }
                 dt.Rows.Add(cellValues);
             }
@@ -441,7 +443,7 @@ namespace Calbedor.Net
                 {
                     if (!Compiler.Compile_Status)
                     {
-                        ProgramStatusLabel.Text = "Код программы не откомпилирован";
+                        set_status_text("Код программы не откомпилирован");
                         switch_state_BTWRP(true);
                         return; // Если текст не был откомпилирован
                     }
@@ -449,7 +451,7 @@ namespace Calbedor.Net
                     int ptype = Exchange_Inst.Get_ProcessorType();
                     if (ptype < 0)
                     {
-                        ProgramStatusLabel.Text = "Не удалось получить тип процессора";
+                        set_status_text("Не удалось получить тип процессора");
                         switch_state_BTWRP(true);
                         return;
                     }
@@ -457,7 +459,7 @@ namespace Calbedor.Net
                     if (SettingsReader.Settings.Processor_Type != ptype)
                     {
                         Compiler.Compile_Status = false;
-                        ProgramStatusLabel.Text = "Измените тип процессора в настройках";
+                        set_status_text("Измените тип процессора в настройках");
                         switch_state_BTWRP(true);
                         return;
                     }
@@ -465,14 +467,14 @@ namespace Calbedor.Net
                     Revision = Exchange_Inst.Get_Revision();
                     if (Revision < 0)
                     {
-                        ProgramStatusLabel.Text = "Не удалось прочитать версию прошивки.";
+                        set_status_text("Не удалось прочитать версию прошивки.");
                         switch_state_BTWRP(true);
                         return; // если не удалось получить версию
                     }
 
                     if (Revision < 85)
                     {
-                        ProgramStatusLabel.Text = "Версия контроллера не поддерживается!";
+                        set_status_text("Версия контроллера не поддерживается!");
                         switch_state_BTWRP(true);
                         return;
                     }
@@ -496,14 +498,14 @@ namespace Calbedor.Net
 
                     if (!Exchange_Inst.Ping())
                     {
-                        ProgramStatusLabel.Text = "Контроллер не отвечает.";
+                        set_status_text("Контроллер не отвечает.");
                         switch_state_BTWRP(true);
                         return;
                     }
 
                     Exchange_Inst.OnUploadCode += Exchange_OnUploadCode;
 
-                    ProgramStatusLabel.Text = "Очистка флэш";
+                    set_status_text("Очистка флэш");
 
 
                     int retccode;
@@ -526,17 +528,17 @@ namespace Calbedor.Net
 
                     if (retccode == 0)
                     {
-                        ProgramStatusLabel.Text = "Запись успешно завершена.";
+                        set_status_text("Запись успешно завершена.");
                     }
                     else if (retccode == 7)
                     {
-                        ProgramStatusLabel.Text = "Ошибка очистки флэш";
+                        set_status_text("Ошибка очистки флэш");
                         switch_state_BTWRP(true);
                         return;
                     }
                     else
                     {
-                        ProgramStatusLabel.Text = $"Запись не завершена. Ошибка ({retccode})";
+                        set_status_text($"Запись не завершена. Ошибка ({retccode})");
                         switch_state_BTWRP(true);
                         return;
                     }
@@ -582,9 +584,9 @@ namespace Calbedor.Net
                         if (RetPage.Item2)
                         {
                             if (Loaded_Page != RetPage.Item1)
-                                ProgramStatusLabel.Text = $"Страница памяти изменена на " + RetPage.Item1.ToString();
+                                set_status_text($"Страница памяти изменена на " + RetPage.Item1.ToString());
                             else
-                                ProgramStatusLabel.Text = $"Ошибка переключения страницы памяти";
+                                set_status_text($"Ошибка переключения страницы памяти");
 
                         }
                     }
@@ -768,6 +770,8 @@ namespace Calbedor.Net
                 }
                 else
                 {
+                    this.Invoke(new Action(() =>
+                    {
                     switch (ret)
                     {
                         case 0:
@@ -783,6 +787,7 @@ namespace Calbedor.Net
                             ProgramStatusLabel.Text = "Текст программы отсутвует в контроллере";
                             break;
                     }
+                    }));
                 }
 
                 System.Threading.Thread.Sleep(1000);
@@ -798,7 +803,7 @@ namespace Calbedor.Net
                     set_status_text("Программа успешно запущена");
                 }
                 System.Threading.Thread.Sleep(2000);
-                ProgramStatusProgressBar.Value = 0;
+                BeginInvoke(new Action(() => ProgramStatusProgressBar.Value = 0));
                 Exchange_Inst.OnUploadCode -= Exchange_OnDownloadProgramText;
             });
         }
