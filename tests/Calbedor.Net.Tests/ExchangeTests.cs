@@ -444,7 +444,7 @@ namespace Calbedor.Net.Tests
             File.WriteAllText(file, new string('F', 4096));
             ClickYes("TStripButton_Firmware_Update", file);
             Assert.StartsWith("Прошивка загружена ", Status);
-            Assert.EndsWith("RX_DATA_BLOCK_32 et02_MSP_EXP432E401Y_tirtos_ccs_test.txt\n\n", File.ReadAllText(Path.Combine(dir, "ETXX_script.txt")));
+            Assert.EndsWith("RX_DATA_BLOCK_32 " + file + "\n\n", File.ReadAllText(Path.Combine(dir, "ETXX_script.txt")));
             Click("TStripButton_OpenPort");
             Assert.True(app.WaitFor(() => Link.client_status[0]));
             Assert.Equal(new ushort[] { 8150, 79135 & 0xFFFF, 79135 >> 16, 8150 }, Read(5015, 3).Concat(Read(5016, 1)));

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -316,7 +317,7 @@ namespace Calbedor.Net
         StringBuilder stringBuilder = new();
         stringBuilder.Append("LOG\n");
         stringBuilder.Append("MODE E4xx Ethernet MAC=70:FF:76:1C:E0:5D IPClient=192.168.80.80 IPServer=192.168.80.1\n");
-        stringBuilder.Append("RX_DATA_BLOCK_32 " + openFileDialog2.SafeFileName + "\n");
+        stringBuilder.Append("RX_DATA_BLOCK_32 " + openFileDialog2.FileName + "\n");
         streamWriter.WriteLine(stringBuilder.ToString());
         streamWriter.Flush();
         streamWriter.Close();
@@ -399,9 +400,9 @@ namespace Calbedor.Net
                 if (text2.IndexOf("Speed of writing data :") > 0)
                 {
                   string[] array5 = text2.Split(':')[1].Split('(');
-                  if (Convert.ToDouble(array5[0]) > 0.0)
+                  if (Convert.ToDouble(array5[0], CultureInfo.InvariantCulture) > 0.0)
                   {
-                    ProgramStatusLabel.Text = $"Прошивка загружена {Convert.ToDouble(array5[0])} kB/сек";
+                    ProgramStatusLabel.Text = $"Прошивка загружена {Convert.ToDouble(array5[0], CultureInfo.InvariantCulture)} kB/сек";
                     return;
                   }
                   ProgramStatusLabel.Text = "Не удалось записать прошивку";
