@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Globalization;
 using Calbedor.Net.Classes.Compilers.StandardBlocks;
 
 namespace Calbedor.Net.Classes.Compilers.StandardBlocks
@@ -9,7 +10,7 @@ namespace Calbedor.Net.Classes.Compilers.StandardBlocks
         {
             int Count = bufOffset;
 
-            string[] funcArgsArray = funcArgs.ToLower().Split(',');
+            string[] funcArgsArray = string.IsNullOrWhiteSpace(funcArgs) ? new string[0] : funcArgs.ToLower().Split(',');
 
             if (funcArgsArray.Length != block.Arguments.Count)
             {
@@ -196,7 +197,7 @@ namespace Calbedor.Net.Classes.Compilers.StandardBlocks
             else
             {
                 bool intConvert = int.TryParse(arg, out int _);
-                bool floatConvert = float.TryParse(arg, out float _);
+                bool floatConvert = float.TryParse(arg, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float _);
 
                 if (intConvert || floatConvert)
                 {
@@ -280,7 +281,7 @@ namespace Calbedor.Net.Classes.Compilers.StandardBlocks
                 else
                 {
                     bool intConvert = int.TryParse(arg, out int intValue);
-                    bool floatConvert = float.TryParse(arg, out float _);
+                    bool floatConvert = float.TryParse(arg, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float _);
 
                     if (intConvert || floatConvert)
                     {
@@ -292,7 +293,7 @@ namespace Calbedor.Net.Classes.Compilers.StandardBlocks
                         }
                         else if (floatConvert)
                         {
-                            var bytes = BitConverter.GetBytes(Convert.ToSingle(arg));
+                            var bytes = BitConverter.GetBytes(Convert.ToSingle(arg, CultureInfo.InvariantCulture));
                             Compiler.ConstantsMemory.AddRange(bytes);
                         }
 
