@@ -1,6 +1,7 @@
 using Aga.Controls.Tree.NodeControls;
 using Newtonsoft.Json.Linq;
 using System.Text;
+using System.Globalization;
 
 namespace Calbedor.Net.Classes.Compilers
 {
@@ -180,7 +181,7 @@ namespace Calbedor.Net.Classes.Compilers
                     doserData.Flags.DozEmpty = Convert.ToUInt16(flagsItem["DozEmpty"]);
                     doserData.Flags.DozPause = Convert.ToUInt16(flagsItem["DozPause"]);
                     doserData.Flags.DozReset = Convert.ToUInt16(flagsItem["DozReserved"]);
-                    List<ushort> intSpeeds = (doserDataItem["DoserFlags"]["DozSpeeds"] as JArray).Select(x => Convert.ToUInt16(x.ToString())).ToList();
+                    List<ushort> intSpeeds = (flagsItem["DozSpeeds"] as JArray).Select(x => Convert.ToUInt16(x.ToString())).ToList();
                     doserData.Flags.Speed_12 = new ushort[doserData.CompCount, 2];
                     for(int i = 0; i < doserData.CompCount; i++)
                     {
@@ -193,8 +194,8 @@ namespace Calbedor.Net.Classes.Compilers
                     foreach (var wpData in wpsArray)
                     {
                         var wp = new WPData();
-                        wp.weight = float.Parse(wpData["DoserWPData_W"].ToString());
-                        wp.gist = float.Parse(wpData["DoserWPData_H"].ToString());
+                        wp.weight = float.Parse(wpData["DoserWPData_W"].ToString(), CultureInfo.InvariantCulture);
+                        wp.gist = float.Parse(wpData["DoserWPData_H"].ToString(), CultureInfo.InvariantCulture);
                         wp.reg = Convert.ToUInt16(wpData["DoserWPData_R"]);
                         wpsList.Add(wp);
                     }
@@ -325,10 +326,10 @@ namespace Calbedor.Net.Classes.Compilers
                        WPNum == doserData.WPNum &&
                        Reserved == doserData.Reserved &&
                        EqualityComparer<Flags>.Default.Equals(Flags, doserData.Flags) &&
-                       EqualityComparer<WPData>.Default.Equals(wPs[0], doserData.wPs[0]) &&
-                       EqualityComparer<WPData>.Default.Equals(wPs[1], doserData.wPs[1]) &&
-                       EqualityComparer<WPData>.Default.Equals(wPs[2], doserData.wPs[2]) &&
-                       EqualityComparer<WPData>.Default.Equals(wPs[3], doserData.wPs[3]);
+                       EqualityComparer<WPData>.Default.Equals(wPs.ElementAtOrDefault(0), doserData.wPs.ElementAtOrDefault(0)) &&
+                       EqualityComparer<WPData>.Default.Equals(wPs.ElementAtOrDefault(1), doserData.wPs.ElementAtOrDefault(1)) &&
+                       EqualityComparer<WPData>.Default.Equals(wPs.ElementAtOrDefault(2), doserData.wPs.ElementAtOrDefault(2)) &&
+                       EqualityComparer<WPData>.Default.Equals(wPs.ElementAtOrDefault(3), doserData.wPs.ElementAtOrDefault(3));
             }
 
             public override int GetHashCode()
