@@ -348,7 +348,9 @@ namespace Calbedor.Net.Classes.Compilers
 				case '#':
 					if (!(text2 == ""))
 					{
-						continue;
+						int reg3 = GetReg(text2);
+						text += (reg3 < 0 || reg3 >= NUM_OF_REGISTERS) ? text2 : reg3.ToString();
+						text2 = "";
 					}
 					text += str.Substring(i, str.Length - i);
 					i = str.Length;
@@ -538,7 +540,7 @@ namespace Calbedor.Net.Classes.Compilers
 						Line = iFormula,
 						Message = "Ошибка скобок"
 					});
-					result = false;
+					return false;
 				}
 				if (str[num] == '=')
 				{
