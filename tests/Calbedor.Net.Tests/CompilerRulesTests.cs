@@ -52,6 +52,7 @@ namespace Calbedor.Net.Tests
         [InlineData(Start + "void main()\n{\n\tblocks->TON(1);\n}", "Ошибка имени стандартного блока - TON", 6)]
         [InlineData(Start + "int twice(int x)\n{\n\treturn x;\n}\nvoid main()\n{\n\tfloat f;\n\tf = 1.5;\n\tlogic->twice(f);\n}", "Тип переменной f не совпадает с типом аргумента x.", 12)]
         [InlineData(Start + "void main()\n{\n\tlogic->nope();\n}", "Нет функции с именем nope", 6)]
+        [InlineData(Start + "int twice(int x)\n{\n\treturn;\n}\nvoid main()\n{\n\tlogic->twice(1);\n}", "Неудача компиляции строки", 6)]
         public void LogicErrorIsReportedAtItsLine(string logic, string message, int line)
         {
             Assert.False(Compile("", logic));

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using Calbedor.Net.Classes.Compilers.StandardBlocks;
@@ -106,7 +107,7 @@ namespace Calbedor.Net.Classes.Compilers
 				return -124;
 
 			// local variables is not permitted to use in expressions (only assigment)
-			if (ParentFunction.ReferencesBlocks.Count(v => _str.Contains(v.Item4.ToLower())) > 0)
+			if (ParentFunction.ReferencesBlocks.Count(v => !string.IsNullOrEmpty(v.Item4) && _str.Contains(v.Item4.ToLower())) > 0)
 				return -124;
 
 			for (i = 0; i < _str.Length; i++)
@@ -715,6 +716,10 @@ namespace Calbedor.Net.Classes.Compilers
 						var type = tmpmatch.Groups[1].Value;
 						var index = tmpmatch.Groups[2].Value;
 
+						if (!FunctionVarTypesDictionary.ContainsKey(type) || !FunctionVarTypesSignedFlagDictionary.ContainsKey(type))
+						{
+							return -1;
+						}
 						FunctionVarTypes _gtype = FunctionVarTypesDictionary[type];
 						bool _gsigned = FunctionVarTypesSignedFlagDictionary[type];
 						if (_gtype != fvt || _gsigned != fvsf)
@@ -755,7 +760,7 @@ namespace Calbedor.Net.Classes.Compilers
 							return -1;
 						}
 					}
-					else if (int.TryParse(s, out var c) || float.TryParse(s, out var cf))
+					else if (int.TryParse(s, out var c) || float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var cf))
 					{
 						if (int.TryParse(s, out c))
 						{
@@ -765,7 +770,7 @@ namespace Calbedor.Net.Classes.Compilers
 							bufferOffset += 4; Size += 4;
 							ConstantsMemory.AddRange(BitConverter.GetBytes(c));
 						}
-						else if (float.TryParse(s, out cf))
+						else if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out cf))
 						{
 							CopyToByteArray<byte>(ref buf, bufferOffset, (byte)0x04);
 							bufferOffset++; Size++;
@@ -773,6 +778,10 @@ namespace Calbedor.Net.Classes.Compilers
 							bufferOffset += 4; Size += 4;
 							ConstantsMemory.AddRange(BitConverter.GetBytes(cf));
 						}
+					}
+					else
+					{
+						return -1;
 					}
 				}
 			}
