@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -192,7 +193,7 @@ namespace Calbedor.Net.Classes.Compilers
                                     if (Regex.IsMatch(_arg, @"^[i|r]\d+?$"))
                                     {
                                         char _x = _arg[0];
-                                        byte _type = 0;
+                                        byte _type = (byte)(_x == 'i' ? 2 : _x == 'r' ? 6 : 0);
                                         int _index = Convert.ToInt32(_arg.Substring(1));
 
                                         if (_type == 2 || _type == 6)
@@ -349,7 +350,7 @@ namespace Calbedor.Net.Classes.Compilers
                                         }
                                         else
                                         {
-                                            if (int.TryParse(_arg, out int _x) || float.TryParse(_arg, out float _y))
+                                            if (int.TryParse(_arg, out int _x) || float.TryParse(_arg, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float _y))
                                             {
                                                 if (int.TryParse(_arg, out _x))
                                                 {
@@ -377,7 +378,7 @@ namespace Calbedor.Net.Classes.Compilers
                                                         ConstantsMemory.AddRange(BitConverter.GetBytes((uint)_x));
                                                     }
                                                 }
-                                                else if (float.TryParse(_arg, out float _y1))
+                                                else if (float.TryParse(_arg, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float _y1))
                                                 {
                                                     if (calling.Arguments[i].Type != FunctionVarTypes.Float)
                                                     {
@@ -870,14 +871,15 @@ namespace Calbedor.Net.Classes.Compilers
             foreach (var calling_ in CallingArguments.Skip(beg + 1).Take(functionCount - 1).ToList())
             {
                 var copy = (CallingArgumentCollection)(calling_.Clone());
+                var parentCollection = CallingArguments.LastOrDefault(x => x.CallingFunction == copy.ParentFunction);
 
                 foreach (ArgumentRecord arg in copy.Arguments)
                 {
                     if (arg.PassThrough)
                     {
-                        arg.Address = CallingArguments.Last().Arguments[arg.PassIndex].Address;
-                        arg.AddressSet = CallingArguments.Last().Arguments[arg.PassIndex].AddressSet;
-                        arg.Identifier = CallingArguments.Last().Arguments[arg.PassIndex].Identifier;
+                        arg.Address = parentCollection.Arguments[arg.PassIndex].Address;
+                        arg.AddressSet = parentCollection.Arguments[arg.PassIndex].AddressSet;
+                        arg.Identifier = parentCollection.Arguments[arg.PassIndex].Identifier;
                     }
                 }
 
