@@ -198,6 +198,7 @@ namespace Calbedor.Net.Classes.Compilers
                                         Line = -1,
                                         Message = err
                                     });
+                                return 5;
                             };
                         }
                     }
@@ -782,7 +783,7 @@ namespace Calbedor.Net.Classes.Compilers
                 headerCalbedorStruct_V4.Signature = 0x5A5A;                  // "ZZ"
 
                 headerCalbedorStruct_V4.Size = (UInt32)result;               //размер программы выгрузки для контроллера без размера заголовка
-                if (headerCalbedorStruct_V4.Size > CALBEDOR_MAX_SIZE_V3)
+                if (headerCalbedorStruct_V4.Size > CALBEDOR_MAX_SIZE_V4)
                 {
                     return 11;//выход если пользовательская программа выгрузки не помещается в буфер
                 }
