@@ -16,6 +16,7 @@ namespace Calbedor.Net.Classes.Compilers
         static List<GlobalVariable> _variables = new List<GlobalVariable>();
         static List<GlobalStructure> _structures = new List<GlobalStructure>();
         static List<GlobalStructureDefinition> _definitions = new List<GlobalStructureDefinition>();
+        static Dictionary<GlobalVariable, int> _memberSizes = new Dictionary<GlobalVariable, int>();
 
         static readonly Regex DefinitionRE = new Regex(@"^\s*((?:\w+\s+)*?)(\w+)\s+(\w+)\s*(?:\[\s*(\d+)\s*\])?\s*(?:=\s*&\s*(\d+)\s*)?;\s*$", RegexOptions.Compiled);
         static readonly Regex StructRE = new Regex(@"^\s*struct\s+(\w+)", RegexOptions.Compiled);
@@ -32,6 +33,7 @@ namespace Calbedor.Net.Classes.Compilers
         public static List<int> UpdateStructures(string[] logic)
         {
             _definitions = new List<GlobalStructureDefinition>();
+            _memberSizes = new Dictionary<GlobalVariable, int>();
             var lines = new List<int>();
             var map = MapLines(logic);
             GlobalStructureDefinition current = null;
@@ -58,7 +60,10 @@ namespace Calbedor.Net.Classes.Compilers
                 {
                     var member = ParseVariable(m, "", map[i]);
                     if (member != null)
+                    {
                         current.AddVariable(member);
+                        _memberSizes[member] = m.Groups[4].Success ? Math.Max(int.Parse(m.Groups[4].Value), 1) : 1;
+                    }
                 }
                 depth += Braces(code);
                 if (depth == 0 && code.Contains('}'))
@@ -129,7 +134,7 @@ namespace Calbedor.Net.Classes.Compilers
                             : m.Groups[1].Value.Split(' ').Contains("nvm") ? GlobalModifiers.NVM : GlobalModifiers.Empty;
                         structure.Globals.Add(v);
                         _variables.Add(v);
-                        pending.Add((v, 1, true));
+                        pending.Add((v, _memberSizes.TryGetValue(member, out var size) ? size : 1, true));
                     }
                     continue;
                 }
@@ -228,6 +233,7 @@ namespace Calbedor.Net.Classes.Compilers
             input = member.input,
             output = member.output,
             config = member.config,
+            array = member.array,
             Description = member.Description
         };
 
