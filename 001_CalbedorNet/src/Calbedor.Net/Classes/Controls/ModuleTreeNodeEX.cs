@@ -407,12 +407,16 @@ namespace Calbedor.Net.Classes.Controls
             }
             set
             {
-                _uart = Convert.ToInt32(value);
                 try
                 {
+                    _uart = Convert.ToInt32(value);
                     if (_uart > 4)
                     {
                         _uart = 4;
+                    }
+                    if (_uart < 1)
+                    {
+                        _uart = 1;
                     }
                     value = Convert.ToString(_uart);
                     Parent_form.m_ModulesWindowEX.Poll_Table_EX[Index].Device_Config.Uart_Index = (byte)_uart.Value;
