@@ -83,7 +83,9 @@ namespace Calbedor.Net.Classes.Controls
                         TextLabel.Visible = true;
                     }
                     TextLabel.Font = this.Font;
-                    SizeF sizeF = CreateGraphics().MeasureString(TextLabel.Text, Font);
+                    SizeF sizeF;
+                    using (Graphics g = CreateGraphics())
+                        sizeF = g.MeasureString(TextLabel.Text, Font);
                     TextLabel.Left = (int)(Width - 12 - sizeF.Width);
                     TextLabel.Top = (int)((Height - sizeF.Height) / 2 - 1);
                     TextLabel.Width = (int)sizeF.Width + 15;
