@@ -328,7 +328,7 @@ namespace Calbedor.Net.Classes.Exchange
 
 			for (int i = 0; i <= 10; i++)
 			{
-				SendResult = Modbus.SetRegister(this.SerialPort, SettingsReader.Settings.COMAddress, ref firmware, 0, 5015, (ushort)(size / 2), true);
+				SendResult = Modbus.SetRegister(this.SerialPort, SettingsReader.Settings.COMAddress, ref firmware, 0, 5015, (ushort)(buffer_size / 2), true);
 				if (SendResult == 1)
 				{
 					break;
@@ -853,9 +853,9 @@ namespace Calbedor.Net.Classes.Exchange
 			Thread.Sleep(3000);
 
 			// - send data
-			for (int i = 0; i < size / 2; )
+			for (int i = 0; i < (size + 1) / 2; )
 			{
-				int amount_u = Math.Min(size / 2 - i, buffer_size);
+				int amount_u = Math.Min((size + 1) / 2 - i, buffer_size);
 				ushort[] wr_adr = new ushort[amount_u + 2];
 				ushort[] rsp_0 = new ushort[2];
 				SendResult = 0;
@@ -1668,7 +1668,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)Data_To_Send[0];
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 			else if (MainForm.ControllerKey == Controllers.ETXX)
@@ -1680,7 +1680,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)Data_To_Send[0];
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 		}
@@ -1697,7 +1697,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.Address = (short)r_number;
 				uow.isCoil = true;
 				uow.CoilValue = (value != 0);
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 			else if (MainForm.ControllerKey == Controllers.ETXX)
@@ -1708,7 +1708,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.Address = (short)r_number;
 				uow.isCoil = true;
 				uow.CoilValue = (value != 0);
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 		}
@@ -1726,7 +1726,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(7512 + p_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 			else if (MainForm.ControllerKey == Controllers.ETXX)
@@ -1738,7 +1738,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(7512 + p_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 		}
@@ -1755,7 +1755,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(7000 + s_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 			else if (MainForm.ControllerKey == Controllers.ETXX)
@@ -1767,7 +1767,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(7000 + s_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 		}
@@ -1783,7 +1783,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(8280 + v_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 			else if (MainForm.ControllerKey == Controllers.ETXX)
@@ -1795,7 +1795,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(8280 + v_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 		}
@@ -1811,7 +1811,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(8152 + f_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 			else if (MainForm.ControllerKey == Controllers.ETXX)
@@ -1823,7 +1823,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(8152 + f_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 		}
@@ -1839,7 +1839,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(8024 + i_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 			else if (MainForm.ControllerKey == Controllers.ETXX)
@@ -1851,7 +1851,7 @@ namespace Calbedor.Net.Classes.Exchange
 				uow.DevCode = SettingsReader.Settings.COMAddress;
 				uow.Address = (short)(8024 + i_number * 2);
 				uow.RegistersValue = regs;
-				SenderQueue.Enqueue(uow);
+				lock (SenderQueue) SenderQueue.Enqueue(uow);
 				return;
 			}
 		}
@@ -1881,37 +1881,44 @@ namespace Calbedor.Net.Classes.Exchange
 						}
 						for (int i = 0; i <= (AmountOfSendsPerTick - 1); i++)
 						{
-							if (SenderQueue.Count > 0)
+							bool hasWork;
+							SendUnitOfWork uow = default;
+							lock (SenderQueue)
 							{
-								SendUnitOfWork uow = SenderQueue.Peek();
+								hasWork = SenderQueue.Count > 0;
+								if (hasWork)
+									uow = SenderQueue.Peek();
+							}
+							if (hasWork)
+							{
 
 
 								if (uow.isCoil)
 								{
 									if (Modbus.ForceSingleCoil(uow.sp, (byte)uow.DevCode, (ushort)uow.Address, uow.CoilValue) == 1)
 									{
-										SenderQueue.Dequeue();
+										lock (SenderQueue) SenderQueue.Dequeue();
 									}
 									else
 									{
 										uow.Attempts++;
 										if (uow.Attempts > 10)
 										{
-											SenderQueue.Dequeue();
+											lock (SenderQueue) SenderQueue.Dequeue();
 										}
 									}
 								}
 								else
 								if (Modbus.SetRegister(uow.sp, (byte)uow.DevCode, ref uow.RegistersValue, 0, (ushort)uow.Address, (ushort)(uow.RegistersValue.Length), true) == 1)
 								{
-									SenderQueue.Dequeue();
+									lock (SenderQueue) SenderQueue.Dequeue();
 								}
 								else
 								{
 									uow.Attempts++;
 									if (uow.Attempts > 10)
 									{
-										SenderQueue.Dequeue();
+										lock (SenderQueue) SenderQueue.Dequeue();
 									}
 								}
 							}
