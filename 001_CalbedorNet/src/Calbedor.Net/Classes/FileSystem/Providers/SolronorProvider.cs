@@ -64,6 +64,7 @@ namespace Calbedor.Net.Classes.FileSystem.Providers
         {
             var flags = new StringBuilder();
             Save(path, root, true, flags);
+            Directory.CreateDirectory(Path.Combine(path, ".upakignore"));
             File.WriteAllText(Path.Combine(path, ".upakignore", "flags.txt"), flags.ToString());
         }
 
