@@ -228,7 +228,7 @@ namespace Calbedor.Net.Forms
                     dataGridView1.Rows.Clear();
                     string staticAddress;
                     if (SelectedBlock >= 0)
-                        staticAddress = $"0x{SelectedBlockStaticAddress}";
+                        staticAddress = $"0x{SelectedBlockStaticAddress:X}";
                     else staticAddress = "0";
 
                     dataGridView1.Rows.Add(new object[]
@@ -351,7 +351,6 @@ namespace Calbedor.Net.Forms
                         string Pad1 = "";
                         int Pad2 = 0;
                         int DataSize = 0;
-                        TempLoop = List_Blocks.Items.Count;
                         DataSize = (item.Arguments.Count + item.Variables.Count) * 4;
 
                         if (DataSize < 10)
