@@ -357,7 +357,9 @@ namespace Calbedor.Net.Forms
                                     WP_Table_Sending = true;
                                     if (Parent_M.WP_Memory_Table.Count > 0)
                                         send_wp_table();
-                                    break;
+                                    else
+                                        WP_Table_Sending = false;
+                                    return;
                                 }
                             } while (max_w8 < 100000);
                             WP_Table_Sending = false;
@@ -369,7 +371,8 @@ namespace Calbedor.Net.Forms
                         WP_Table_Sending = true;
                         if (Parent_M.WP_Memory_Table.Count > 0)
                             send_wp_table();
-                        WP_Table_Sending = false;
+                        else
+                            WP_Table_Sending = false;
                     }
                 }
                 force_update = true;
@@ -404,7 +407,7 @@ namespace Calbedor.Net.Forms
                             int m_retries = 0;
                             WP_Memory_Updating = true;
                             int max_registers = 34;
-                            UInt16 WP_Memory_Size = (UInt16)((Convert.ToUInt16(dataGridBlocks.Rows[dataGridBlocks.RowCount - 1].Cells["Var_index"].Value) + 1) * 4);
+                            UInt16 WP_Memory_Size = (UInt16)((dataGridBlocks.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Var_index"].Value?.ToString() ?? "").Where(s => s != "").Select(s => (int)Convert.ToUInt16(s)).DefaultIfEmpty(-1).Max() + 1) * 4);
                             if (Classes.SettingsReader.Settings.EnableTCP)
                                 max_registers = 64;
                             int wp_mem_offset = 0;
@@ -450,7 +453,7 @@ namespace Calbedor.Net.Forms
                             }
 
 
-                            update_var();
+                            dataGridBlocks.Invoke((MethodInvoker)update_var);
                             if (Ind_Color == System.Drawing.Color.LimeGreen)
                                 Ind_Color = System.Drawing.Color.LightBlue;
                             else
