@@ -86,8 +86,8 @@ namespace Calbedor.Net.Forms
             }
 
             foreach (string port in ports.Append(PortName))
-                if (port?.StartsWith("/") == true && Array.IndexOf(array, port) < 0)
-                {   // Linux: порты /dev/tty* и сохранённый путь порта
+                if ((port?.StartsWith("/") == true || Array.IndexOf(ports, port) >= 0) && Array.IndexOf(array, port) < 0)
+                {   // Linux: порты /dev/tty* и сохранённый путь порта; прочие системные порты, не вошедшие в список
                     Array.Resize(ref array, array.Length + 1);
                     array[array.Length - 1] = port;
                 }
