@@ -61,7 +61,7 @@ namespace Calbedor.Net.Forms
                 }
                 if (string.IsNullOrWhiteSpace(dgvParamWatch.Rows[e.RowIndex].Cells[0].Value.ToString()))
                 {
-                    dgvParamWatch.Rows.RemoveAt(e.RowIndex);
+                    BeginInvoke(new Action(() => dgvParamWatch.Rows.RemoveAt(e.RowIndex)));
                     return;
                 }
                 string tmp_reg = Parent_form.GetUnderstanableNameForVariable(dgvParamWatch.Rows[e.RowIndex].Cells[0].Value.ToString());
@@ -191,7 +191,7 @@ namespace Calbedor.Net.Forms
                             case GlobalVarType.Long:
                             case GlobalVarType.ULong:
                                 {
-                                    uint tmp_ui = Convert.ToUInt32(cell_value);
+                                    uint tmp_ui = unchecked((uint)Convert.ToInt64(cell_value));
                                     if (in_dynamic_memory)
                                     {
                                         reg_buffer[0] = (ushort)(40000 + tmp_var.Address * 2 + var_offs_mem);
