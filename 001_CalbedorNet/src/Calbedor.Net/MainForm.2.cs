@@ -252,7 +252,7 @@ namespace Calbedor.Net
             var lines = this.CalbedorCodeTextBox.FindLines(@"#\?[^\n]*", RegexOptions.Compiled);
             foreach (var line in lines)
             {
-                if (this.CalbedorCodeTextBox.GetLineText(line).Trim().Split('=')[1] == this.CalbedorCodeTextBox.SelectedText)
+                if (this.CalbedorCodeTextBox.GetLineText(line).Trim().Split('=').ElementAtOrDefault(1) == this.CalbedorCodeTextBox.SelectedText)
                 {
                     this.CalbedorCodeTextBox.SetSelectedLine(line);
                     this.CalbedorCodeTextBox.Selection = new FastColoredTextBoxNS.Range(this.CalbedorCodeTextBox, line);
@@ -378,7 +378,7 @@ namespace Calbedor.Net
                     {
                         if (!Exchange_Inst.Ping())
                         {
-                            this.ProgramStatusLabel.Text = "Контроллер не отвечает.";
+                            Set_Status_Text("Контроллер не отвечает.");
                             return;
                         }
 
