@@ -314,7 +314,7 @@ namespace Calbedor.Net
                 {
                     if (Compiler.Compile_Status == false)
                     {
-                        ProgramStatusLabel.Text = "Код программы не откомпилирован";
+                        set_status_text("Код программы не откомпилирован");
                         this.switch_state_BTWRP(true);
                         return;
                     }
@@ -323,14 +323,14 @@ namespace Calbedor.Net
 
                     if (processorType < 0)
                     {
-                        ProgramStatusLabel.Text = "Не удалось получить тип процессора";
+                        set_status_text("Не удалось получить тип процессора");
                         this.switch_state_BTWRP(true);
                         return;
                     }
                     else if (SettingsReader.Settings.Processor_Type != processorType)
                     {
                         Compiler.Compile_Status = false;
-                        ProgramStatusLabel.Text = "Измените тип процессора в настройках";
+                        set_status_text("Измените тип процессора в настройках");
                         this.switch_state_BTWRP(true);
                         return;
                     }
@@ -338,14 +338,14 @@ namespace Calbedor.Net
                     Revision = Exchange_Inst.Get_Revision();
                     if (Revision < 0)
                     {
-                        ProgramStatusLabel.Text = $"Не удалось прочитать версию прошивки.";
+                        set_status_text($"Не удалось прочитать версию прошивки.");
                         this.switch_state_BTWRP(true);
                         return;
                     }
 
                     if (Revision < 0x55)
                     {
-                        ProgramStatusLabel.Text = "Версия контроллера не поддерживается!";
+                        set_status_text("Версия контроллера не поддерживается!");
                         this.switch_state_BTWRP(true);
                         return;
                     }
@@ -367,14 +367,14 @@ namespace Calbedor.Net
 
                     if (!Exchange_Inst.Ping())
                     {
-                        ProgramStatusLabel.Text = "Контроллер не отвечает.";
+                        set_status_text("Контроллер не отвечает.");
                         this.switch_state_BTWRP(true);
                         return;
                     }
 
                     Exchange_Inst.OnUploadCode += Exchange_OnUploadCode;
 
-                    ProgramStatusLabel.Text = "Очистка флэш";
+                    set_status_text("Очистка флэш");
 
                     int res_pp;
 
@@ -398,14 +398,14 @@ namespace Calbedor.Net
 
                     if (res_pp == 0)
                     {
-                        ProgramStatusLabel.Text = "Запись успешно завершена.";
+                        set_status_text("Запись успешно завершена.");
                     }
                     else
                     {
                         if (res_pp == 7)
-                            ProgramStatusLabel.Text = $"Ошибка очистки флэш";
+                            set_status_text($"Ошибка очистки флэш");
                         else
-                            ProgramStatusLabel.Text = $"Запись не завершена. Ошибка ({res_pp})";
+                            set_status_text($"Запись не завершена. Ошибка ({res_pp})");
 
                         this.switch_state_BTWRP(true);
                         return;
@@ -451,11 +451,11 @@ namespace Calbedor.Net
                         {
                             if (Loaded_Page != packet.Data)
                             {
-                                ProgramStatusLabel.Text = $"Страница памяти изменена на {packet.Data}";
+                                set_status_text($"Страница памяти изменена на {packet.Data}");
                             }
                             else
                             {
-                                ProgramStatusLabel.Text = "Ошибка переключения страницы памяти";
+                                set_status_text("Ошибка переключения страницы памяти");
                             }
                         }
                     }
@@ -551,7 +551,7 @@ namespace Calbedor.Net
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
-                    throw;
+                    set_status_text($"Запись не завершена. Ошибка ({ex.Message})");
                 }
                 finally
                 {
