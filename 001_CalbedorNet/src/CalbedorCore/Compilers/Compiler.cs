@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -677,7 +678,7 @@ namespace Calbedor.Net.Classes.Compilers
                                         return -1;
                                     }
                                 }
-                                else if (int.TryParse(PolandPart, out _) || float.TryParse(PolandPart, out _))
+                                else if (int.TryParse(PolandPart, out _) || float.TryParse(PolandPart, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _))
                                 {
                                     if (this.Add_VarToStack(ref stack1,
                                                             ref stack2,
@@ -1019,7 +1020,7 @@ namespace Calbedor.Net.Classes.Compilers
                                         return -1;
                                     }
                                 }
-                                else if (int.TryParse(PolandPart, out _) || float.TryParse(PolandPart, out _))
+                                else if (int.TryParse(PolandPart, out _) || float.TryParse(PolandPart, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _))
                                 {
                                     if (this.Add_VarToStack(ref stack1,
                                                             ref stack2,
@@ -1227,9 +1228,9 @@ namespace Calbedor.Net.Classes.Compilers
                 var type = stack1.Pop();
                 bool isAddress = boolStack1.Pop();
 
-                if (ParentFunction.Arguments.Any(x => x.Name.StartsWith("struct::") && x.Name.ToLower().Contains("::" + Temp[0])))
+                if (ParentFunction.Arguments.Any(x => x.Name.StartsWith("struct::") && x.Name.ToLower().Contains("::" + Temp[0].ToLower())))
                 {
-                    var found = ParentFunction.Arguments.First(x => x.Name.StartsWith("struct::") && x.Name.ToLower().Contains("::" + Temp[0]));
+                    var found = ParentFunction.Arguments.First(x => x.Name.StartsWith("struct::") && x.Name.ToLower().Contains("::" + Temp[0].ToLower()));
                     Temp[0] = $"ARG{found.Index}";
                 }
 
@@ -1391,7 +1392,7 @@ namespace Calbedor.Net.Classes.Compilers
             public override bool Equals(object obj)
             {
                 Compiler.Flags flags = obj as Compiler.Flags;
-                return flags != null && (int)this.Speed_12.Rank == (int)flags.Speed_12.Rank && Enumerable.Range(0, (int)this.Speed_12.Rank).All<int>((Func<int, bool>)(dimension => this.Speed_12.GetLength(dimension) == flags.Speed_12.GetLength(dimension))) && ((IEnumerable<ushort>)this.Speed_12.Cast<ushort>()).SequenceEqual<ushort>(flags.Speed_12.Cast<ushort>()) && (int)this.Doz_Error == (int)flags.Doz_Error && (int)this.Doz_Error_Zerro == (int)flags.Doz_Error_Zerro && (int)this.Doz_Wait_Weigher == (int)flags.Doz_Wait_Weigher && (int)this.Doz_Zerro_Ignore == (int)flags.Doz_Zerro_Ignore && (int)this.DozAllow == (int)flags.DozAllow && (int)this.DozOpen == (int)flags.DozOpen && (int)this.DozEnd == (int)flags.DozEnd && (int)this.DozEmpty == (int)flags.DozEmpty && (int)this.DozPause == (int)flags.DozPause && (int)this.DozReset == (int)flags.DozReset;
+                return flags != null && (int)this.Speed_12.Rank == (int)flags.Speed_12.Rank && Enumerable.Range(0, (int)this.Speed_12.Rank).All<int>((Func<int, bool>)(dimension => this.Speed_12.GetLength(dimension) == flags.Speed_12.GetLength(dimension))) && ((IEnumerable<ushort>)this.Speed_12.Cast<ushort>()).SequenceEqual<ushort>(flags.Speed_12.Cast<ushort>()) && (int)this.Doz_Error == (int)flags.Doz_Error && (int)this.Doz_Error_Zerro == (int)flags.Doz_Error_Zerro && (int)this.Doz_Wait_Weigher == (int)flags.Doz_Wait_Weigher && (int)this.Doz_Zerro_Ignore == (int)flags.Doz_Zerro_Ignore && (int)this.DozAllow == (int)flags.DozAllow && (int)this.DozOpen == (int)flags.DozOpen && (int)this.DozEnd == (int)flags.DozEnd && (int)this.DozEmpty == (int)flags.DozEmpty && (int)this.DozPause == (int)flags.DozPause && (int)this.DozReset == (int)flags.DozReset && (int)this.DozLoadAllow == (int)flags.DozLoadAllow;
             }
         }
     }
