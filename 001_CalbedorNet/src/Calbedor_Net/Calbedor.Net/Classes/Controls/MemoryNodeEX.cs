@@ -79,7 +79,7 @@ namespace Calbedor.Net.Classes.Controls
                     StartAddrMemory = (UInt16)(previous.EndAddrMemory + 1);
                 }    
 
-                this.EndAddrMemory = (UInt16)(( StartAddrMemory + this._MemorySize - 1) / 2);
+                this.EndAddrMemory = (UInt16)(StartAddrMemory + (this._MemorySize - 1) / 2);
 
                 Parent_form._projectHandler.Memory_EX[Index_Node].Region_Size = (UInt16)this._Region_Size;
             }
