@@ -69,7 +69,7 @@ namespace Calbedor.Net.Classes.Exchange
                 max_num_regs = 64;
             }
 
-            for (int i = 0; i < Watch_Memory.Length / (max_num_regs*16) ; i++)
+            for (int i = 0; i < Watch_Memory.Length / (max_num_regs*2) ; i++)
             {
                 ushort[] readings = new ushort[max_num_regs];
                 ushort[] writings = new ushort[1] { (ushort)i };
@@ -178,6 +178,15 @@ namespace Calbedor.Net.Classes.Exchange
                     Mem_Config[i].Used = true;
                     Memory_Used += size;
                     Mem_Config[i].Memory_Size = size;
+                    ushort pointer = 0;
+                    for (short j = 0; j < Mem_Config.Length; j++)
+                    {
+                        if (Mem_Config[j].Used == true)
+                        {
+                            Mem_Config[j].Memory_Pointer = pointer;
+                            pointer = (ushort)(pointer + Mem_Config[j].Memory_Size);
+                        }
+                    }
                     Memory_Var_Count++;
                     Memory_Actual = false;
 
