@@ -126,6 +126,7 @@ namespace Calbedor.Net
             else
             {
                 ProjectHandler.TimersTable = TimersTable;
+                ProjectHandler.TimersMsTable = TimersMsTable;
                 ProjectHandler.CountersTable = CountersTable;
                 ProjectHandler.Messages = Messages;
                 ProjectHandler.Statuses = Statuses;

@@ -217,13 +217,15 @@ namespace Calbedor.Net.Tests
         {
             string file = Path.Combine(dir, "old.xml");
             File.WriteAllText(file, "<CALBEDOR><program_text><line>#?100=PUMP</line></program_text><timers><timer><in>100</in><out>101</out><value>10</value>" +
-                "<comment>t</comment></timer></timers><timers_100msec/><dosers count=\"0\"/><modules><modules_et01 count=\"0\"/><modules_et05 count=\"0\"/>" +
+                "<comment>t</comment></timer></timers><timers_100msec><timer><in>102</in><out>103</out><value>5</value><comment>m</comment></timer></timers_100msec>" +
+                "<dosers count=\"0\"/><modules><modules_et01 count=\"0\"/><modules_et05 count=\"0\"/>" +
                 "<modules_et07 count=\"0\"/></modules></CALBEDOR>");
             MainForm.ControllerKey = Controllers.ET02;
             Click(app, "открытьToolStripMenuItem");
             FileDialog(app, file);
             Assert.Equal("#?100=PUMP\n", app.Ui(() => app.Main.CalbedorCodeTextBox.Text));
             Assert.Equal(new object[] { "100", "101", "10", "t" }, MainForm.TimersTable.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
+            Assert.Equal(new object[] { "102", "103", "5", "m" }, MainForm.TimersMsTable.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
             Assert.Equal(Controllers.ET02, app.Main.ProjectHandler.ControllerType);
         }
 

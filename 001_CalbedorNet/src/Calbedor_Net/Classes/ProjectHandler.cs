@@ -228,10 +228,9 @@ namespace Calbedor.Net.Classes
                             {
                                 var name = prefix + $"_AIN_{k}";
 
-                                if (din > 21)
+                                if (din > 10)
                                 {
-                                    din -= 11;
-                                    file.AppendText($" {var_defs_FRam[din]} {name} = &{start};\n");
+                                    file.AppendText($" {var_defs_FRam[din - 11]} {name} = &{start};\n");
                                 }
                                 else
                                     file.AppendText($" {var_defs_Ram[din]} {name} = &{start};\n");
@@ -271,10 +270,9 @@ namespace Calbedor.Net.Classes
                             {
                                 var name = prefix + $"_AOUT_{k}";
 
-                                if (dout > 21)
+                                if (dout > 10)
                                 {
-                                    dout -= 11;
-                                    file.AppendText($" {var_defs_FRam[dout]} {name} = &{start};\n");
+                                    file.AppendText($" {var_defs_FRam[dout - 11]} {name} = &{start};\n");
                                 }
                                 else
                                     file.AppendText($" {var_defs_Ram[dout]} {name} = &{start};\n");
@@ -361,6 +359,7 @@ namespace Calbedor.Net.Classes
             doc.LoadXml(File.ReadAllText(path));
             if(DoserDatas != null) DoserDatas.Clear();
             TimersTable.Rows.Clear();
+            if (TimersMsTable != null) TimersMsTable.Rows.Clear();
             CountersTable.Rows.Clear();
 
             CalbedorText = "";
@@ -409,12 +408,12 @@ namespace Calbedor.Net.Classes
                         string Out = cEl["out"].FirstChild.Value;
                         string Value = cEl["value"].FirstChild.Value;
                         string Comment = cEl["comment"].FirstChild.Value;
-                        DataRow row = TimersTable.NewRow();
+                        DataRow row = TimersMsTable.NewRow();
                         row["In"] = In;
                         row["Out"] = Out;
                         row["Value"] = Value;
                         row["Desc"] = Comment;
-                        CountersTable.Rows.Add(row);
+                        TimersMsTable.Rows.Add(row);
                     }
                     catch { }
                 }
@@ -1138,6 +1137,17 @@ namespace Calbedor.Net.Classes
                 res = "";
             }
             return res;
+        }
+
+        private JObject GetLinesJson()
+        {
+            JObject lines = new JObject();
+            lines.Add("FixedParams", new JArray(Labels.Rows.Cast<DataRow>().Select(r => r["Name"])));
+            lines.Add("Channels", new JArray(Channels.Rows.Cast<DataRow>().Select(r => r["Name"])));
+            lines.Add("Params", new JArray(Params.Rows.Cast<DataRow>().Select(r => new JObject { { "Name", r["Name"].ToString() }, { "Value", r["Value"].ToString() } })));
+            lines.Add("Lamps", new JArray(Lamps.Rows.Cast<DataRow>().Select(r => new JObject { { "Name", r["Name"].ToString() }, { "Reg", r["Reg"].ToString() } })));
+            lines.Add("Buttons", new JArray(Buttons.Rows.Cast<DataRow>().Select(r => new JObject { { "Name", r["Name"].ToString() }, { "Reg", r["Reg"].ToString() } })));
+            return lines;
         }
 
         public void SaveProject_ETXX(string FileName, bool upload_flag = false)
@@ -2031,6 +2041,8 @@ namespace Calbedor.Net.Classes
             else if(ControllerType == Controllers.ETXX)
             {
                 jo.Add("CalbedorTextPath", "Res/CalbedorText.txt");
+                jo.Add("LogicTextPath", "Res/LogicText.txt");
+                jo.Add("LinesPath", "Res/Lines.json");
                 jo.Add("TimersPath", "Res/Timers.json");
                 jo.Add("CountersPath", "Res/Counters.json");
                 jo.Add("DosersPath", "Res/Dosers.json");
@@ -2221,6 +2233,8 @@ namespace Calbedor.Net.Classes
                 else if (ControllerType == Controllers.ETXX)
                 {
                     File.WriteAllText(path + "/Res/CalbedorText.txt", CalbedorText);
+                    File.WriteAllText(path + "/Res/LogicText.txt", LogicText);
+                    File.WriteAllText(path + "/Res/Lines.json", GetLinesJson().ToString());
 
                     JObject timers = new JObject();
                     timers.Add("TimersCount", TimersTable.Rows.Count);
@@ -2272,7 +2286,7 @@ namespace Calbedor.Net.Classes
                     modules.Add("ET05Count", ET05ModulesCount);
                     modules.Add("ET07Count", ET07ModulesCount);
 
-                    modules.Add("Modules", JArray.FromObject(PollTableDatas.Select(x => x.Value)));
+                    modules.Add("Modules", JArray.FromObject(PollTableDatas_ETXX.Select(x => x.Value)));
 
                     File.WriteAllText(path + "/Res/Modules.json", modules.ToString());
 
