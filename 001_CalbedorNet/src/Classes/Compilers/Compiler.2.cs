@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.IO.Ports;
 using System.Linq;
+using System.Globalization;
 using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
@@ -239,7 +240,7 @@ namespace Calbedor.Net.Classes.Compilers {
                     catch {
                         throw;
                     }
-                } else if( int.TryParse(partString, out int constVal) || float.TryParse(partString, out float _) ) {
+                } else if( int.TryParse(partString, out int constVal) || float.TryParse(partString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float _) ) {
                     if(int.TryParse(partString, out constVal)) {
                         if (constrainFloat) {
                             throw new Exception("constrain type mismatch");
@@ -252,7 +253,7 @@ namespace Calbedor.Net.Classes.Compilers {
                             CopyToByteArray(ref bytes, addInd, (uint)GetConstantAddress(ConstantsMemory.Count)); addInd += 4;
                             ConstantsMemory.AddRange(BitConverter.GetBytes(constVal));
                         }
-                    } else if(float.TryParse(partString, out float constFltVal)) {
+                    } else if(float.TryParse(partString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float constFltVal)) {
                         if (localConstant) {
                             CopyToByteArray(ref bytes, addInd, (byte)0); addInd += 1;
                             CopyToByteArray(ref bytes, addInd, BitConverter.GetBytes(constFltVal), 4); addInd += 4;
@@ -297,6 +298,9 @@ namespace Calbedor.Net.Classes.Compilers {
                     } else {
                         return -1;
                     }
+                } else {
+                    StartLoopStack.Pop();
+                    return -1;
                 }
             }
             else if (str == "}") {
