@@ -284,6 +284,18 @@ public class Function
                                     Line = _FunctionStartLine + line + 1,
                                     Message = "Имена переменных не могут начинаться с цифры",
                                 });
+                            else
+                            {
+                                CompilerError.AddError(new CompilerError
+                                {
+                                    Location = CompilerError.ErrorLocation.Logic,
+                                    Type = CompilerError.ErrorType.SyntaxError,
+                                    Severity = CompilerError.ErrorSeverity.Error,
+                                    Line = _FunctionStartLine + line + 1,
+                                    Message = "Инициализация константами не поддерживается"
+                                });
+                                _initializes = false;
+                            }
                         }
                         else
                         {
