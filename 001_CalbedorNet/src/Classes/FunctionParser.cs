@@ -60,7 +60,7 @@ public class FunctionsParser
                 txt = txt.Substring(0, idx);
 
             var fm = FunctionRE.Match(txt);
-            if (fm.Success)
+            if (fm.Success && (_func_scope == 0 || Classes.Compilers.Type.types.Contains(fm.Groups[1].Value)))
             {
                 _potentialDefinition = txt;
                 _potentialDefinitionStart = line;
@@ -139,7 +139,7 @@ public class FunctionsParser
                                 string argName = "";
                                 string argModifier = "";
 
-                                if (arg[0] == "pointer" && arg.Length == 3)
+                                if (arg.Length == 3 && arg[0] == "pointer")
                                 {
                                     argType = arg[1];
                                     argName = arg[2];
