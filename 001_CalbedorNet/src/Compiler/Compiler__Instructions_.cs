@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -335,7 +336,7 @@ namespace Calbedor.Net.Classes.Compilers
                         else
                         {
                             float float_const;
-                            if (float.TryParse(lower_parts, out float_const))
+                            if (float.TryParse(lower_parts, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float_const))
                             {
                                 CopyToByteArray<byte>(ref buf, bufferOffset, (byte)OperationCodes.OP_LOAD_ADDRESS_16);
                                 bufferOffset += sizeof(byte);
@@ -584,8 +585,8 @@ namespace Calbedor.Net.Classes.Compilers
                                 }
                             }
 
-                            push_stack(ref Size, ref Type, ref partFullTypes, ref SignedFlag, ParentFunction.Variables[Convert.ToUInt16(arr_var_num)].Type,
-                                ParentFunction.Variables[Convert.ToUInt16(arr_var_num)].Type, true,
+                            push_stack(ref Size, ref Type, ref partFullTypes, ref SignedFlag, ParentFunction.Arguments[Convert.ToUInt16(arr_var_num)].Type,
+                                ParentFunction.Arguments[Convert.ToUInt16(arr_var_num)].Type, true,
                                 false);
 
 
