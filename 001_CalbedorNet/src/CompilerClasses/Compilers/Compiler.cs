@@ -346,7 +346,7 @@ namespace Calbedor.Net.Classes.Compilers
                 p_num = 256;
                 for (op = 0; op < 256; op++)
                 {
-                    u_num[0] = 0;
+                    u_num[op] = 0;
                 }
                 r_num = 0;
                 iCu = 0;
@@ -778,6 +778,7 @@ namespace Calbedor.Net.Classes.Compilers
                                         FilePath = FilePath,
                                         Message = "Ошибка в записи операторов"
                                     });
+                                result = false;
                             }
                         }
                         else
