@@ -61,9 +61,9 @@ namespace Calbedor.Net.Forms
         {
             if (path_node != null)
             {
-                TreeNodeAdv root_node = treeViewDosers.AllNodes.First().Children[root_node_index];
+                TreeNodeAdv root_node = treeViewDosers.AllNodes.First().Children.ElementAtOrDefault(root_node_index);
 
-                root_node = root_node.Children[select_node_index];
+                root_node = root_node != null ? root_node.Children.ElementAtOrDefault(select_node_index) : null;
                 if (root_node != null)
                 {
                     root_node.IsSelected = true;
