@@ -861,10 +861,12 @@ namespace Calbedor.Net.Forms
                 }
             }
 
+            //выключаем таймер
+            Timer_Serial.Enabled = false;
+            System.Threading.Tasks.Task.Factory.StartNew(() =>
+            {
             try
             {
-                //выключаем таймер
-                Timer_Serial.Enabled = false;
                 //пока светится Pause
                 if (!bt_Run.Enabled)
                 {
@@ -893,7 +895,7 @@ namespace Calbedor.Net.Forms
                     if (attempt > 11)
                     {
                         add_log("Контроллер не отвечает");
-                        Timer_Serial.Enabled = true;
+                        this.InvokeIfRequired(new Action(() => { Timer_Serial.Enabled = true; }));
                         return;
                     }
 
@@ -922,7 +924,7 @@ namespace Calbedor.Net.Forms
                     {
                         System.Threading.Thread.Sleep(100);
                         add_log("Контроллер не отвечает");
-                        Timer_Serial.Enabled = true;
+                        this.InvokeIfRequired(new Action(() => { Timer_Serial.Enabled = true; }));
                         return;
                     }
                 }
@@ -933,8 +935,9 @@ namespace Calbedor.Net.Forms
             }
             finally
             {
-                Timer_Serial.Enabled = true;
+                this.InvokeIfRequired(new Action(() => { Timer_Serial.Enabled = true; }));
             }
+            });
         }
     }
 }
