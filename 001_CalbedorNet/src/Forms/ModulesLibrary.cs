@@ -261,19 +261,19 @@ public class ModulesLibrary : Dock.ToolWindow
 
                             // modbus configuration
                             M_Command = Convert.ToSByte(s_node["m_command"].FirstChild?.Value ?? "-1"),
-                            Addr_R = Convert.ToInt16(s_node["addr_r"].FirstChild?.Value ?? "-1"),
+                            Addr_R = Convert.ToInt32(s_node["addr_r"].FirstChild?.Value ?? "-1"),
                             Data_Type_R = Convert.ToSByte(s_node["data_type_r"].FirstChild?.Value ?? "-1"),
                             Region_R = Convert.ToSByte(s_node["region_r"].FirstChild?.Value ?? "-1"),
                             Nmr_R = Convert.ToSByte(s_node["nmr_r"].FirstChild?.Value ?? "-1"),
                             Nmrb_R = Convert.ToSByte(s_node["nmrb_r"].FirstChild?.Value ?? "-1"),
                         };
-                        if ((s_node["no_swap_r"].FirstChild?.Value ?? "") == "true")
+                        if ((s_node["no_swap_r"].FirstChild?.Value ?? "") is "1" or "true")
                             Library_Modules_c.No_Swap_R = 1;
                         else
                             Library_Modules_c.No_Swap_R = 0;
                         
 
-                        Library_Modules_c.Addr_W = Convert.ToInt16(s_node["addr_w"].FirstChild?.Value ?? "-1");
+                        Library_Modules_c.Addr_W = Convert.ToInt32(s_node["addr_w"].FirstChild?.Value ?? "-1");
                         Library_Modules_c.Data_Type_W = Convert.ToSByte(s_node["data_type_w"].FirstChild?.Value ?? "-1");
                         Library_Modules_c.Region_W = Convert.ToSByte(s_node["region_w"].FirstChild?.Value ?? "-1");
                         try
@@ -285,7 +285,7 @@ public class ModulesLibrary : Dock.ToolWindow
                             Library_Modules_c.Nmrb_W = (sbyte)(Library_Modules_c.Nmr_R * 2);
                         }
                         Library_Modules_c.Nmr_W = Convert.ToSByte(s_node["nmr_w"].FirstChild?.Value ?? "-1");
-                        if ((s_node["no_swap_w"].FirstChild?.Value ?? "") == "true")
+                        if ((s_node["no_swap_w"].FirstChild?.Value ?? "") is "1" or "true")
                             Library_Modules_c.No_Swap_W = 1;
                         else
                             Library_Modules_c.No_Swap_W = 0;
@@ -597,7 +597,7 @@ public class ModulesLibrary : Dock.ToolWindow
             library_Modules_c.Data_Type_R = Convert.ToSByte(node["data_type_r"].FirstChild?.Value ?? "-1");
             library_Modules_c.Region_R = Convert.ToSByte(node["region_r"].FirstChild?.Value ?? "-1");
             library_Modules_c.Nmr_R = Convert.ToSByte(node["nr_r"].FirstChild?.Value ?? "-1");
-            library_Modules_c.Nmrb_R = Convert.ToSByte(node["nrb_r"].FirstChild?.Value ?? "-1");
+            library_Modules_c.Nmrb_R = unchecked((sbyte)Convert.ToInt32(node["nrb_r"].FirstChild?.Value ?? "-1"));
             if ((node["li_en_r"].FirstChild?.Value ?? "") == "true")
                 library_Modules_c.No_Swap_R = 1;
             else
@@ -648,8 +648,8 @@ public class ModulesLibrary : Dock.ToolWindow
                     else
                         TB_NR_R.Text = "";
 
-                    if (library_Modules_c.Nmrb_R > 0)
-                        TB_NRb_R.Text = Convert.ToString(library_Modules_c.Nmrb_R);
+                    if (library_Modules_c.Nmrb_R != 0 && library_Modules_c.Nmrb_R != -1)
+                        TB_NRb_R.Text = Convert.ToString((byte)library_Modules_c.Nmrb_R);
                     else
                         TB_NRb_R.Text = "";
 
@@ -804,6 +804,7 @@ public class ModulesLibrary : Dock.ToolWindow
         if (MyDialog.ShowDialog() == DialogResult.Cancel) return;
         fileName = Path.GetFileName(MyDialog.FileName);
         string trg_FileName = Path.Combine(TargetFilesDirectory, fileName);
+        if (string.Equals(Path.GetFullPath(MyDialog.FileName), Path.GetFullPath(trg_FileName), StringComparison.OrdinalIgnoreCase)) return;
         if (File.Exists(trg_FileName))
         {
             if (MessageBox.Show("Файл уже существует. Перезаписать?", Text, MessageBoxButtons.YesNo) == DialogResult.Yes)
@@ -833,7 +834,7 @@ public class ModulesLibrary : Dock.ToolWindow
             library_Modules_c.Data_Type_R = Convert.ToSByte(node["data_type_r"].FirstChild?.Value ?? "-1");
             library_Modules_c.Region_R = Convert.ToSByte(node["region_r"].FirstChild?.Value ?? "-1");
             library_Modules_c.Nmr_R = Convert.ToSByte(node["nr_r"].FirstChild?.Value ?? "-1");
-            library_Modules_c.Nmrb_R = Convert.ToSByte(node["nrb_r"].FirstChild?.Value ?? "-1");
+            library_Modules_c.Nmrb_R = unchecked((sbyte)Convert.ToInt32(node["nrb_r"].FirstChild?.Value ?? "-1"));
             if ((node["li_en_r"].FirstChild?.Value ?? "") == "true")
                 library_Modules_c.No_Swap_R = 1;
             else
@@ -859,7 +860,7 @@ public class ModulesLibrary : Dock.ToolWindow
         }
         catch
         {
-
+            return null;
         }
         return library_Modules_c;
     }
