@@ -50,7 +50,7 @@ namespace Calbedor.Net.Forms
             _parent = Program.MainForm;
 
             File = internalFile;
-            var existingWindow = _parent.editorWindows.FirstOrDefault(x => x.ToString() == ToString());
+            var existingWindow = _parent.editorWindows.FirstOrDefault(x => x.ToString() == ToString() && (x is not TextEditorWindow w || w.Path == Path));
             if (existingWindow != null)
             {
                 base.Close();
