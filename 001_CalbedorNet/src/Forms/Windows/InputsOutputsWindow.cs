@@ -27,6 +27,10 @@ namespace Calbedor.Net.Forms
         }
         private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0)
+            {
+                return;
+            }
             if (dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex] is not DataGridViewButtonCell cell)
             {
                 return;
