@@ -143,7 +143,10 @@ namespace Calbedor.Net
                 else if (Path.GetExtension(openFileDialog.FileName) == ".xml")
                     ProjectHandler.LoadET02Project(openFileDialog.FileName);
                 else
+                {
+                    Cursor = Cursors.Default;
                     return;
+                }
                 doserDatas = ProjectHandler.DoserDatas;
                 CalbedorCodeTextBox.Text = ProjectHandler.CalbedorText;
                 LogicCodeTextBox.Text = ProjectHandler.LogicText;
@@ -570,7 +573,7 @@ namespace Calbedor.Net
         private void ET01Inputs_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             int ET01Count = (int)numericUpDown1.Value;
-            if (e.RowIndex == -1 && e.ColumnIndex < ET01Count)
+            if (e.RowIndex == -1 && e.ColumnIndex >= 0 && e.ColumnIndex < ET01Count)
             {
                 ModbusAddressEdit form = new ModbusAddressEdit(int.Parse(ET01Inputs.Columns[e.ColumnIndex].HeaderCell.Value.ToString().Substring(1)));
                 if (form.ShowDialog() == DialogResult.OK)
@@ -584,7 +587,7 @@ namespace Calbedor.Net
         private void ET01Outputs_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             int ET01Count = (int)numericUpDown1.Value;
-            if (e.RowIndex == -1 && e.ColumnIndex < ET01Count)
+            if (e.RowIndex == -1 && e.ColumnIndex >= 0 && e.ColumnIndex < ET01Count)
             {
                 ModbusAddressEdit form = new ModbusAddressEdit(int.Parse(ET01Outputs.Columns[e.ColumnIndex].HeaderCell.Value.ToString().Substring(1)));
                 if (form.ShowDialog() == DialogResult.OK)
@@ -598,7 +601,7 @@ namespace Calbedor.Net
         private void ET05Outputs_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             int ET05Count = (int)numericUpDown2.Value;
-            if (e.RowIndex == -1 && e.ColumnIndex < ET05Count)
+            if (e.RowIndex == -1 && e.ColumnIndex >= 0 && e.ColumnIndex < ET05Count)
             {
                 ModbusAddressEdit form = new ModbusAddressEdit(int.Parse(ET05Outputs.Columns[e.ColumnIndex].HeaderCell.Value.ToString().Substring(1)));
                 if (form.ShowDialog() == DialogResult.OK)
@@ -611,7 +614,7 @@ namespace Calbedor.Net
         private void ET07Inputs_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             int ET07Count = (int)numericUpDown3.Value;
-            if (e.RowIndex == -1 && e.ColumnIndex < ET07Count)
+            if (e.RowIndex == -1 && e.ColumnIndex >= 0 && e.ColumnIndex < ET07Count)
             {
                 ModbusAddressEdit form = new ModbusAddressEdit(int.Parse(ET07Inputs.Columns[e.ColumnIndex].HeaderCell.Value.ToString().Substring(1)));
                 if (form.ShowDialog() == DialogResult.OK)
