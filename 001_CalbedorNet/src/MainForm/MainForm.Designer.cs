@@ -1002,7 +1002,7 @@ namespace Calbedor.Net
             dgvMessages = m_MessagesWindow.dgvMessages;
             dgvStatuses = m_MessagesWindow.dgvStatuses;
 
-            m_TitelsWindow.Parent_form = this;
+            m_MessagesWindow.Parent_form = this;
         }
 
         /// Создать экземпляр окна ошибок компиляции
