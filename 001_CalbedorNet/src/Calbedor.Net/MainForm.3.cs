@@ -298,8 +298,8 @@ namespace Calbedor.Net
             bool change_ip = false;
             string ip_address_init = Convert.ToString(SettingsReader.Settings?.AddressIP) ?? "";
             string ip_address_c = ip_address_init;
-            bool? pomk = SettingsReader.Settings?.EnableTCP;
-            int enable_tcp = pomk == true ? 1 : 0;
+            bool? tcp_enabled = SettingsReader.Settings?.EnableTCP;
+            int enable_tcp = tcp_enabled == true ? 1 : 0;
             return (change_ip, ip_address_init, enable_tcp, change_ip);
         }
 

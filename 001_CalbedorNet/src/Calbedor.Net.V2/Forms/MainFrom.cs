@@ -675,9 +675,9 @@ namespace Calbedor.Net
                     switch_state_BTWRP(true);
                     return;
                 }
-                catch (Exception anu)
+                catch (Exception ex)
                 {
-                    Console.WriteLine(anu);
+                    Console.WriteLine(ex);
                     throw;
                 }
                 finally

@@ -29,9 +29,9 @@ namespace Calbedor.Net.Classes.Compilers.StandardBlocks
 
             for (int i = 0; i < funcArgsArray.Length; i++)
             {
-                bool issue = IsArgValid(block.Arguments[i].Type, funcArgsArray[i], parentFunction);
+                bool argValid = IsArgValid(block.Arguments[i].Type, funcArgsArray[i], parentFunction);
 
-                if (!issue)
+                if (!argValid)
                 {
                     CompilerError.AddError(new CompilerError()
                     {
