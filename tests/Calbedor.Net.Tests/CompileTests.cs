@@ -13,7 +13,7 @@ using static Calbedor.Net.Classes.Compilers.CompilerInstructions;
 
 namespace Calbedor.Net.Tests
 {
-    /// <summary>The compiling jobs (C1-C7, E20, H6): the compile button, DoCompileAsync, Check_Compile, Compile, Upload_V2.</summary>
+    /// <summary>The compiling jobs: the compile button, DoCompileAsync, Check_Compile, Compile, Upload_V2.</summary>
     [Collection("App")]
     public class CompileTests : IClassFixture<SimulatorFixture>, IDisposable
     {

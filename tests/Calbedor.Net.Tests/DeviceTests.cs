@@ -17,7 +17,7 @@ namespace Calbedor.Net.Tests
 
         public DeviceSimulator() : base("--module et14:5 --module et14br:6 --module et14se:7 --module et14tc:8 --module et81m:9") { }
 
-        /// <summary>Connects the program over TCP, as the settings window does (F1).</summary>
+        /// <summary>Connects the program over TCP, as the settings window does.</summary>
         public void Connect(AppFixture app)
         {
             if (SettingsReader.Settings.EnableTCP && Exchange.client_status[0])

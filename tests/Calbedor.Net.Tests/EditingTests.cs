@@ -14,7 +14,7 @@ using static Calbedor.Net.Tests.ProjectTests;
 
 namespace Calbedor.Net.Tests
 {
-    /// <summary>The editing jobs (B1-B12), the colour scheme (H3) and the Excel import (G1).</summary>
+    /// <summary>The editing jobs, the colour scheme and the Excel import.</summary>
     [Collection("App")]
     public class EditingTests : IDisposable
     {

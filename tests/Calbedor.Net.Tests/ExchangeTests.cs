@@ -14,7 +14,7 @@ using ModbusMaster = Calbedor.Net.Classes.Modbus;
 
 namespace Calbedor.Net.Tests
 {
-    /// <summary>The controller exchange jobs (D, E2, H5), each over Modbus TCP and over Modbus RTU on the simulator's pty.</summary>
+    /// <summary>The controller exchange jobs, each over Modbus TCP and over Modbus RTU on the simulator's pty.</summary>
     [Collection("App")]
     public class ExchangeTests : IClassFixture<SimulatorFixture>, IDisposable
     {

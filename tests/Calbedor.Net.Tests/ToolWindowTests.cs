@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Calbedor.Net.Tests
 {
-    /// <summary>The tool windows of the Вид menu (E1, E3-E19, E21, G4): each edit is saved with the project and opened again;
+    /// <summary>The tool windows of the Вид menu: each edit is saved with the project and opened again;
     /// what a window reads from the controller comes from the simulator.</summary>
     [Collection("App")]
     public class ToolWindowTests : IClassFixture<SimulatorFixture>, IDisposable
