@@ -1142,11 +1142,50 @@ namespace Calbedor.Net.Classes
         private JObject GetLinesJson()
         {
             JObject lines = new JObject();
-            lines.Add("FixedParams", new JArray(Labels.Rows.Cast<DataRow>().Select(r => r["Name"])));
-            lines.Add("Channels", new JArray(Channels.Rows.Cast<DataRow>().Select(r => r["Name"])));
-            lines.Add("Params", new JArray(Params.Rows.Cast<DataRow>().Select(r => new JObject { { "Name", r["Name"].ToString() }, { "Value", r["Value"].ToString() } })));
-            lines.Add("Lamps", new JArray(Lamps.Rows.Cast<DataRow>().Select(r => new JObject { { "Name", r["Name"].ToString() }, { "Reg", r["Reg"].ToString() } })));
-            lines.Add("Buttons", new JArray(Buttons.Rows.Cast<DataRow>().Select(r => new JObject { { "Name", r["Name"].ToString() }, { "Reg", r["Reg"].ToString() } })));
+
+            JArray fparams = new JArray();
+            foreach (DataRow r in Labels.Rows)
+            {
+                fparams.Add(r["Name"]);
+            }
+            lines.Add("FixedParams", fparams);
+
+            JArray channels = new JArray();
+            foreach (DataRow r in Channels.Rows)
+            {
+                channels.Add(r["Name"]);
+            }
+            lines.Add("Channels", channels);
+
+            JArray parms = new JArray();
+            foreach (DataRow r in Params.Rows)
+            {
+                JObject parameter = new JObject();
+                parameter.Add("Name", r["Name"].ToString());
+                parameter.Add("Value", r["Value"].ToString());
+                parms.Add(parameter);
+            }
+            lines.Add("Params", parms);
+
+            JArray lamps = new JArray();
+            foreach (DataRow r in Lamps.Rows)
+            {
+                JObject lamp = new JObject();
+                lamp.Add("Name", r["Name"].ToString());
+                lamp.Add("Reg", r["Reg"].ToString());
+                lamps.Add(lamp);
+            }
+            lines.Add("Lamps", lamps);
+
+            JArray buttons = new JArray();
+            foreach (DataRow r in Buttons.Rows)
+            {
+                JObject button = new JObject();
+                button.Add("Name", r["Name"].ToString());
+                button.Add("Reg", r["Reg"].ToString());
+                buttons.Add(button);
+            }
+            lines.Add("Buttons", buttons);
             return lines;
         }
 
@@ -2066,53 +2105,7 @@ namespace Calbedor.Net.Classes
                     File.WriteAllText(path + "/Res/LogicText.txt", LogicText);
                     
                     // Lines json
-                    JObject lines = new JObject();
-
-                    JArray fparams = new JArray();
-                    foreach (DataRow r in Labels.Rows)
-                    {
-                        fparams.Add(r["Name"]);
-                    }
-                    lines.Add("FixedParams", fparams);
-
-                    JArray channels = new JArray();
-                    foreach (DataRow r in Channels.Rows)
-                    {
-                        channels.Add(r["Name"]);
-                    }
-                    lines.Add("Channels", channels);
-
-                    JArray parms = new JArray();
-                    foreach (DataRow r in Params.Rows)
-                    {
-                        JObject parameter = new JObject();
-                        parameter.Add("Name", r["Name"].ToString());
-                        parameter.Add("Value", r["Value"].ToString());
-                        parms.Add(parameter);
-                    }
-                    lines.Add("Params", parms);
-
-                    JArray lamps = new JArray();
-                    foreach (DataRow r in Lamps.Rows)
-                    {
-                        JObject lamp = new JObject();
-                        lamp.Add("Name", r["Name"].ToString());
-                        lamp.Add("Reg", r["Reg"].ToString());
-                        lamps.Add(lamp);
-                    }
-                    lines.Add("Lamps", lamps);
-
-                    JArray buttons = new JArray();
-                    foreach (DataRow r in Buttons.Rows)
-                    {
-                        JObject button = new JObject();
-                        button.Add("Name", r["Name"].ToString());
-                        button.Add("Reg", r["Reg"].ToString());
-                        buttons.Add(button);
-                    }
-                    lines.Add("Buttons", buttons);
-
-                    File.WriteAllText(path + "/Res/Lines.json", lines.ToString());
+                    File.WriteAllText(path + "/Res/Lines.json", GetLinesJson().ToString());
 
                     // Messages.json
                     JObject messages = new JObject();
