@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Calbedor.Net.Classes;
 using Calbedor.Net.Classes.Compilers;
+using Calbedor.Net.Classes.Compilers.StandardBlocks;
 using Xunit;
 
 namespace Calbedor.Net.Tests
@@ -88,6 +89,26 @@ namespace Calbedor.Net.Tests
                 c.LogicCode.Where(l => l.Contains("global->")));
             Assert.Equal(Compiler.GetGlobalVariableAddress(20, 0), c.CallingArguments.Single(a => a.CallingFunction.Name == "twice").Arguments.Single().Address);
             Assert.True(c.Functions[1].Data.Length > 60 && c.Functions[2].Data.Last() == 0xFF);
+        }
+
+        [Fact]
+        public void BlockCallPassesTheAddressesOfItsRegisterArguments()
+        {
+            var block = new CBlock { Name = "Scale", Id = 7 };
+            block.Arguments.Add(new BlockArgument { Name = "in", Type = FunctionVarTypes.Int });
+            block.Arguments.Add(new BlockArgument { Name = "out", Type = FunctionVarTypes.Int });
+            CBlocks.Blocks.Add(block);
+            try
+            {
+                Assert.True(Compile("", Start + "void main()\n{\n\tblocks->Scale(i2,r3);\n}"), string.Join("|", CompilerError.Errors.Select(e => e.Message)));
+                byte[] addresses = BitConverter.GetBytes(Compiler.GetGlobalVariableAddress(GlobalVarsTypes.Int, 2))
+                    .Concat(BitConverter.GetBytes(Compiler.GetGlobalVariableAddress(GlobalVarsTypes.Float, 3))).ToArray();
+                Assert.Contains(BitConverter.ToString(addresses), BitConverter.ToString(MainForm.Compiler.Functions.Single(f => f.Name == "main").Data));
+            }
+            finally
+            {
+                CBlocks.Blocks.Remove(block);
+            }
         }
 
         [Fact]

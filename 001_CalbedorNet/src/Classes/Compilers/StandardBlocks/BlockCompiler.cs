@@ -255,11 +255,11 @@ namespace Calbedor.Net.Classes.Compilers.StandardBlocks
                 byte type = preffix switch
                 {
                     's' => 1,
-                    'i' => 2,
+                    'i' => GlobalVarsTypes.Int,
                     'f' => 3,
                     'v' => 4,
                     'p' => 5,
-                    'r' => 6,
+                    'r' => GlobalVarsTypes.Float,
                     _ => 0xFF
                 };
 
