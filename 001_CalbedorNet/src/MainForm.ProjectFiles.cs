@@ -40,7 +40,6 @@ namespace Calbedor.Net
                     else if (result == DialogResult.Cancel) return;
                 }
             }
-            isLoaded = false;
             OpenFileDialog openFileDialog = new OpenFileDialog();
             string defaultDir;
             if (ControllerKey == Controllers.ETXX)
@@ -74,6 +73,7 @@ namespace Calbedor.Net
             openFileDialog.InitialDirectory = defaultDir;
 
             if (openFileDialog.ShowDialog() == DialogResult.Cancel) return;
+            isLoaded = false;
 
             CloseEditors();
 

@@ -479,8 +479,9 @@ public partial class MainForm : Form
         if (ControllerDialog.ShowDialog() == DialogResult.OK)
         {
             ControllerKey = (Controllers)Enum.Parse(typeof(Controllers), ControllerDialog.ControllersComboBox.SelectedItem.ToString().Replace("-", ""));
-            isLoaded = true;
         }
+
+        isLoaded = true;
     }
 
     private void ChangeTabLayout()
